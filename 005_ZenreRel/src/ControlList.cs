@@ -4,9 +4,6 @@ namespace ZenreRel
 	using System.Collections;
 	using System.Collections.Generic;
 
-	public delegate void ItemAddedDelegate(object item);
-	public delegate void ResetDelegate();
-
 	/// <summary>
 	/// A custom collection derived from ICollection that fires an event if an item is added, removed or the list is cleared
 	/// </summary>
