@@ -32,7 +32,7 @@ namespace ZenreRel
             try
             {
                 HTTPGet hTTPGet = new HTTPGet();
-                hTTPGet.Request("http://ip-geo.appspot.com/geo_data.js");
+                hTTPGet.Request(System.Configuration.ConfigurationManager.AppSettings["GeoLocationUrl"] ?? "http://ip-geo.appspot.com/geo_data.js");
                 char[] separators = new char[] { ':', ',' };
                 // Splitting on both ':' and ',' puts each value in the token right after its key.
                 string[] ss = hTTPGet.ResponseBody.Split(separators);

@@ -887,6 +887,10 @@ namespace ZenreRel
 		/// <param name="pevent">Common parameters used for painting.</param>
 		protected override void OnPaint(PaintEventArgs pevent)
 		{
+			// Mono also paints a control with no area (RadMessageBox's hidden buttonOK is 0 x 0),
+			// where the gradient brush below cannot be made.
+			if (ClientSize.Width < 2 || ClientSize.Height < 2)
+				return;
 			Graphics g = pevent.Graphics;
 			g.SmoothingMode = SmoothingMode.AntiAlias;
 
