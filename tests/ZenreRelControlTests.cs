@@ -96,12 +96,14 @@ namespace USBSpect.Tests
 		}
 
 		[Fact]
-		public void GeoLocationTryParseTakesParenthesesAndRefusesThreeParts()
+		public void MapClickFromThePageTakesParenthesesAndRefusesThreeParts()
 		{
-			GeoLocation location;
-			Assert.True(GeoLocation.TryParse(" (51.7548, -2.95363) ", out location));
+			MapInterop map = new MapInterop();
+			GeoLocation location = GeoLocation.Empty;
+			map.MapClick += (sender, e) => location = e.Location;
+			map.RaiseMapClick(" (51.7548, -2.95363) ");
 			Assert.Equal(new GeoLocation(51.7548, -2.95363), location);
-			Assert.False(GeoLocation.TryParse("1,2,3", out location));
+			map.RaiseMapClick("1,2,3");
 			Assert.True(location.IsEmpty);
 		}
 

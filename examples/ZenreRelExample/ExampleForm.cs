@@ -51,7 +51,7 @@ namespace ZenreRelExample
 			RoundedButton aeroButton = AddButton(new RoundedButton(), "AeroForm", 700);
 			aeroButton.Click += (sender, e) => ShowAeroForm();
 			AddLabel(aeroLabel, "AeroForm not shown yet", 700, 50, 250).Height = 40;
-			Application.ThreadException += (sender, e) => aeroLabel.Text = "AeroForm shown without glass: " + e.Exception.GetType().Name + " " + e.Exception.Message;
+			Application.ThreadException += (sender, e) => aeroLabel.Text = (e.Exception is DllNotFoundException ? "AeroForm shown without glass: " : "Error: ") + e.Exception.Message;
 
 			beaker.Location = new Point(10, 90);
 			beaker.ChildTrackBarScroll += (sender, e) => led.Pulse();
