@@ -14,7 +14,7 @@ namespace SpectDB
     /// the helper methods perform lookups, settings and cascading deletes.
     /// </summary>
     [Database]
-    public class DBContext : DataContext
+    public partial class DBContext : DataContext
     {
         internal const string DB_VERSION_KEY = "DbVersion";         // stores the app database version number
         public const string RADIATION_SOURCE_VERSION_KEY = "RadiationSourceDBVersion"; // stores the seed radiation source database version number
@@ -95,7 +95,7 @@ namespace SpectDB
         /// The supported version is fixed when the context is created. ValidateVersion compares the
         /// stored version against it.
         /// </summary>
-        internal DBContext(string connection, int supportedDBVersion) : base(connection)
+        internal DBContext(string connection, int supportedDBVersion) : base(new SqlLocalDb.LocalDbConnection(connection))
         {
             this.SupportedDBVersion = supportedDBVersion;
         }
