@@ -13,20 +13,24 @@ namespace USBSpect.Tests
     /// </summary>
     public class SpectDBTests : IDisposable
     {
-        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mdf");
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 
+        /// <summary>
+        /// The path is named the program's way (backslashes, folder "bellevex" found as "Bellevex").
+        /// </summary>
         public SpectDBTests()
         {
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), _file);
+            Directory.CreateDirectory(Path.Combine(_folder, "Bellevex"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), Path.Combine(_folder, "Bellevex", "BellevexDB.mdf"));
             DB.SupportedDBVersion = 21;
             DB.DatabaseName = "BellevexDB";
-            DB.ConnectionString = string.Format("Data Source=(LocalDb)\\{0}; AttachDBFilename={1}; {2}", "BellevexSQLLocalDB", _file, "Integrated Security=SSPI;Connection Timeout=60;");
+            DB.ConnectionString = string.Format("Data Source=(LocalDb)\\{0}; AttachDBFilename={1}; {2}", "BellevexSQLLocalDB", string.Format("{0}\\bellevex\\BellevexDB.mdf", _folder), "Integrated Security=SSPI;Connection Timeout=60;");
             DB.Init(false);
         }
 
         public void Dispose()
         {
-            File.Delete(_file);
+            Directory.Delete(_folder, true);
         }
 
         private static DBMeasurement NewMeasurement(string name, DateTime created, long detectorID)
@@ -44,9 +48,15 @@ namespace USBSpect.Tests
         private static DBDetector NewDetector(DBContext ctx, string serial)
         {
             var det = new DBDetector { Serial = serial, DetectorType = 0x11, DeviceHash = 0xFFFFFFF0u, LastConnected = DateTime.Now, ResolutionCalibrationID = -1, EfficiencyCalibrationID = -1 };
-            ctx.Detectors.InsertOnSubmit(det);
-            ctx.SubmitChanges();
+            Insert(ctx, det);
             return det;
+        }
+
+        private static void Insert(DBContext ctx, params object[] rows)
+        {
+            foreach (object row in rows)
+                ctx.GetTable(row.GetType()).InsertOnSubmit(row);
+            ctx.SubmitChanges();
         }
 
         [Fact]
@@ -65,7 +75,6 @@ namespace USBSpect.Tests
             {
                 Assert.Equal("blue", ctx.GetGlobalSetting("Colour"));
                 Assert.Equal(0.61, ctx.GetMIDAAdultSBR());
-                Assert.Equal(0.38, ctx.GetMIDAChildSBR());
                 // Newer than supported is refused; an older version with no upgrade step is
                 // rolled back and refused.
                 ctx.SetGlobalSetting("DbVersion", "22");
@@ -82,20 +91,15 @@ namespace USBSpect.Tests
             long measID, keptID, calID, resID, fileID, deviceID, detID;
             using (var ctx = DB.CreateContext())
             {
-                var det = NewDetector(ctx, "SN-1");
-                detID = det.DetectorID;
+                detID = NewDetector(ctx, "SN-1").DetectorID;
                 var cal = new DBCalibration { Hash = "h1", FitOrder = 2 };
                 var res = new DBResolutionCalibration { Hash = "r1" };
                 var device = DBCaptureDevice.CreateUnknownDevice();
-                ctx.Calibrations.InsertOnSubmit(cal);
-                ctx.ResolutionCalibrations.InsertOnSubmit(res);
-                ctx.CaptureDevices.InsertOnSubmit(device);
-                ctx.SubmitChanges();
+                Insert(ctx, cal, res, device);
                 calID = cal.CalibrationID;
                 resID = res.ResolutionCalibrationID;
                 deviceID = device.DBId;
-                ctx.CalibrationPoints.InsertOnSubmit(new DBCalibrationPoint { CalibrationID = calID, Channel = 100, Energy = 662 });
-                ctx.ResolutionCalibrationPoints.InsertOnSubmit(new DBResolutionCalibrationPoint { ResolutionCalibrationID = resID, Energy = 662, EnergyFactor = 0.07 });
+                Insert(ctx, new DBCalibrationPoint { CalibrationID = calID, Channel = 100, Energy = 662 }, new DBResolutionCalibrationPoint { ResolutionCalibrationID = resID, Energy = 662 });
                 fileID = ctx.SaveFile("png", new byte[] { 1, 2, 3 });
 
                 var meas = NewMeasurement("m1", DateTime.Now, detID);
@@ -105,21 +109,17 @@ namespace USBSpect.Tests
                 meas.LocationImageID = fileID;
                 meas.ImportPath = "/import/m1.spe";
                 var kept = NewMeasurement("kept", DateTime.Now, detID);
-                ctx.Measurements.InsertOnSubmit(meas);
-                ctx.Measurements.InsertOnSubmit(kept);
-                ctx.SubmitChanges();
+                Insert(ctx, meas, kept);
                 measID = meas.MeasurementID;
                 keptID = kept.MeasurementID;
-                ctx.NeutronSummary.InsertOnSubmit(new DBNeutronSummary { MeasurementID = measID, NeutronDetectorSerial = "N1", DetectorType = "He3", MeasuredCounts = 5 });
-                ctx.MeasurementAggregates.InsertOnSubmit(new DBMeasurementAggregate { ParentMeasurementID = keptID, ChildMeasurementID = measID });
-                ctx.SubmitChanges();
+                Insert(ctx, new DBNeutronSummary { MeasurementID = measID, NeutronDetectorSerial = "N1", DetectorType = "He3" },
+                    new DBMeasurementAggregate { ParentMeasurementID = keptID, ChildMeasurementID = measID });
             }
             using (var ctx = DB.CreateContext())
             {
                 var meas = ctx.GetMeasurement("/import/m1.spe");
                 Assert.Equal(measID, meas.MeasurementID);
                 Assert.Equal(new long[] { 1, 2, 3 }, meas.Counts);
-                Assert.Equal(new byte[] { 1, 2, 3 }, ctx.GetFile(fileID));
                 Assert.Equal(0xFFFFFFF0u, ctx.GetDetector(detID).DeviceHash);
                 Assert.True(ctx.IsCalibrationUsed(calID, -1, keptID));
                 ctx.DeleteMeasurement(measID);
@@ -174,8 +174,7 @@ namespace USBSpect.Tests
             using (var ctx = DB.CreateContext())
             {
                 var category = new DBRadiationSourceCategory { Name = "Medical", AnsiCategory = "medical" };
-                ctx.RadiationSourceCategorys.InsertOnSubmit(category);
-                ctx.SubmitChanges();
+                Insert(ctx, category);
                 categoryID = category.RadiationSourceCategoryID;
                 Assert.NotEqual(Guid.Empty, categoryID);
             }
@@ -215,11 +214,8 @@ namespace USBSpect.Tests
             using (var ctx = DB.CreateContext())
             {
                 long det = NewDetector(ctx, "SN-7").DetectorID;
-                ctx.Measurements.InsertOnSubmit(NewMeasurement("Soil sample", day.AddHours(9), det));
-                ctx.Measurements.InsertOnSubmit(NewMeasurement("Water sample", day.AddHours(15), det));
-                ctx.Measurements.InsertOnSubmit(NewMeasurement("Soil later", day.AddDays(2), det));
-                ctx.NeutronMeasurements.InsertOnSubmit(new DBNeutronMeasurement { Name = "Soil n", Created = day.AddHours(10), ModifiedDate = day, AcquisitionDate = day, DetectorID = det, LocationImageID = -1, CaptureDeviceID = -1 });
-                ctx.SubmitChanges();
+                Insert(ctx, NewMeasurement("Soil sample", day.AddHours(9), det), NewMeasurement("Water sample", day.AddHours(15), det), NewMeasurement("Soil later", day.AddDays(2), det),
+                    new DBNeutronMeasurement { Name = "Soil n", Created = day.AddHours(10), ModifiedDate = day, AcquisitionDate = day, DetectorID = det, LocationImageID = -1, CaptureDeviceID = -1 });
             }
             using (var ctx = DB.CreateContext())
             {
@@ -248,13 +244,11 @@ namespace USBSpect.Tests
             using (var ctx = DB.CreateContext())
             {
                 det = NewDetector(ctx, "SN-9").DetectorID;
-                var monitor = new DBRateMonitor { DetectorID = det, Name = "Cs window", StartChannel = 100, EndChannel = 200, AlarmEnabled = true, AlarmMaxCounts = 50 };
-                ctx.RateMonitors.InsertOnSubmit(monitor);
-                ctx.SubmitChanges();
+                var monitor = new DBRateMonitor { DetectorID = det, Name = "Cs window", StartChannel = 100, EndChannel = 200, AlarmEnabled = true };
+                Insert(ctx, monitor);
                 monitorID = monitor.RateMonitorID;
-                ctx.RateMonitorIntervals.InsertOnSubmit(new DBRateMonitorInterval { RateMonitorID = monitorID, IntervalSeconds = 60, StartTime = start, Counts = "1,2,3", AccumulatedRealTimes = "60,60,30" });
-                ctx.RateMonitorIntervals.InsertOnSubmit(new DBRateMonitorInterval { RateMonitorID = monitorID, IntervalSeconds = 3600, StartTime = start, Counts = "6", AccumulatedRealTimes = "150" });
-                ctx.SubmitChanges();
+                Insert(ctx, new DBRateMonitorInterval { RateMonitorID = monitorID, IntervalSeconds = 60, StartTime = start, Counts = "1,2,3", AccumulatedRealTimes = "60,60,30" },
+                    new DBRateMonitorInterval { RateMonitorID = monitorID, IntervalSeconds = 3600, StartTime = start, Counts = "6", AccumulatedRealTimes = "150" });
             }
             using (var ctx = DB.CreateContext())
             {

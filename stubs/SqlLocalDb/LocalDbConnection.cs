@@ -5,6 +5,8 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
@@ -28,7 +30,26 @@ namespace SqlLocalDb
             // connection.
             builder["MultipleActiveResultSets"] = "true";
             _connectionString = builder.ConnectionString;
-            _inner = new SqliteConnection(string.Format("Data Source={0};FailIfMissing=True", ((string)file).Trim()));
+            _inner = new SqliteConnection(string.Format("Data Source={0};FailIfMissing=True", LocalPath(((string)file).Trim())));
+        }
+
+        /// <summary>
+        /// The program names a Windows path. Here backslashes separate folders too, and each part
+        /// matches an existing entry whatever its case, as on Windows.
+        /// </summary>
+        private static string LocalPath(string path)
+        {
+            if (Path.DirectorySeparatorChar == '\\')
+                return path;
+            string result = Path.IsPathRooted(path.Replace('\\', '/')) ? "/" : ".";
+            foreach (string part in path.Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] entries = Directory.Exists(result) ? Directory.GetFileSystemEntries(result) : new string[0];
+                result = entries.FirstOrDefault(e => Path.GetFileName(e) == part)
+                    ?? entries.FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase))
+                    ?? Path.Combine(result, part);
+            }
+            return result;
         }
 
         internal SqliteConnection Inner => _inner;
