@@ -137,7 +137,7 @@ namespace SqlLocalDb
         /// TOP (n) becomes LIMIT n, the identity read after an insert becomes last_insert_rowid(),
         /// and an insert that outputs a generated key reads the key back from the new row.
         /// </summary>
-        internal static string Rewrite(string sql)
+        private static string Rewrite(string sql)
         {
             Match m = Top.Match(sql);
             if (m.Success)
