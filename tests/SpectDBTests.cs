@@ -9,8 +9,10 @@ namespace USBSpect.Tests
 {
     /// <summary>
     /// Each test runs through DBContext on a fresh copy of the DefaultDB.mdf the build makes,
-    /// opened with the connection string the program builds.
+    /// opened with the connection string the program builds. DB holds the connection string
+    /// statically, so every test class that opens the database joins the "Database" collection.
     /// </summary>
+    [Collection("Database")]
     public class SpectDBTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
