@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Owns one native GaussianFit allocated with new and released with delete.
 /// </summary>
-public class GaussianFit : IDisposable {
+public partial class GaussianFit : IDisposable {
   private unsafe renbelix.GaussianFit* _pInternal;
 
   public unsafe GaussianFit(double amplitude, double mean, double sigma, double backgroundM, double backgroundC)
@@ -100,7 +100,7 @@ public class GaussianFit : IDisposable {
 /// <summary>
 /// Owns one native matrix allocated with AlignedNew and released with AlignedDelete.
 /// </summary>
-public class Matrix : IDisposable {
+public partial class Matrix : IDisposable {
   private unsafe renbelix.Matrix* _pInternal;
 
   public unsafe Matrix(renbelix.Matrix* rhs)

@@ -12,7 +12,7 @@ using renbelix.rfcap;
 namespace renbelix { 
 namespace dotnet {
 //! The wrapper class for CMSARapiDevice
-public class MSARapiDevice : IDisposable
+public partial class MSARapiDevice : IDisposable
 {
 /*
 	wrapper for generic MSA device functions
@@ -108,7 +108,7 @@ public void Dispose()
 
 //! The wrapper class for CPDFWriter
 /*! write native Adobe PDF files */
-public class PDFWriter : IDisposable
+public partial class PDFWriter : IDisposable
 {
 #region writer options enum
 /// <summary>

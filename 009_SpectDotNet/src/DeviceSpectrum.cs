@@ -9,7 +9,7 @@ namespace Spect.DotNet
 	/// Wraps a native spectrum device. Once the pointer is null, each member skips the native call
 	/// and returns 0, false or the default.
 	/// </summary>
-	public class DeviceSpectrum : IDisposable
+	public partial class DeviceSpectrum : IDisposable
 	{
 		// Opaque pointers.
 		private unsafe Spect.DeviceSpectrum *_pDeviceSpectrum;

@@ -5,7 +5,7 @@ namespace Spect.DotNet
 {
 	#region Accessors
 
-	public class SpectMgr : IDisposable
+	public partial class SpectMgr : IDisposable
 	{
 		// Opaque pointer.
 		private unsafe Spect.SpectMgr *_pMgr;
