@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 // The native side of the renbelix.dotnet wrappers: the structs they point at and the functions
@@ -437,15 +438,24 @@ internal static unsafe class Module1 {
   }
 
   /// <summary>
-  /// Levenberg-Marquardt least squares over the points roiStart..roiEnd (indices into x and y),
+  /// Levenberg-Marquardt least squares over the points whose x (channel) lies in roiStart..roiEnd,
   /// starting from the parameters the fit holds. On success the fit holds the result.
   /// </summary>
-  public static bool GaussianFit_Fit(renbelix.GaussianFit* fit, double[] x, double[] y, uint roiStart, uint roiEnd)
+  public static bool GaussianFit_Fit(renbelix.GaussianFit* fit, double[] xValues, double[] yValues, uint roiStart, uint roiEnd)
   {
-    int first = (int)Math.Min(roiStart, roiEnd);
-    int last = (int)Math.Min(Math.Max(roiStart, roiEnd), (uint)Math.Min(x.Length, y.Length) - 1);
-    int n = last - first + 1;
-    if (n < 5 || fit->sigma == 0.0)
+    var xs = new System.Collections.Generic.List<double>();
+    var ys = new System.Collections.Generic.List<double>();
+    for (int i = 0; i < Math.Min(xValues.Length, yValues.Length); i++)
+    {
+      if (xValues[i] >= Math.Min(roiStart, roiEnd) && xValues[i] <= Math.Max(roiStart, roiEnd))
+      {
+        xs.Add(xValues[i]);
+        ys.Add(yValues[i]);
+      }
+    }
+    double[] x = xs.ToArray(), y = ys.ToArray();
+    int first = 0, last = x.Length - 1;
+    if (x.Length < 5 || fit->sigma == 0.0)
       return false;
 
     double[] q = { fit->amplitude, fit->mean, Math.Abs(fit->sigma), fit->backgroundM, fit->backgroundC };
@@ -507,7 +517,7 @@ internal static unsafe class Module1 {
     foreach (double value in q)
       if (double.IsNaN(value) || double.IsInfinity(value))
         return false;
-    if (q[2] <= 0 || q[1] < x[first] || q[1] > x[last])
+    if (q[2] <= 0 || q[1] < xs.Min() || q[1] > xs.Max())
       return false;
     GaussianFit_Construct(fit, q[0], q[1], q[2], q[3], q[4]);
     return true;

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 public partial class GaussianFit {
 
   /// <summary>
-  /// Fits over the points roiStart..roiEnd of xValues/yValues, starting from the constructor's
+  /// Fits over the points whose x (channel) lies in roiStart..roiEnd, starting from the constructor's
   /// parameters; the results are read back only when this returns true.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]

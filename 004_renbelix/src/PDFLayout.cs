@@ -84,6 +84,10 @@ internal class PDFLayout
     {
         SystemFontResolver.Install();
         m_path = path;
+        // Streams are written uncompressed: the Flate streams PDFsharp writes here lack their
+        // zlib checksum, which readers then report as damaged.
+        m_doc.Options.NoCompression = true;
+        m_doc.Options.CompressContentStreams = false;
         m_default = MakeFont("12");
         AddPage(PageSize.A4, PageOrientation.Portrait);
     }

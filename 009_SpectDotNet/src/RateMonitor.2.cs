@@ -86,21 +86,28 @@ namespace Spect.DotNet
 			return _ptrInstance->IndexOf(intervalSeconds);
 		}
 
+		private unsafe bool IsCollection(int index)
+		{
+			return index >= 0 && index < _ptrInstance->m_numCollections;
+		}
+
+		/// <summary>Interval length in seconds; 0 for an index that names no collection.</summary>
 		public unsafe int GetIntervalTime(int index)
 		{
-			return _ptrInstance->m_intervalSeconds[index];
+			return IsCollection(index) ? _ptrInstance->m_intervalSeconds[index] : 0;
 		}
 
 		/// <summary>Start of the collection's first interval, UTC.</summary>
 		public unsafe DateTime GetIntervalStartTime(int index)
 		{
-			return CreateDateTime(_ptrInstance->m_startTicks[index]);
+			return IsCollection(index) ? CreateDateTime(_ptrInstance->m_startTicks[index]) : DateTime.MinValue;
 		}
 
 		/// <summary>Counts per second of real time in one interval; 0 before any time was counted.</summary>
 		public unsafe double GetCountRate(int index, int interval)
 		{
-			return _ptrInstance->CountRate(index, interval);
+			bool valid = IsCollection(index) && interval >= 0 && interval < _ptrInstance->m_totalIntervals;
+			return valid ? _ptrInstance->CountRate(index, interval) : 0.0;
 		}
 
 		public unsafe void Resize(int[] intervalTimes)
