@@ -298,11 +298,11 @@ namespace Spect
 				double elapsed = m_clock.Elapsed.TotalMilliseconds;
 				m_clock.Restart();
 				if (m_realPreset > 0)
-					elapsed = Math.Min(elapsed, m_realPreset - m_realTicks);
+					elapsed = Math.Max(0, Math.Min(elapsed, m_realPreset - m_realTicks));
 				double rate = m_kind == Kind.Gamma ? 900 : m_kind == Kind.Neutron ? 6 : 40;
 				double live = elapsed * (1 - rate * 4e-6);
 				if (m_livePreset > 0)
-					live = Math.Min(live, m_livePreset - m_liveTicks);
+					live = Math.Max(0, Math.Min(live, m_livePreset - m_liveTicks));
 				int n = Poisson(rate * live / 1000);
 
 				ushort lld;
