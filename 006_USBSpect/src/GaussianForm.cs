@@ -284,7 +284,7 @@ namespace USBSpect
             label.Appearance = ValueLabelAppearanceEnum.OneScalePixel;
             label.MarkerSize = 1;
 
-            C1.Win.C1Chart.Label chanLabel = plotChart.ChartLabels.LabelsCollection.AddNewLabel();
+            var chanLabel = plotChart.ChartLabels.LabelsCollection.AddNewLabel();
             chanLabel.AttachMethod = AttachMethodEnum.DataCoordinate;
             chanLabel.AttachMethodData.X = x;
             chanLabel.AttachMethodData.Y = y;
