@@ -1,6 +1,6 @@
 // Stands in for ComponentOne C1Report and C1PrintPreviewDialog (C1.C1Report, C1.Win.C1Report,
 // C1.Win.C1Preview): a plain report that lays its fields out as text and pictures on a
-// PrintDocument, shown in the WinForms print preview. Only the members the program calls.
+// PrintDocument, whose pages the preview window shows. Only the members the program calls.
 //
 // Layout file read by Load(stream, name):
 //   <Reports>
@@ -87,7 +87,7 @@ namespace C1.C1Report
         }
 
         /// <summary>The report rendered as pages.</summary>
-        public PrintDocument Document
+        public ReportDocument Document
         {
             get { return new ReportDocument(this) { DocumentName = ReportName }; }
         }
@@ -175,6 +175,26 @@ namespace C1.Win.C1Report
             e.HasMorePages = _next < _blocks.Count;
         }
 
+        /// <summary>The pages drawn onto white letter-size images, 1/100 inch to the pixel, without a printer.</summary>
+        internal List<Image> Pages()
+        {
+            var pages = new List<Image>();
+            OnBeginPrint(new PrintEventArgs());
+            for (bool more = true; more;)
+            {
+                var page = new Bitmap(850, 1100);
+                using (var g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    var e = new PrintPageEventArgs(g, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
+                    OnPrintPage(e);
+                    more = e.HasMorePages;
+                }
+                pages.Add(page);
+            }
+            return pages;
+        }
+
         private static float Hundredths(int twips) { return twips / 14.4f; }
 
         private void Add(float height, Action<Graphics, float> draw)
@@ -233,8 +253,41 @@ namespace C1.Win.C1Preview
 {
     using System.Windows.Forms;
 
-    /// <summary>The print preview window; Document is the report's PrintDocument.</summary>
-    public class C1PrintPreviewDialog : PrintPreviewDialog
+    /// <summary>
+    /// The print preview window: the report's pages drawn to images (so no printer is needed to
+    /// see them), one under the other, with a button to print them.
+    /// </summary>
+    public class C1PrintPreviewDialog : Form
     {
+        private readonly FlowLayoutPanel _pages = new FlowLayoutPanel
+        {
+            Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false, BackColor = Color.Gray,
+        };
+
+        public C1PrintPreviewDialog()
+        {
+            Text = "Print Preview";
+            Size = new Size(920, 700);
+            StartPosition = FormStartPosition.CenterParent;
+            var bar = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
+            bar.Items.Add("Print...", null, (s, e) =>
+            {
+                using (var dialog = new PrintDialog { Document = (PrintDocument)Document, UseEXDialog = true })
+                    if (dialog.ShowDialog(this) == DialogResult.OK)
+                        dialog.Document.Print();
+            });
+            Controls.Add(_pages);
+            Controls.Add(bar);
+        }
+
+        /// <summary>The report's pages (C1Report.Document).</summary>
+        public object Document { get; set; }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            foreach (var page in (Document as ReportDocument)?.Pages() ?? new List<Image>())
+                _pages.Controls.Add(new PictureBox { Image = page, SizeMode = PictureBoxSizeMode.AutoSize, Margin = new Padding(10) });
+        }
     }
 }
