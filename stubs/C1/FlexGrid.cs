@@ -224,20 +224,20 @@ namespace C1.Win.C1FlexGrid
 
     public struct CellRange
     {
+        private readonly int _bottomRow, _rightCol;
+
         public CellRange(int topRow, int leftCol, int bottomRow, int rightCol)
         {
             TopRow = topRow;
             LeftCol = leftCol;
-            BottomRow = bottomRow;
-            RightCol = rightCol;
+            _bottomRow = bottomRow;
+            _rightCol = rightCol;
         }
 
         public int TopRow { get; }
         public int LeftCol { get; }
-        public int BottomRow { get; }
-        public int RightCol { get; }
         public bool IsValid { get { return TopRow >= 0 && LeftCol >= 0; } }
-        public bool IsSingleCell { get { return IsValid && TopRow == BottomRow && LeftCol == RightCol; } }
+        public bool IsSingleCell { get { return IsValid && TopRow == _bottomRow && LeftCol == _rightCol; } }
     }
 
     /// <summary>A grid column.</summary>
@@ -271,7 +271,6 @@ namespace C1.Win.C1FlexGrid
 
         /// <summary>The header row.</summary>
         public int Fixed { get { return 1; } }
-        public int Count { get { return Fixed + (_grid.Table?.Rows.Count ?? 0); } }
         public int DefaultSize { get; set; }
         public GridRow this[int index] { get { return new GridRow(_grid, index); } }
     }

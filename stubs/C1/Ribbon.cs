@@ -391,10 +391,11 @@ namespace C1.Win.C1Ribbon
     public class RibbonGroup : Component
     {
         internal readonly GroupBox View = new GroupBox { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Margin = new Padding(2) };
+        private bool _visible = true;
         private readonly ToolStrip _strip = new ToolStrip
         {
             GripStyle = ToolStripGripStyle.Hidden, CanOverflow = false, Dock = DockStyle.None, AutoSize = true,
-            ImageScalingSize = new Size(32, 32), Location = new Point(3, 16), BackColor = Color.Transparent,
+            Location = new Point(3, 16), BackColor = Color.Transparent,
         };
 
         public RibbonGroup()
@@ -417,7 +418,6 @@ namespace C1.Win.C1Ribbon
         /// <summary>A disabled group keeps all its items unusable, whatever their own flags.</summary>
         public bool Enabled { get { return _strip.Enabled; } set { _strip.Enabled = value; } }
         public bool Visible { get { return _visible; } set { _visible = value; View.Visible = value; } }
-        private bool _visible = true;
     }
 
     public class RibbonTab : Component
@@ -493,7 +493,6 @@ namespace C1.Win.C1Ribbon
         public C1Ribbon()
         {
             Dock = DockStyle.Top;
-            Height = 85;
             Controls.Add(_body);
             Controls.Add(_bottom);
             Controls.Add(_header);
@@ -593,6 +592,7 @@ namespace C1.Win.C1Ribbon
             AddViews(TopToolBarHolder, ToolStripItemAlignment.Right);
             RibbonItem.Fill(_bottom.Items, BottomToolBarHolder?.Items ?? Enumerable.Empty<RibbonItem>(), false);
             _bottom.Visible = _bottom.Items.Count > 0;
+            Height = _bottom.Visible ? 110 : 85;
         }
 
         private void AddViews(RibbonItemHolder holder, ToolStripItemAlignment alignment)
