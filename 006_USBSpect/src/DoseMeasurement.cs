@@ -1,0 +1,114 @@
+using System;
+using System.ComponentModel;
+
+namespace USBSpect
+{
+	/// <summary>
+	/// A dose measurement: the dose rate and accumulated dose of a dose detector over its real
+	/// and live time. It is kept in memory only.
+	/// </summary>
+	public class DoseMeasurement : INotifyPropertyChanged
+	{
+		public event PropertyChangedEventHandler PropertyChanged;
+		public event EventHandler SavedChanged;
+
+		private bool _saved = true;
+		private string _name;
+		private float _doseRate;
+		private float _accumulatedDose;
+		private double _realTime;
+		private double _liveTime;
+
+		public long DBId { get; private set; }
+
+		public string Name
+		{
+			get { return _name; }
+			set { if (_name != value) { _name = value; OnPropertyChanged("Name"); } }
+		}
+
+		public bool Saved
+		{
+			get { return _saved; }
+			set
+			{
+				if (_saved == value)
+					return;
+				_saved = value;
+				OnPropertyChanged("Saved");
+				if (SavedChanged != null)
+					SavedChanged(this, EventArgs.Empty);
+			}
+		}
+
+		public float DoseRate
+		{
+			get { return _doseRate; }
+			set { if (_doseRate != value) { _doseRate = value; OnPropertyChanged("DoseRate"); } }
+		}
+
+		public float AccumulatedDose
+		{
+			get { return _accumulatedDose; }
+			set { if (_accumulatedDose != value) { _accumulatedDose = value; OnPropertyChanged("AccumulatedDose"); } }
+		}
+
+		/// <summary>
+		/// Seconds.
+		/// </summary>
+		public double RealTime
+		{
+			get { return _realTime; }
+			set { if (_realTime != value) { _realTime = value; OnPropertyChanged("RealTime"); } }
+		}
+
+		/// <summary>
+		/// Seconds.
+		/// </summary>
+		public double LiveTime
+		{
+			get { return _liveTime; }
+			set { if (_liveTime != value) { _liveTime = value; OnPropertyChanged("LiveTime"); } }
+		}
+
+		public DateTime AcquisitionDate { get; set; }
+		public DateTime Date { get; set; }
+		public CaptureDevice CaptureDevice { get; set; }
+
+		public DoseMeasurement()
+		{
+			DBId = -1;
+			Date = DateTime.Now;
+			AcquisitionDate = Date;
+		}
+
+		public void Clear()
+		{
+			DoseRate = 0;
+			AccumulatedDose = 0;
+			RealTime = 0;
+			LiveTime = 0;
+			DataHasChanged();
+		}
+
+		public DoseMeasurement Clone()
+		{
+			DoseMeasurement clone = (DoseMeasurement)MemberwiseClone();
+			clone.PropertyChanged = null;
+			clone.SavedChanged = null;
+			clone._saved = false;
+			return clone;
+		}
+
+		public void DataHasChanged()
+		{
+			OnPropertyChanged("Data");
+		}
+
+		private void OnPropertyChanged(string name)
+		{
+			if (PropertyChanged != null)
+				PropertyChanged(this, new PropertyChangedEventArgs(name));
+		}
+	}
+}
