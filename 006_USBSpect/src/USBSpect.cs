@@ -15,7 +15,8 @@ namespace USBSpect
     public enum XAxisModeType
     {
         Channels,
-        Energy
+        Energy,
+        Channel = Channels, Count = Channels
     }
 
     /// <summary>

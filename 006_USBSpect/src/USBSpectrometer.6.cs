@@ -8,7 +8,6 @@ using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Ribbon;
 using USBSpect.Helpers;
-using ScriptInterfaces=PSpectScriptInterfaces;
 using Timer = System.Timers.Timer;
 
 namespace USBSpect

@@ -1,20 +1,7 @@
 using System;
 
-namespace USBSpect
+namespace ScriptInterfaces
 {
-    /// <summary>
-    /// Holds no state; it only nests the two script contracts, so scripts refer to them as
-    /// ScriptInterfaces.IScriptHost and ScriptInterfaces.IScriptScript.
-    /// </summary>
-    public class ScriptInterfaces
-    {
-        /// <summary>
-        /// Nothing to set up here; the class exists for the nested interfaces, not for its
-        /// instances.
-        /// </summary>
-        public ScriptInterfaces()
-        {
-        }
 
         /// <summary>
         /// Most methods return an int status rather than throwing, so a script should check each
@@ -297,5 +284,6 @@ namespace USBSpect
             /// </summary>
             void PSpectScript();
         }
-    }
 }
+
+namespace PSpectScriptInterfaces { } // named by using lines of the host (USBSpectrometer.3.cs, .8.cs)

@@ -3,6 +3,7 @@ using SpectDB;
 using USBSpect;
 using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
+using PropertyID = r;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;

@@ -19,7 +19,18 @@ namespace USBSpect
 		RaymonFilter,
 		RaymonNone,
 		CalibrationSource,
-		Quant4Gr1
+		Quant4Gr1,
+		RayMon10Beaker,
+		RayMon10Filter,
+		Marinelli,
+		Wipe,
+		Unknown,
+		AmpoulGeometry,
+		Bellevex_11NDV_Multiple,
+		Raymon_Ampoule_2ml,
+		Raymon_Whole_Blood,
+		MayPack = Maypack, Charcoal = Maypack, Calibration = CalibrationSource, RayMonBeaker = RaymonBeaker, RayMonFilter = RaymonFilter,
+		MaypackAndFilter = MayPackFilter, MayPackAndFilter = MayPackFilter, MaypackPlusFilter = MayPackFilter, Combined = MayPackFilter
 	}
 
 	#region io
@@ -56,7 +67,10 @@ namespace USBSpect
 		/// <summary>
 		/// The file is of an unknown spectrum Version. Not version 5 or 6.
 		/// </summary>
-		InvalidN42Version
+		InvalidN42Version,
+		WrongFormat,
+		Success = Ok, OK = Ok, SUCCESS = Ok, BAD_PATH = FileAccessError, BAD_FORMAT = ParseError, BAD_DATA = NoDataError,
+		N42_OLD_VERSION = InvalidN42Version, UnknownFormat = WrongFormat
 	}
 
 	#endregion io
@@ -104,7 +118,10 @@ namespace USBSpect
 		/// single detector or file behind them.
 		/// </summary>
 		Aggregate, // Used when summing two spectrum.
-		DB // These spectrum are from the spectdB dtabase.
+		DB, // These spectrum are from the spectdB dtabase.
+		Background, Integral, Calculated, NeutronDia, TaggedSpectrum,
+		Aggregation = Aggregate, Aggregated = Aggregate, Database = DB, Live = Detector, Realtime = Detector, Measurement = Detector,
+		PHDDT = Detector, MeasuredSpectrum = Detector, RawImageVarianceFile = File, BackgroundVarianceFile = DB, AggregateSpectrumFile = Aggregate
 	}
 
 	/// <summary>
@@ -125,7 +142,8 @@ namespace USBSpect
 		/// Sits after NotAnalysed so the combobox states keep their ordinal values; adding members
 		/// before it shifts those numbers.
 		/// </summary>
-		MarkedForRemoval
+		MarkedForRemoval,
+		Analysed = Included, Valid = Included, Unanalysed = NotAnalysed, Ignored = Excluded, None = Excluded
 	}
 	#endregion Enums
 

@@ -44,7 +44,7 @@ namespace USBSpect
         private int _selectedOpacity = 255;
         private int _validNoSelectedOpacity = 255;
         private int _boundsNotSelectedOpacity = 64;
-        private Cursor _defaultCursor = Cursors.Default;
+        private System.Windows.Forms.Cursor _defaultCursor = Cursors.Default;
         private bool _analysisVisible = false;
         private PeakInfo _activePeak;
         private Color _peakRoiColor = Color.Orchid;
@@ -313,7 +313,7 @@ namespace USBSpect
 
         #region "XOutputDestination"
 
-        public Cursor DefaultMouseCursor
+        public System.Windows.Forms.Cursor DefaultMouseCursor
         {
             get
             {
@@ -979,6 +979,25 @@ namespace USBSpect
                             plotr, xaxismin, xaxismax, yaxismin, yaxismax);
                 }
 
+            }
+        }
+
+        /// <summary>
+        /// Fills the trace between the peak bounds with the ROI colour and the area under the
+        /// peak's background line with the ROI background colour.
+        /// </summary>
+        private void DrawPeakRoi(Graphics g, Trace trace, PeakInfo peakInfo, Rectangle redraw, int redrawxmin, int redrawxmax,
+            Rectangle plotr, int xaxismin, int xaxismax, long yaxismin, long yaxismax)
+        {
+            int x0 = Math.Max(peakInfo.LowX, 0);
+            int x1 = Math.Min(peakInfo.HighX, Math.Min(trace.X.Length, trace.Y.Count) - 1);
+            if (x1 <= x0) return;
+            using (Pen roiPen = new Pen(_peakRoiColor))
+            using (Pen backgroundPen = new Pen(_peakRoiBackgroundColor))
+            {
+                PlotTrace(g, redraw, redrawxmin, redrawxmax, plotr, xaxismin, xaxismax, yaxismin, yaxismax, x0, x1,
+                    Trace.DrawModeType.Line, false, false, false, true, trace.IsSeries, roiPen, roiPen, trace.Symbol,
+                    trace.XScaled, trace.Y, true, backgroundPen, peakInfo.BackgroundSlope, peakInfo.BackgroundOffset);
             }
         }
 
@@ -2029,7 +2048,8 @@ namespace USBSpect
             Text,
             LeftEdge,
             RightEdge,
-            Energy
+            Energy,
+            NoHit = None, PeakNameText = Text, PeakShape = Energy
         }
     }
 }

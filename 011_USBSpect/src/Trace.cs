@@ -35,7 +35,8 @@ namespace USBSpect
             Line,
             Symbol,
             LineAndSymbol,
-            Cursor
+            Cursor,
+            XY = Line
         }
 
         public event EventHandler PeakChanged;

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace USBSpect
+{
+    /// <summary>
+    /// One discrete gamma/x-ray energy emitted by a radiation source.
+    /// </summary>
+    [Serializable]
+    public class EnergyLine : INotifyPropertyChanged
+    {
+        protected static readonly PropertyChangedEventArgs ps_NuclideName = new PropertyChangedEventArgs("NuclideName");
+        protected static readonly PropertyChangedEventArgs ps_RadiationSource = r.RadiationSource;
+        protected static readonly PropertyChangedEventArgs ps_Efficiencys = new PropertyChangedEventArgs("Efficiencys");
+        protected static readonly PropertyChangedEventArgs ps_CalibrationEfficiencys = new PropertyChangedEventArgs("CalibrationEfficiencys");
+        protected static readonly PropertyChangedEventArgs ps_DBId = r.DBId;
+
+        private double energy;
+        private double intensity;
+        private double relativeIntensity;
+        private double background;
+        private double roiBegin;
+        private double roiEnd;
+        private bool isCustom;
+        private RadiationSource radiationSource;
+
+        [field: NonSerialized()]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Energy in keV
+        /// </summary>
+        public double Energy { get { return energy; } set { Set(ref energy, value, r.Energy); } }
+
+        /// <summary>
+        /// Emissions per 100 decays (%)
+        /// </summary>
+        public double Intensity { get { return intensity; } set { if (Set(ref intensity, value, r.Intensity)) OnPropertyChanged(r.EmissionProbability); } }
+
+        /// <summary>
+        /// Emissions per decay, the intensity as a fraction
+        /// </summary>
+        public double EmissionProbability { get { return intensity / 100.0; } }
+
+        public double RelativeIntensity { get { return relativeIntensity; } set { Set(ref relativeIntensity, value, r.RelativeIntensity); } }
+        public double Background { get { return background; } set { Set(ref background, value, r.Background); } }
+        public double RoiBegin { get { return roiBegin; } set { Set(ref roiBegin, value, r.RoiBegin); } }
+        public double RoiEnd { get { return roiEnd; } set { Set(ref roiEnd, value, r.RoiEnd); } }
+        public bool IsCustom { get { return isCustom; } set { Set(ref isCustom, value, r.IsCustom); } }
+
+        public RadiationSource RadiationSource
+        {
+            get { return radiationSource; }
+            set { if (!object.Equals(radiationSource, value)) { radiationSource = value; OnPropertyChanged(r.RadiationSource); } }
+        }
+
+        private bool Set<T>(ref T field, T value, PropertyChangedEventArgs eventArgs)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+                return false;
+            field = value;
+            OnPropertyChanged(eventArgs);
+            return true;
+        }
+
+        protected void OnPropertyChanged(PropertyChangedEventArgs eventArgs)
+        {
+            PropertyChanged?.Invoke(this, eventArgs);
+        }
+    }
+}

@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Spect.DotNet;
+
+namespace USBSpect
+{
+	/// <summary>
+	/// A gamma spectrum: counts per channel, acquisition times and dates, calibrations and the
+	/// details stored with it in files and the database.
+	/// </summary>
+	public partial class Spectrum : INotifyPropertyChanged
+	{
+		public long[] eventCounts;
+		public bool saved = true;
+		public EnergyCalibration energyCalib = new EnergyCalibration();
+		private ResolutionCalibration _resolutionCalibration = new ResolutionCalibration();
+		private List<Spectrum> _aggregationInputs = new List<Spectrum>();
+
+		public event PropertyChangedEventHandler PropertyChanged;
+		public event EventHandler DataChanged;
+		public event EventHandler IsDirtySet;
+
+		public Spectrum(int channels)
+		{
+			eventCounts = new long[channels];
+			Date = AcquisitionDate = ModifiedDate = DateTime.Now;
+		}
+
+		#region properties
+		public IList<long> Counts { get { return eventCounts; } }
+		public int ChannelCount { get { return eventCounts.Length; } }
+		public int spectrumSize
+		{
+			get { return eventCounts.Length; }
+			set { if (value != eventCounts.Length) { Array.Resize(ref eventCounts, value); DataHasChanged(); } }
+		}
+		public bool HasData { get { return eventCounts.Any(c => c != 0); } }
+		public bool IsDirty { get; private set; }
+
+		public long DBId { get; set; } = -1;
+		public string Name { get; set; }
+		public string Description { get; set; }
+		public SpectrumType SpectrumType { get; set; } = SpectrumType.Detector;
+		public string ImportPath { get; set; }
+
+		/// <summary>Real (clock) time in seconds</summary>
+		public double RealTime { get; set; }
+		/// <summary>Live time (real time less dead time) in seconds</summary>
+		public double LiveTime { get; set; }
+		public DateTime AcquisitionDate { get; set; }
+		public DateTime Date { get; set; }
+		public DateTime ModifiedDate { get; set; }
+
+		public long DetectorID { get; set; } = -1;
+		public string DetectorSerialNumber { get; set; }
+		public string DetectorName { get; set; }
+		public int DetectorLLD { get; set; }
+		public int SoftwareCutOff { get; set; }
+		public bool UseSoftwareCutOff { get; set; }
+		public CaptureDevice CaptureDevice { get; set; }
+		public long AnalysisConfigID { get; set; } = -1;
+		public long ActivityAnalysisConfigID { get; set; } = -1;
+		public long RadBarImageFileID { get; set; } = -1;
+		public long LocationImageID { get; set; } = -1;
+		public double TotalDoseRate { get; set; }
+		public double GpsLatitude { get; set; }
+		public double GpsLongitude { get; set; }
+		public List<NeutronSummary> NeutronSummarys { get; } = new List<NeutronSummary>();
+		public bool RebinData { get; set; }
+		public double EnergyBinWidth { get; set; } = 1.0;
+
+		public bool CalibrationValid { get { return energyCalib.IsValid; } }
+		public EfficiencyCalibration EfficiencyCalibration { get; set; } = new EfficiencyCalibration();
+		public ResolutionCalibration ResolutionCalibration
+		{
+			get { return _resolutionCalibration; }
+			set { if (_resolutionCalibration != value) { _resolutionCalibration = value; OnPropertyChanged("ResolutionCalibration"); } }
+		}
+		#endregion
+
+		/// <summary>
+		/// Full ROI width in keV of a peak at the energy, from the resolution calibration.
+		/// </summary>
+		public double GetPeakRoiWidth(double energy, double factor)
+		{
+			return ResolutionCalibration.GetPeakRoiWidth(energy, factor);
+		}
+
+		public void resetEnergyCalibration()
+		{
+			energyCalib.Reset();
+			OnPropertyChanged("energyCalib");
+		}
+
+		#region dirty flag and events
+		/// <summary>
+		/// Marks the spectrum as changed since it was last drawn or stored.
+		/// </summary>
+		public void SetDirty()
+		{
+			IsDirty = true;
+			IsDirtySet?.Invoke(this, EventArgs.Empty);
+		}
+
+		public void DataHasChanged()
+		{
+			DataChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		protected void OnPropertyChanged(string propertyName)
+		{
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+		}
+		#endregion
+
+		/// <summary>
+		/// Zeroes the counts and times; the calibrations stay.
+		/// </summary>
+		public void ClearSpectrum()
+		{
+			Array.Clear(eventCounts, 0, eventCounts.Length);
+			RealTime = LiveTime = 0;
+			saved = false;
+			SetDirty();
+			DataHasChanged();
+		}
+
+		/// <summary>
+		/// A copy that is not in the database (DBId -1) with its own counts and calibrations.
+		/// </summary>
+		public Spectrum Clone()
+		{
+			Spectrum clone = (Spectrum)MemberwiseClone();
+			clone.PropertyChanged = null;
+			clone.DataChanged = null;
+			clone.IsDirtySet = null;
+			clone.eventCounts = (long[])eventCounts.Clone();
+			clone.energyCalib = energyCalib.Clone(-1);
+			clone._resolutionCalibration = _resolutionCalibration.Clone(-1);
+			clone.EfficiencyCalibration = EfficiencyCalibration.Clone();
+			clone._aggregationInputs = new List<Spectrum>(_aggregationInputs);
+			clone.DBId = -1;
+			clone.saved = false;
+			return clone;
+		}
+
+		#region aggregation
+		public Spectrum[] AggregationInputs { get { return _aggregationInputs.ToArray(); } }
+		public bool IsAggregating { get { return _aggregationInputs.Count > 0; } }
+
+		public void AddAggregationInput(Spectrum input)
+		{
+			if (input == this || _aggregationInputs.Contains(input))
+				return;
+			_aggregationInputs.Add(input);
+			input.DataChanged += AggregationInput_DataChanged;
+			Aggregate();
+		}
+
+		public void RemoveAggregationInput(Spectrum input)
+		{
+			if (_aggregationInputs.Remove(input))
+			{
+				input.DataChanged -= AggregationInput_DataChanged;
+				Aggregate();
+			}
+		}
+
+		private void AggregationInput_DataChanged(object sender, EventArgs e)
+		{
+			Aggregate();
+		}
+
+		/// <summary>
+		/// The counts and times are the sums of the inputs'; the acquisition date is the earliest.
+		/// </summary>
+		private void Aggregate()
+		{
+			Array.Clear(eventCounts, 0, eventCounts.Length);
+			RealTime = LiveTime = 0;
+			foreach (Spectrum input in _aggregationInputs)
+			{
+				for (int i = 0; i < Math.Min(eventCounts.Length, input.eventCounts.Length); i++)
+					eventCounts[i] += input.eventCounts[i];
+				RealTime += input.RealTime;
+				LiveTime += input.LiveTime;
+			}
+			if (_aggregationInputs.Count > 0)
+				AcquisitionDate = _aggregationInputs.Min(s => s.AcquisitionDate);
+			saved = false;
+			SetDirty();
+			DataHasChanged();
+		}
+
+		/// <summary>
+		/// An aggregate takes its inputs' detector when they all share one, otherwise none.
+		/// </summary>
+		public void DetermineDetector()
+		{
+			var detectors = _aggregationInputs.Select(s => s.DetectorID).Distinct().ToList();
+			DetectorID = detectors.Count == 1 ? detectors[0] : -1;
+			Spectrum first = _aggregationInputs.FirstOrDefault();
+			DetectorSerialNumber = DetectorID != -1 ? first.DetectorSerialNumber : null;
+			DetectorName = DetectorID != -1 ? first.DetectorName : null;
+		}
+		#endregion
+
+		#region ROI statistics over channels l to r inclusive
+		private void ClampRange(ref int l, ref int r)
+		{
+			if (l > r) { int t = l; l = r; r = t; }
+			l = Math.Max(l, 0);
+			r = Math.Min(r, eventCounts.Length - 1);
+		}
+
+		public long spectrumCounts(int l, int r)
+		{
+			ClampRange(ref l, ref r);
+			long sum = 0;
+			for (int i = l; i <= r; i++)
+				sum += eventCounts[i];
+			return sum;
+		}
+
+		/// <summary>
+		/// Counts less the linear background joining the counts of the first and last channel.
+		/// </summary>
+		public long spectrumNetCounts(int l, int r)
+		{
+			return (long)Math.Round(Maths.SumY(NetPoints(l, r, false)));
+		}
+
+		/// <summary>
+		/// Centre of the counts above the linear background.
+		/// </summary>
+		public double spectrumCentroid(int l, int r)
+		{
+			double centroid;
+			Maths.Centroid(NetPoints(l, r, true), out centroid);
+			return centroid;
+		}
+
+		/// <summary>
+		/// Full width in channels at half the maximum of the counts above the linear background.
+		/// </summary>
+		public double spectrumFWHM(int l, int r)
+		{
+			double xmax, ymax, x0, x1;
+			return Maths.FindWidthAtProportionOfMaximum(NetPoints(l, r, true), 0.5, out xmax, out ymax, out x0, out x1) ? x1 - x0 : 0;
+		}
+
+		public long spectrumMax(int l, int r)
+		{
+			int at = spectrumMaxLocation(l, r);
+			return at < 0 ? 0 : eventCounts[at];
+		}
+
+		public int spectrumMaxLocation(int l, int r)
+		{
+			ClampRange(ref l, ref r);
+			int at = -1;
+			for (int i = l; i <= r; i++)
+				if (at < 0 || eventCounts[i] > eventCounts[at])
+					at = i;
+			return at;
+		}
+
+		private Point2D[] NetPoints(int l, int r, bool constrainPositive)
+		{
+			ClampRange(ref l, ref r);
+			if (r < l)
+				return new Point2D[0];
+			Point2D[] points = new Point2D[r - l + 1];
+			for (int i = l; i <= r; i++)
+				points[i - l] = new Point2D(i, eventCounts[i]);
+			double slope = r > l ? (double)(eventCounts[r] - eventCounts[l]) / (r - l) : 0;
+			return Maths.SubtractTrapezium(points, slope, eventCounts[l] - slope * l, constrainPositive);
+		}
+		#endregion
+
+		#region peak region analysis
+		/// <summary>
+		/// The counts from start to end inclusive, after keeping both inside the spectrum.
+		/// </summary>
+		public static double[] GetROI(long[] counts, ref int start, ref int end)
+		{
+			start = Math.Max(start, 0);
+			end = Math.Min(end, counts.Length - 1);
+			return counts.Skip(start).Take(Math.Max(end - start + 1, 0)).Select(c => (double)c).ToArray();
+		}
+
+		/// <summary>
+		/// Splits a region into the background bins at each end and the peak between them. The
+		/// background is the line through the mean of each side's bins; bg is its sum under the
+		/// peak, slope its rise per channel, and net the peak's gross counts less bg.
+		/// </summary>
+		public static void BackgroundAnalysis(double[] roi, BackgroundBins bins, out double gross, out double net, out double bg, out double slope)
+		{
+			int left = bins.IsDisabled ? 0 : Math.Max(bins.LeftBackground, 0);
+			int right = bins.IsDisabled ? 0 : Math.Max(bins.RightBackground, 0);
+			int n = roi.Length;
+			gross = bg = slope = 0;
+			for (int i = left; i < n - right; i++)
+				gross += roi[i];
+			if (left + right > 0 && n > left + right)
+			{
+				double leftMean = left > 0 ? roi.Take(left).Average() : roi.Skip(n - right).Average();
+				double rightMean = right > 0 ? roi.Skip(n - right).Average() : leftMean;
+				double leftX = left > 0 ? (left - 1) / 2.0 : 0;
+				double rightX = right > 0 ? n - right + (right - 1) / 2.0 : 0;
+				slope = left > 0 && right > 0 ? (rightMean - leftMean) / (rightX - leftX) : 0;
+				for (int i = left; i < n - right; i++)
+					bg += (left > 0 ? leftMean : rightMean) + slope * (i - (left > 0 ? leftX : rightX));
+			}
+			net = gross - bg;
+		}
+
+		/// <summary>
+		/// kα times the standard deviation of the net counts: the gross counts' own variance plus
+		/// the background's, which was estimated from the background bins and scaled to the peak.
+		/// channels is the region's span (end - start) including the background bins.
+		/// </summary>
+		public static double ConfidenceLimit(double kAlpha, double gross, double net, int channels, BackgroundBins bins)
+		{
+			int bgBins = bins.IsDisabled ? 0 : Math.Max(bins.TotalBackgroundBins, 0);
+			int peakChannels = channels + 1 - bgBins;
+			double background = gross - net;
+			double variance = gross + (bgBins > 0 ? background * peakChannels / bgBins : 0);
+			return kAlpha * Math.Sqrt(Math.Max(variance, 0));
+		}
+		#endregion
+	}
+}
