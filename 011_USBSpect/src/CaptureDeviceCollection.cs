@@ -1,51 +1,79 @@
-using SpectDB;
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using SpectDB;
 
 namespace USBSpect
 {
     /// <summary>
-    /// The capture devices known to the database, looked up by id or by hardware serial.
+    /// The capture devices in the database, read on first use and found by hardware serial. A
+    /// device added here is saved to its row through its OnSave event.
     /// </summary>
-    public class CaptureDeviceCollection : DBCollectionBase<CaptureDevice, long, DBCaptureDevice>
+    public class CaptureDeviceCollection
     {
-        protected override DBCaptureDevice GetDBObject(DBContext context, long id)
-        {
-            return context.CaptureDevices.Where(x => x.DBId == id).SingleOrDefault();
-        }
+        private List<CaptureDevice> _devices;
 
-        protected override void AddDBObject(DBContext context, DBCaptureDevice dbObj)
-        {
-            context.CaptureDevices.InsertOnSubmit(dbObj);
-        }
-
-        protected override void DeleteDBObject(DBContext context, DBCaptureDevice dbObj)
-        {
-            context.CaptureDevices.DeleteOnSubmit(dbObj);
-        }
-
-        protected override long[] GetAllObjectIDs(DBContext context)
-        {
-            return context.CaptureDevices.Select(x => x.DBId).ToArray();
-        }
-
-        /// <summary>
-        /// Null when no device, cached or stored, has this hardware serial.
-        /// </summary>
-        public CaptureDevice this[string hardwareSerial]
+        private List<CaptureDevice> Devices
         {
             get
             {
-                CaptureDevice device = _list.Cast<CaptureDevice>().FirstOrDefault(x => x.HardwareSerial == hardwareSerial);
-                if (device != null)
+                if (_devices == null)
                 {
-                    return device;
+                    _devices = new List<CaptureDevice>();
+                    using (DBContext context = DB.CreateContext())
+                    {
+                        foreach (DBCaptureDevice row in context.CaptureDevices.ToList())
+                        {
+                            CaptureDevice device = new CaptureDevice();
+                            device.LoadFromDB(context, row);
+                            Add(device);
+                        }
+                    }
                 }
-                using (DBContext context = DB.CreateContext())
-                {
-                    long[] ids = context.CaptureDevices.Where(x => x.HardwareSerial == hardwareSerial).Select(x => x.DBId).ToArray();
-                    return ids.Length == 0 ? null : this[ids[0]];
-                }
+                return _devices;
             }
         }
+
+        /// <summary>
+        /// Null when no device has the serial.
+        /// </summary>
+        public CaptureDevice this[string hardwareSerial]
+        {
+            get { return Devices.FirstOrDefault(d => string.Equals(d.HardwareSerial, hardwareSerial, StringComparison.OrdinalIgnoreCase)); }
+        }
+
+        public void Add(CaptureDevice device)
+        {
+            Devices.Add(device);
+            device.OnSave += Device_OnSave;
+        }
+
+        private void Device_OnSave(object sender, DBContext existingContext)
+        {
+            CaptureDevice device = (CaptureDevice)sender;
+            DBContext context = existingContext ?? DB.CreateContext();
+            try
+            {
+                DBCaptureDevice row = context.CaptureDevices.FirstOrDefault(x => x.DBId == device.DBId);
+                if (row == null)
+                {
+                    row = new DBCaptureDevice();
+                    context.CaptureDevices.InsertOnSubmit(row);
+                }
+                device.SaveToDB(context, row);
+            }
+            finally
+            {
+                if (existingContext == null)
+                    context.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Kept by DBMgr beside the capture devices; nothing reads it yet.
+    /// </summary>
+    public class FluenceDataCollection
+    {
     }
 }
