@@ -342,6 +342,11 @@ namespace ZenreRel
 
                 // Only a click on the node image toggles, because that image is the checkbox.
                 TVHITTESTINFO tvht = new TVHITTESTINFO(e.X, e.Y, 0);
+                // Mono has no native tree view to answer TVM_HITTEST: there the image is the box left of the label.
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    tvht.flags = (e.X < node.Bounds.Left && e.X >= node.Bounds.Left - this.ImageList.ImageSize.Width - 4) ? TVHT_ONITEMICON : 0;
+                else
+                {
                 // The message writes into unmanaged memory, so the struct is copied in, read back
                 // after SendMessage, and then freed.
                 IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(tvht));
@@ -349,6 +354,7 @@ namespace ZenreRel
                 SendMessage(this.Handle, TVM_HITTEST, IntPtr.Zero, ptr);
                 tvht = (TVHITTESTINFO)Marshal.PtrToStructure(ptr, typeof(TVHITTESTINFO));
                 Marshal.FreeHGlobal(ptr);
+                }
 
                 // Check to see if it was the checkbox that was clicked
                 if ((tvht.flags & TVHT_ONITEMICON) > 0)

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using USBSpect.Model;
-using SpectLibrary;
 
 namespace USBSpect
 {
@@ -21,5 +20,18 @@ namespace USBSpect
         }
 
         private EnergyLine EnergyLine { get; set; }
+
+        /// <summary>
+        /// Writes the edited values back to the line; a value the boxes refuse keeps the dialog open.
+        /// </summary>
+        private void saveButton_Click(object sender, System.EventArgs e)
+        {
+            if (!ValidateChildren())
+                return;
+            EnergyLine.Energy = energyNumeric.Value;
+            EnergyLine.RelativeIntensity = relativeIntensityNumeric.Value;
+            EnergyLine.Intensity = intensityNumeric.Value;
+            DialogResult = DialogResult.OK;
+        }
     }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using USBSpect.Model;
+using static USBSpect.DisplayFormat;
 using System.Globalization;
 using SpectDB;
 

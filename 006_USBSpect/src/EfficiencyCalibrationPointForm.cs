@@ -109,6 +109,17 @@ namespace USBSpect
 		}
 
 
+		/// <summary>
+		/// The peak region, its background or the preview range changed: the overlay follows.
+		/// </summary>
+		private void _calculator_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName.StartsWith("Peak") && e.PropertyName != "PeakNetCps" && e.PropertyName != "PeakGrossCps" && e.PropertyName != "PeakROIWidthFactor")
+			{
+				UpdateGraph();
+			}
+		}
+
 		private void EfficiencyCalibrationPointForm_Load(object sender, EventArgs e)
 		{
 			EnergyCalibration calibration = new EnergyCalibration();

@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using USBSpectLibrary;
 
 namespace USBSpect
 {
@@ -77,6 +76,7 @@ namespace USBSpect
         }
         private double CentroidChannel { get; set; }
         private double CentroidEnergy { get; set; }
+        private double? _typedEnergy;
 
         public GaussianForm()
         {
@@ -224,9 +224,9 @@ namespace USBSpect
                 RoiStart = (int)Math.Round(roiStartMarker.NumericValue);
             }
 
-            if (roiStartMarker.NumericValue != RoiStart)
+            if (roiStartMarker.NumericValue != ChannelToAxis(RoiStart))
             {
-                roiStartMarker.NumericValue = RoiStart;
+                roiStartMarker.NumericValue = ChannelToAxis(RoiStart);
             }
 
             // This keeps the start below the end by pushing the end 10 channels past the start.
@@ -255,9 +255,9 @@ namespace USBSpect
                 RoiEnd = (int)Math.Ceiling(roiEndMarker.NumericValue);
             }
 
-            if (roiEndMarker.NumericValue != RoiEnd)
+            if (roiEndMarker.NumericValue != ChannelToAxis(RoiEnd))
             {
-                roiEndMarker.NumericValue = (double)RoiEnd;
+                roiEndMarker.NumericValue = ChannelToAxis(RoiEnd);
             }
 
             // The start is moved 10 channels below the end. The setter clamps it to 0, so an end
@@ -448,6 +448,114 @@ namespace USBSpect
         private double ChannelToEnergy(double x)
         {
             return EnergyCal.ToEnergy(x);
+        }
+
+        private double ChannelToAxis(double x)
+        {
+            return DisplayInEnergy ? ChannelToEnergy(x) : x;
+        }
+
+        /// <summary>
+        /// A typed peak energy gives the keV figures through energy/channel at the centroid, in
+        /// place of the spectrum's calibration.
+        /// </summary>
+        private void centroidEnergyText_Validated(object sender, EventArgs e)
+        {
+            if (double.TryParse(centroidEnergyText.Text, out var newEnergy) && newEnergy != CentroidEnergy)
+            {
+                _typedEnergy = newEnergy;
+                UpdateGraph();
+            }
+        }
+
+        /// <summary>
+        /// Fits the Gaussian to the region and redraws the counts, the fitted curve, the region
+        /// handles and shading, and the statistics.
+        /// </summary>
+        private void UpdateGraph()
+        {
+            double[] counts = roiAnalysis.Graph.Counts.Select(c => (double)c).ToArray();
+            double[] channels = Enumerable.Range(0, counts.Length).Select(i => (double)i).ToArray();
+            var seriesList = plotChart.ChartGroups.Group0.ChartData.SeriesList;
+            seriesList[0].X.CopyDataIn(channels.Select(ChannelToAxis).ToArray());
+            seriesList[0].Y.CopyDataIn(counts);
+
+            // Start values: the highest channel of the region over the line joining its ends.
+            double backgroundM = (counts[RoiEnd] - counts[RoiStart]) / (RoiEnd - RoiStart);
+            double backgroundC = counts[RoiStart] - backgroundM * RoiStart;
+            int peak = RoiStart;
+            for (int i = RoiStart; i <= RoiEnd; i++)
+            {
+                if (counts[i] > counts[peak])
+                    peak = i;
+            }
+            bool fitted = FitPeak(Math.Max(1.0, counts[peak] - (backgroundM * peak + backgroundC)), peak, Math.Max(1.0, (RoiEnd - RoiStart) / 6.0),
+                backgroundM, backgroundC, channels, counts, (uint)RoiStart, (uint)RoiEnd);
+
+            seriesList[1].X.CopyDataIn(channels.Skip(RoiStart).Take(RoiEnd - RoiStart + 1).Select(ChannelToAxis).ToArray());
+            seriesList[1].Y.CopyDataIn(counts.Skip(RoiStart).Take(RoiEnd - RoiStart + 1).ToArray());
+
+            // Only the two handles stay; markers, labels and shading are drawn again.
+            var valueLabels = plotChart.ChartArea.AxisX.ValueLabels;
+            for (int i = valueLabels.Count - 1; i >= 0; i--)
+            {
+                if (valueLabels[i] != _roiStartHandle && valueLabels[i] != _roiEndHandle)
+                    valueLabels.RemoveAt(i);
+            }
+            plotChart.ChartLabels.LabelsCollection.Clear();
+            plotChart.ChartArea.PlotArea.AlarmZones.Clear();
+            // The handles are moved without their handlers, which would read them back.
+            _roiStartHandle.ValueChanged -= RoiStartHandle_ValueChanged;
+            _roiEndHandle.ValueChanged -= RoiEndHandle_ValueChanged;
+            _roiStartHandle.NumericValue = ChannelToAxis(RoiStart);
+            _roiEndHandle.NumericValue = ChannelToAxis(RoiEnd);
+            _roiStartHandle.ValueChanged += RoiStartHandle_ValueChanged;
+            _roiEndHandle.ValueChanged += RoiEndHandle_ValueChanged;
+
+            // Show a margin of two region widths either side.
+            int margin = 2 * (RoiEnd - RoiStart);
+            plotChart.ChartArea.AxisX.Min = ChannelToAxis(Math.Max(0, RoiStart - margin));
+            plotChart.ChartArea.AxisX.Max = ChannelToAxis(Math.Min(counts.Length - 1, RoiEnd + margin));
+
+            FillShape(plotChart, 0, 0, Color.FromArgb(80, Color.LightBlue));
+            FillBackground(plotChart, channels, 0, 0, Color.FromArgb(80, Color.Gray), _gaussianM, _gaussianC);
+
+            if (!fitted)
+            {
+                amplitudeText.Text = centroidText.Text = sigmaText.Text = fwhmText.Text = areaText.Text = "---";
+                fwhmEnergyLabel.Text = "--- keV";
+                return;
+            }
+
+            double fwhm = 2 * Math.Sqrt(2 * Math.Log(2)) * _gaussianSigma;
+            CentroidChannel = _gaussianMean;
+            double keVPerChannel;
+            if (_typedEnergy.HasValue)
+            {
+                CentroidEnergy = _typedEnergy.Value;
+                keVPerChannel = CentroidChannel != 0 ? CentroidEnergy / CentroidChannel : double.NaN;
+            }
+            else if (EnergyCal != null && EnergyCal.IsValid)
+            {
+                CentroidEnergy = EnergyCal.ToEnergy(CentroidChannel);
+                keVPerChannel = (EnergyCal.ToEnergy(CentroidChannel + fwhm / 2) - EnergyCal.ToEnergy(CentroidChannel - fwhm / 2)) / fwhm;
+            }
+            else
+            {
+                CentroidEnergy = double.NaN;
+                keVPerChannel = double.NaN;
+            }
+
+            amplitudeText.Text = _gaussianAmplitude.ToString("0.##");
+            centroidText.Text = CentroidChannel.ToString("0.##");
+            sigmaText.Text = _gaussianSigma.ToString("0.###");
+            fwhmText.Text = fwhm.ToString("0.###");
+            areaText.Text = (_gaussianAmplitude * _gaussianSigma * Math.Sqrt(2 * Math.PI)).ToString("0");
+            centroidEnergyText.Text = double.IsNaN(CentroidEnergy) ? "" : CentroidEnergy.ToString("0.##");
+            fwhmEnergyLabel.Text = double.IsNaN(keVPerChannel) ? "--- keV" : $"{fwhm * keVPerChannel:0.###} keV";
+
+            AddXAxisLabel(plotChart, ChannelToAxis(CentroidChannel), CalculateGaussianFit(CentroidChannel),
+                DisplayInEnergy ? $"{CentroidEnergy:0.##} keV" : $"Channel {CentroidChannel:0.##}", Color.Red);
         }
     }
 }

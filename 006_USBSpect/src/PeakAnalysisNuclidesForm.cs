@@ -447,7 +447,7 @@ namespace USBSpect
 
 			// Only user selection is handled here. Check changes that arrive with any other action
 			// are ignored, which avoids feedback from the tree's own propagation.
-			if (action == TriStateTreeNode.CheckAction.Select)
+			if (action == TriStateTreeNode.CheckAction.Clicked)
 			{
 				if (node.Tag is MSRadiationSource)
 				{

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using USBSpect.Controls;
+using static USBSpect.DisplayFormat;
 
 namespace USBSpect
 {

@@ -355,7 +355,7 @@ namespace USBSpect.Controls
 
                         CalibrationConflictForm form = new CalibrationConflictForm(newPoint, existingPoint);
                         form.ShowDialog();
-                        if (form.SelectedOption == CalibrationConflictForm.Option.NewValue)
+                        if (form.SelectedOption == CalibrationConflictForm.Options.First)
                         {
                             // Keeping the new value drops the earlier row. i is not advanced
                             // because the next row has shifted into index i.

@@ -37,7 +37,7 @@ namespace USBSpect.Controls
             this.copyCalibrationFromButton = new System.Windows.Forms.ToolStripDropDownButton();
             this.containerPanel = new System.Windows.Forms.Panel();
             this.xyPlotCalibration = new C1.Win.C1Chart.C1Chart();
-            this.calibrationGrid = new USBSpect.Controls.CalibrationInputGrid();
+            this.calibrationGrid = new USBSpect.CalibrationInputGrid();
             this.toolStrip1.SuspendLayout();
             this.containerPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.xyPlotCalibration)).BeginInit();

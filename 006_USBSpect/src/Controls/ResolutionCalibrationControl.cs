@@ -55,7 +55,7 @@ namespace USBSpect.Controls {
       calibrationGrid.DataChanged += CalibrationGrid_DataChanged;
     }
 
-    private void CalibrationGrid_DataChanged(Controls.CalibrationInputGrid sender) {
+    private void CalibrationGrid_DataChanged(CalibrationInputGrid sender) {
       if (!IgnoreEditEvents) {
         // Writes the edits, then re-reads them so the grid shows the stored result: points sorted
         // by energy and percentages clamped to 0..100.
