@@ -12,6 +12,8 @@ namespace USBSpect.Controls.Graph_layers
 
         private int _sortOrder;
 
+        public Color Colour { get; set; } = Color.Blue;
+
         public Spectrum Spectrum
         {
             get
@@ -117,7 +119,7 @@ namespace USBSpect.Controls.Graph_layers
                     // further up.
                     points[f].Y = (float)(y * -ctrl.YScale);
                 }
-                Pen p = new Pen(Color.Blue, 1.5f);
+                Pen p = new Pen(Colour, 1.5f);
                 g.DrawLines(p,points);
                 p.Dispose();
             }

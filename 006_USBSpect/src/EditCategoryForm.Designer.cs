@@ -1,0 +1,131 @@
+namespace USBSpect
+{
+    partial class EditCategoryForm
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.nameLabel = new System.Windows.Forms.Label();
+            this.nameText = new System.Windows.Forms.TextBox();
+            this.ansiCategoryLabel = new System.Windows.Forms.Label();
+            this.ansiCategoryCombo = new System.Windows.Forms.ComboBox();
+            this.okButton = new System.Windows.Forms.Button();
+            this.cancelButton = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // nameLabel
+            // 
+            this.nameLabel.AutoSize = true;
+            this.nameLabel.Location = new System.Drawing.Point(12, 15);
+            this.nameLabel.Name = "nameLabel";
+            this.nameLabel.Size = new System.Drawing.Size(34, 13);
+            this.nameLabel.TabIndex = 0;
+            this.nameLabel.Text = "Name:";
+            // 
+            // nameText
+            // 
+            this.nameText.Location = new System.Drawing.Point(100, 12);
+            this.nameText.MaxLength = 100;
+            this.nameText.Name = "nameText";
+            this.nameText.Size = new System.Drawing.Size(200, 20);
+            this.nameText.TabIndex = 1;
+            // 
+            // ansiCategoryLabel
+            // 
+            this.ansiCategoryLabel.AutoSize = true;
+            this.ansiCategoryLabel.Location = new System.Drawing.Point(12, 41);
+            this.ansiCategoryLabel.Name = "ansiCategoryLabel";
+            this.ansiCategoryLabel.Size = new System.Drawing.Size(88, 13);
+            this.ansiCategoryLabel.TabIndex = 2;
+            this.ansiCategoryLabel.Text = "ANSI category:";
+            // 
+            // ansiCategoryCombo
+            // 
+            this.ansiCategoryCombo.FormattingEnabled = true;
+            this.ansiCategoryCombo.Items.AddRange(new object[] {
+            "Industrial",
+            "Medical",
+            "NORM",
+            "SNM"});
+            this.ansiCategoryCombo.Location = new System.Drawing.Point(100, 38);
+            this.ansiCategoryCombo.Name = "ansiCategoryCombo";
+            this.ansiCategoryCombo.Size = new System.Drawing.Size(200, 21);
+            this.ansiCategoryCombo.TabIndex = 3;
+            // 
+            // okButton
+            // 
+            this.okButton.Location = new System.Drawing.Point(144, 72);
+            this.okButton.Name = "okButton";
+            this.okButton.Size = new System.Drawing.Size(75, 23);
+            this.okButton.TabIndex = 4;
+            this.okButton.Text = "OK";
+            this.okButton.UseVisualStyleBackColor = true;
+            this.okButton.Click += new System.EventHandler(this.okButton_Click);
+            // 
+            // cancelButton
+            // 
+            this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.cancelButton.Location = new System.Drawing.Point(225, 72);
+            this.cancelButton.Name = "cancelButton";
+            this.cancelButton.Size = new System.Drawing.Size(75, 23);
+            this.cancelButton.TabIndex = 5;
+            this.cancelButton.Text = "Cancel";
+            this.cancelButton.UseVisualStyleBackColor = true;
+            // 
+            // EditCategoryForm
+            // 
+            this.AcceptButton = this.okButton;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.CancelButton = this.cancelButton;
+            this.ClientSize = new System.Drawing.Size(312, 107);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "EditCategoryForm";
+            this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "Edit Category";
+            this.Controls.Add(this.cancelButton);
+            this.Controls.Add(this.okButton);
+            this.Controls.Add(this.ansiCategoryCombo);
+            this.Controls.Add(this.ansiCategoryLabel);
+            this.Controls.Add(this.nameText);
+            this.Controls.Add(this.nameLabel);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        private System.Windows.Forms.Label nameLabel;
+        private System.Windows.Forms.TextBox nameText;
+        private System.Windows.Forms.Label ansiCategoryLabel;
+        private System.Windows.Forms.ComboBox ansiCategoryCombo;
+        private System.Windows.Forms.Button okButton;
+        private System.Windows.Forms.Button cancelButton;
+    }
+}
