@@ -1,0 +1,87 @@
+using System;
+using System.Windows.Forms;
+
+namespace USBSpect
+{
+	/// <summary>
+	/// A dose measurement as the main window shows it: dose rate, accumulated dose and times.
+	/// The database has no dose table, so a save writes a measurement row with no counts that
+	/// carries the dose rate.
+	/// </summary>
+	public class DoseGraph : MeasurementGraph
+	{
+		private long _savedMeasurementID = -1;
+
+		public DoseGraph(string name, DoseMeasurement measurement, int uniqueID)
+			: base(uniqueID)
+		{
+			Measurement = measurement;
+			Measurement.Name = name;
+			Measurement.PropertyChanged += Measurement_PropertyChanged;
+		}
+
+		public DoseMeasurement Measurement { get; private set; }
+
+		public override string Name
+		{
+			get { return Measurement.Name; }
+			set { Measurement.Name = value; }
+		}
+
+		public override bool Saved
+		{
+			get { return Measurement.Saved; }
+		}
+
+		public override double RealTime
+		{
+			get { return Measurement.RealTime; }
+		}
+
+		public override double LiveTime
+		{
+			get { return Measurement.LiveTime; }
+		}
+
+		private void Measurement_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "Name")
+				OnPropertyChanged("Name");
+		}
+
+		/// <summary>
+		/// Saves the measurement, under newName when given; false when the save failed.
+		/// </summary>
+		public bool SaveMeasurementToDB(bool saveAsNew, string newName = null)
+		{
+			if (!string.IsNullOrWhiteSpace(newName))
+				Measurement.Name = newName.Trim();
+			Spectrum row = new Spectrum(1);
+			row.DBId = saveAsNew ? -1 : _savedMeasurementID;
+			row.Name = Measurement.Name;
+			row.RealTime = Measurement.RealTime;
+			row.LiveTime = Measurement.LiveTime;
+			row.AcquisitionDate = Measurement.AcquisitionDate;
+			row.Date = Measurement.Date == DateTime.MinValue ? DateTime.Now : Measurement.Date;
+			row.TotalDoseRate = Measurement.DoseRate;
+			row.CaptureDevice = Measurement.CaptureDevice;
+			if (Detector != null)
+			{
+				row.DetectorID = Detector.DBId;
+				row.DetectorSerialNumber = Detector.SerialNumber;
+			}
+			try
+			{
+				row.SaveSpectrumToDB(false);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(string.Format("The measurement '{0}' could not be saved: {1}", Name, ex.Message), "Save Failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return false;
+			}
+			_savedMeasurementID = row.DBId;
+			Measurement.Saved = true;
+			return true;
+		}
+	}
+}
