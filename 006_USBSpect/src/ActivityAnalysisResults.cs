@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using USBSpect.Model;
-using USBSpect.UI;
 
 namespace USBSpect
 {

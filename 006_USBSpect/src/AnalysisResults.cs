@@ -6,10 +6,8 @@ using System.Linq;
 using System.Text;
 using System.Collections.Specialized;
 using System.Windows.Forms;
-using Bellevex.Controls;
 using USBSpect.Model;
 using System.Threading.Tasks;
-using USBSpectLibrary.LibrarySource.CreateModel;
 
 namespace USBSpect
 {

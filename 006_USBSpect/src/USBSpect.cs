@@ -1,4 +1,3 @@
-using DynoSiren;
 using ZenreRel;
 
 namespace USBSpect

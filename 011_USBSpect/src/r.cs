@@ -5,6 +5,8 @@ using System.ComponentModel;
 // ReSharper disable InconsistentNaming
 internal static class r
 {
+	internal static readonly PropertyChangedEventArgs ActivityEfficiency = new PropertyChangedEventArgs("ActivityEfficiency");
+	internal static readonly PropertyChangedEventArgs ActivityEfficiencyError = new PropertyChangedEventArgs("ActivityEfficiencyError");
 	/// <summary>
 	/// Each field caches one PropertyChangedEventArgs so raising PropertyChanged allocates nothing;
 	/// the string must match the property name exactly or bound controls will not refresh.
@@ -16,10 +18,12 @@ internal static class r
 	/// </summary>
 	internal static readonly PropertyChangedEventArgs AtomicMass = new PropertyChangedEventArgs("AtomicMass");
 	internal static readonly PropertyChangedEventArgs Background = new PropertyChangedEventArgs("Background");
+	internal static readonly PropertyChangedEventArgs Container = new PropertyChangedEventArgs("Container");
 	internal static readonly PropertyChangedEventArgs DBId = new PropertyChangedEventArgs("DBId");
 	internal static readonly PropertyChangedEventArgs Element = new PropertyChangedEventArgs("Element");
 	internal static readonly PropertyChangedEventArgs EmissionProbability = new PropertyChangedEventArgs("EmissionProbability");
 	internal static readonly PropertyChangedEventArgs Energy = new PropertyChangedEventArgs("Energy");
+	internal static readonly PropertyChangedEventArgs EnergyLine = new PropertyChangedEventArgs("EnergyLine");
 	internal static readonly PropertyChangedEventArgs EnergyLines = new PropertyChangedEventArgs("EnergyLines");
 	internal static readonly PropertyChangedEventArgs FitOrder = new PropertyChangedEventArgs("FitOrder");
 	internal static readonly PropertyChangedEventArgs FittingCoefficients = new PropertyChangedEventArgs("FittingCoefficients");
@@ -28,6 +32,7 @@ internal static class r
 	internal static readonly PropertyChangedEventArgs Intensity = new PropertyChangedEventArgs("Intensity");
 	internal static readonly PropertyChangedEventArgs IsBasic = new PropertyChangedEventArgs("IsBasic");
 	internal static readonly PropertyChangedEventArgs IsCustom = new PropertyChangedEventArgs("IsCustom");
+	internal static readonly PropertyChangedEventArgs IsCustomValue = new PropertyChangedEventArgs("IsCustomValue");
 	internal static readonly PropertyChangedEventArgs IsEquilibrium = new PropertyChangedEventArgs("IsEquilibrium");
 	internal static readonly PropertyChangedEventArgs IsIsomer = new PropertyChangedEventArgs("IsIsomer");
 	internal static readonly PropertyChangedEventArgs IsLinear = new PropertyChangedEventArgs("IsLinear");
@@ -43,6 +48,7 @@ internal static class r
 	internal static readonly PropertyChangedEventArgs Modified = new PropertyChangedEventArgs("Modified");
 	internal static readonly PropertyChangedEventArgs Name = new PropertyChangedEventArgs("Name");
 	internal static readonly PropertyChangedEventArgs NuclideSuffix = new PropertyChangedEventArgs("NuclideSuffix");
+	internal static readonly PropertyChangedEventArgs PeakROIWidthFactor = new PropertyChangedEventArgs("PeakROIWidthFactor");
 	internal static readonly PropertyChangedEventArgs Points = new PropertyChangedEventArgs("Points");
 	internal static readonly PropertyChangedEventArgs RadiationSource = new PropertyChangedEventArgs("RadiationSource");
 	internal static readonly PropertyChangedEventArgs RelativeIntensity = new PropertyChangedEventArgs("RelativeIntensity");

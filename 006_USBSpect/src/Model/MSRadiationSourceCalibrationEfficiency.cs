@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using SpectDB;
+using PropertyChangedArgs = r;
 using System.ComponentModel;
 
 namespace USBSpect.Model

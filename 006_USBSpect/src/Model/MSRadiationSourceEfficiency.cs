@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using SpectDB;
-using SpectLib;
+using PropertyChangedArgs = r;
 using System.ComponentModel;
 
 namespace USBSpect.Model

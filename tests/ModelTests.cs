@@ -1,0 +1,201 @@
+using System;
+using System.IO;
+using System.Linq;
+using SpectDB;
+using USBSpect.Model;
+using Xunit;
+
+// The database settings and the model's singletons are static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace USBSpect.Tests
+{
+    /// <summary>
+    /// The measurement and analysis model of the program, each test on a fresh copy of the
+    /// default database with a Cs-137 line (661.657 keV, 85.1 %) in the nuclide library.
+    /// </summary>
+    public class ModelTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        private readonly MSRadiationSource _cs137;
+        private readonly MSEnergyLine _line;
+
+        public ModelTests()
+        {
+            Directory.CreateDirectory(Path.Combine(_folder, "Bellevex"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), Path.Combine(_folder, "Bellevex", "BellevexDB.mdf"));
+            DB.SupportedDBVersion = 21;
+            DB.DatabaseName = "BellevexDB";
+            DB.ConnectionString = string.Format("Data Source=(LocalDb)\\BellevexSQLLocalDB; AttachDBFilename={0}\\bellevex\\BellevexDB.mdf; Integrated Security=SSPI;Connection Timeout=60;", _folder);
+            DB.Init(false);
+            RadiationSourceDB.Instance.Load();
+
+            _cs137 = new MSRadiationSource { DBId = Guid.NewGuid(), Name = "Cs-137", Element = "Cs", AtomicMass = 137, HalfLife = 9.49e8 };
+            _line = new MSEnergyLine { DBId = Guid.NewGuid(), Energy = 661.657, Intensity = 85.1, RelativeIntensity = 100 };
+            _cs137.EnergyLines.Add(_line);
+            RadiationSourceDB.Instance.RadiationSources.Add(_cs137);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>
+        /// 1 keV per channel, 20 counts per channel of background and a Gaussian peak of 40 keV
+        /// FWHM and 20000 counts at the Cs-137 line, shown on an energy axis.
+        /// </summary>
+        private static Spectrum SyntheticSpectrum(out long[] peak)
+        {
+            Spectrum spectrum = new Spectrum(1024) { LiveTime = 100, RealTime = 100 };
+            spectrum.energyCalib.MakeLinear(0, 1);
+            spectrum.ResolutionCalibration.AddPoint(661.657, 40 / 661.657);
+            spectrum.Transformation = new TransformConfig(1024, true);
+            double sigma = 40 / 2.3548;
+            peak = new long[1024];
+            for (int ch = 0; ch < 1024; ch++)
+            {
+                peak[ch] = (long)Math.Round(20000 / (sigma * Math.Sqrt(2 * Math.PI)) * Math.Exp(-Math.Pow(ch - 661.657, 2) / (2 * sigma * sigma)));
+                spectrum.eventCounts[ch] = 20 + peak[ch];
+            }
+            return spectrum;
+        }
+
+        private EnergyLineAnalysis Analyse(Spectrum spectrum, AnalysisConfig config)
+        {
+            // The background windows start where the expected peak is below 0.001 of its maximum.
+            config.AnalysisFilter.FwnmN = 0.001;
+            config[_cs137].Include = true;
+            config[_line].Selected = true;
+            AnalysisResults results = new AnalysisResults();
+            config.UpdateAnalysis(spectrum, results);
+            return results[_cs137][_line];
+        }
+
+        [Fact]
+        public void PeakAnalysisFindsTheLineWithItsNetArea()
+        {
+            long[] peak;
+            Spectrum spectrum = SyntheticSpectrum(out peak);
+            EnergyLineAnalysis analysis = Analyse(spectrum, new AnalysisConfig());
+
+            long expected = Enumerable.Range(analysis.RoiLowChannel, analysis.RoiHighChannel - analysis.RoiLowChannel + 1).Sum(ch => peak[ch]);
+            Assert.Equal(AnalysisState.Analysed, analysis.State);
+            Assert.True(analysis.PeakDetected);
+            Assert.InRange(expected, 18500, 20000);
+            Assert.InRange(analysis.NetCount, expected * 0.99, expected * 1.01);
+            Assert.InRange(analysis.PeakEnergy, 660.5, 662.5);
+            Assert.InRange(analysis.Fwhm, 38, 42);
+        }
+
+        [Fact]
+        public void ActivityIsNetRateOverEfficiencyAndEmissionProbabilityAndNeedsPremium()
+        {
+            long[] peak;
+            Spectrum spectrum = SyntheticSpectrum(out peak);
+            spectrum.EfficiencyCalibration.OrderOfFit = 1;
+            foreach (double energy in new[] { 100.0, 660.0, 1500.0 })
+                spectrum.EfficiencyCalibration.Points.Add(new EfficiencyCalibrationPoint(energy, 0.02, 0.001));
+            spectrum.EfficiencyCalibration.RecalculateSVD();
+
+            // Without a licence the analysis leaves activity alone.
+            EnergyLineAnalysis analysis = Analyse(spectrum, new AnalysisConfig());
+            Assert.False(LicenceManager.Instance.IsFeatureAvailable(ProductFeatures.MultiSpectPremium));
+            Assert.Equal(0, analysis.Activity);
+
+            analysis.CalculateActivity(spectrum, 1.96);
+            Assert.Equal(analysis.NetCount / (100 * 0.02 * 0.851), analysis.Activity, 6);
+        }
+
+        [Fact]
+        public void AnalysisConfigSavedAsMsaLoadsBackEqual()
+        {
+            AnalysisConfig config = new AnalysisConfig();
+            config.LowerBackgroundWindowEnergy = 7;
+            config.UpperBackgroundWindowEnergy = 9;
+            config.CriticalLimitConfidenceLevel = 0.99;
+            config.HideAllText = true;
+            config.AnalysisFilter.MaximumEnergy = 2000;
+            config[_cs137].Include = true;
+            config[_line].Selected = true;
+            config[_line].UserText = "Cs";
+            config[_line].RoiBeginOffset = -1.5;
+
+            MemoryStream stream = new MemoryStream();
+            config.Save(stream);
+            stream.Position = 0;
+            AnalysisConfig loaded = AnalysisConfig.Load(stream);
+
+            Assert.NotNull(loaded);
+            Assert.Equal(config.CalculateHash("x"), loaded.CalculateHash("x"));
+            Assert.Equal("Cs", loaded[_line].UserText);
+            Assert.Same(_cs137, loaded.RadiationSourceConfigs.Single().RadiationSource);
+        }
+
+        [Fact]
+        public void DetectorIsFoundBySerialWithItsCalibrations()
+        {
+            Detector detector = new Detector(DeviceMgr.Instance.GetDeviceDesc(34, 1240)) { SerialNumber = "SN-42", LLD = 12 };
+            detector.EnergyCalibration.Points.Add(new EnergyCalibration.CalibrationPoint { Channel = 100, Energy = 122 });
+            detector.EnergyCalibration.Points.Add(new EnergyCalibration.CalibrationPoint { Channel = 540, Energy = 662 });
+            detector.ResolutionCalibration.Reset();
+            detector.ResolutionCalibration.AddPoint(662, 0.07);
+            detector.SaveToDB();
+
+            DeviceMgr.Instance.RefreshKnownDeviceList();
+            Detector found = DeviceMgr.Instance.GetKnownDetector("sn-42");
+
+            Assert.NotSame(detector, found);
+            Assert.Equal(detector.DBId, found.DBId);
+            Assert.Equal(12, found.LLD);
+            Assert.Equal(34, found.DeviceProductID);
+            Assert.Equal(new[] { 122.0, 662.0 }, found.EnergyCalibration.Points.Select(p => p.Energy).ToArray());
+            double energy = 0, fraction = 0;
+            found.ResolutionCalibration.GetPoint(0, ref energy, ref fraction);
+            Assert.Equal(1, found.ResolutionCalibration.GetNumPoints());
+            Assert.Equal(0.07, fraction);
+            Assert.Null(DeviceMgr.Instance.GetKnownDetector("SN-43"));
+        }
+
+        [Fact]
+        public void NeutronMeasurementRoundTripsThroughTheDatabaseAndItsFile()
+        {
+            NeutronMeasurement measurement = new NeutronMeasurement { Name = "Neutron 1", MeasuredCounts = 1234, RealTime = 60, LiveTime = 59.5, Saved = false };
+            Assert.True(measurement.SaveToDB(false));
+            Assert.True(measurement.Saved);
+
+            NeutronMeasurement loaded;
+            using (DBContext context = DB.CreateContext())
+            {
+                loaded = NeutronMeasurement.LoadFromDB(context, context.GetNeutronMeasurement(measurement.DBId));
+            }
+            Assert.Equal("Neutron 1", loaded.Name);
+            Assert.Equal(1234, loaded.MeasuredCounts);
+            Assert.Equal(59.5, loaded.LiveTime);
+
+            string path = Path.Combine(_folder, "n.neutron");
+            Assert.True(loaded.SaveToFile(path, "1.0"));
+            FileLoadResult result;
+            NeutronMeasurement fromFile = NeutronMeasurement.LoadFromFile(path, out result);
+            Assert.Equal(FileLoadResult.Ok, result);
+            Assert.Equal(1234, fromFile.MeasuredCounts);
+            Assert.Equal(60, fromFile.RealTime);
+
+            File.WriteAllText(path, "not a measurement");
+            Assert.Null(NeutronMeasurement.LoadFromFile(path, out result));
+            Assert.Equal(FileLoadResult.ParseError, result);
+        }
+
+        [Fact]
+        public void WithoutALicenceTheProgramIsAtTheLowestTier()
+        {
+            LicenceManager licence = LicenceManager.Instance;
+            licence.AllowMultispect = licence.AllowMultispectAnalysis = licence.AllowMultispectAnalysisPremium = true;
+            licence.Init();
+
+            Assert.Equal(ProductVariants.KSpect, licence.ProductVariant);
+            foreach (ProductFeatures feature in Enum.GetValues(typeof(ProductFeatures)))
+                Assert.False(licence.IsFeatureAvailable(feature));
+        }
+    }
+}
