@@ -121,7 +121,7 @@ namespace USBSpect
             return Name;
         }
 
-        public static List<SortableColor> GetBrightColorSet(SortableColor[] colorsToOmit)
+        public static List<SortableColor> GetBrightColorSet(params SortableColor[] colorsToOmit)
         {
             List<SortableColor> colors = new List<SortableColor>();
 
