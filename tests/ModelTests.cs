@@ -133,6 +133,28 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void NuclideLibraryKeepsCategoriesAndFavouriteConfigs()
+        {
+            MSRadiationSourceCategory medical = new MSRadiationSourceCategory { Name = "Medical", AnsiCategory = "medical" };
+            RadiationSourceDB.Instance.RadiationSourceCategories.Add(medical);
+            RadiationSourceDB.Instance.AddToCategory(medical, _cs137);
+            RadiationSourceDB.Instance.AddToCustomRadiationSourceCategory(_cs137);
+            RadiationSourceDB.Instance.RemoveFromCategory(medical, _cs137);
+            MSRadiationSourceCategory custom = RadiationSourceDB.Instance.GetCategoriesInRadiatonSource(_cs137).Single();
+            Assert.True(RadiationSourceDB.Instance.IsUserDefinedCategory(custom));
+
+            AnalysisConfig config = new AnalysisConfig();
+            config[_cs137].Include = true;
+            config.MakeFavourite("Cs only");
+            RadiationSourceDB.Instance.Load();
+
+            AnalysisConfig favourite = RadiationSourceDB.Instance.FavouriteAnalysisConfigs.Values.Single();
+            Assert.Equal("Cs only", favourite.DisplayName);
+            Assert.True(favourite.IsFavourite);
+            Assert.True(favourite[RadiationSourceDB.Instance.RadiationSources[_cs137.DBId]].Include);
+        }
+
+        [Fact]
         public void DetectorIsFoundBySerialWithItsCalibrations()
         {
             Detector detector = new Detector(DeviceMgr.Instance.GetDeviceDesc(34, 1240)) { SerialNumber = "SN-42", LLD = 12 };
