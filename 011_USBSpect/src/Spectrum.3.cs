@@ -102,7 +102,7 @@ namespace USBSpect
 			DBMeasurement row = !saveAsNew && DBId != -1 ? context.GetMeasurement(DBId) : null;
 			if (row == null)
 			{
-				row = new DBMeasurement() { PowerStationName = "", MaypackID = "", SurveyPoint = "", NationalGridReference = "", MeasurementTakenBy = "", AnalysisOperator = "", Jig = "" };
+				row = new DBMeasurement() { FluenceDataID = -1, PowerStationName = "", MaypackID = "", SurveyPoint = "", NationalGridReference = "", MeasurementTakenBy = "", AnalysisOperator = "", Jig = "" };
 				context.Measurements.InsertOnSubmit(row);
 			}
 			long id = saveAsNew ? -1 : DBId;
