@@ -108,6 +108,22 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void TransformRebinsOntoEnergyBinsKeepingTheTotal()
+        {
+            Spectrum s = new Spectrum(4);
+            new long[] { 10, 3, 0, 8 }.CopyTo(s.eventCounts, 0);
+            s.energyCalib.MakeLinear(0, 2);
+            EnergyCalibration bins = new EnergyCalibration();
+            bins.MakeLinear(0, 1);
+            double[] dest = new double[8];
+            s.Transform(dest, bins, false);
+            Assert.Equal(new double[] { 5, 5, 1.5, 1.5, 0, 0, 4, 4 }, dest.Select(d => Math.Round(d, 9)));
+            s.Transform(dest, bins, true);
+            Assert.Equal(21, dest.Sum());
+            Assert.All(dest, d => Assert.Equal(Math.Round(d), d));
+        }
+
+        [Fact]
         public void SpectrumPlotDrawsALoadedSpectrum()
         {
             FileLoadResult result;

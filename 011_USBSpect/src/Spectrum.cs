@@ -280,6 +280,54 @@ namespace USBSpect
 		}
 		#endregion
 
+		#region display transformation
+		/// <summary>
+		/// The energy bins the spectrum is shown and analysed in: IntervalCount bins on the
+		/// scale of EnergyCal.
+		/// </summary>
+		public TransformConfig Transformation { get; set; }
+		public bool IsTransforming { get { return Transformation != null && CalibrationValid; } }
+		public int EnergyIntervalCount { get { return Transformation != null ? Transformation.IntervalCount : ChannelCount; } }
+		public bool InterpolateIntegersOnly { get { return Transformation == null || Transformation.InterpolateIntegersOnly; } }
+
+		/// <summary>
+		/// Rebins the counts onto the bins of destCal. Channel i holds the energies from
+		/// ToEnergy(i) to ToEnergy(i + 1) of the spectrum's calibration, bin j those from
+		/// ToEnergy(j) to ToEnergy(j + 1) of destCal, and each channel's counts are shared out by
+		/// the overlap. With integersOnly each bin keeps whole counts and the remainder is carried
+		/// to the next bin, so the total stays. Without a valid calibration the counts are copied.
+		/// </summary>
+		public void Transform(double[] dest, EnergyCalibration destCal, bool integersOnly)
+		{
+			Array.Clear(dest, 0, dest.Length);
+			for (int i = 0; i < eventCounts.Length; i++)
+			{
+				if (!CalibrationValid)
+				{
+					if (i < dest.Length)
+						dest[i] = eventCounts[i];
+					continue;
+				}
+				double from = destCal.ToChannel(energyCalib.ToEnergy(i));
+				double to = destCal.ToChannel(energyCalib.ToEnergy(i + 1));
+				if (to <= from || eventCounts[i] == 0)
+					continue;
+				for (int j = Math.Max((int)Math.Floor(from), 0); j < Math.Min(Math.Ceiling(to), dest.Length); j++)
+					dest[j] += eventCounts[i] * (Math.Min(to, j + 1) - Math.Max(from, j)) / (to - from);
+			}
+			if (integersOnly)
+			{
+				double carry = 0;
+				for (int j = 0; j < dest.Length; j++)
+				{
+					double value = dest[j] + carry;
+					dest[j] = Math.Round(value);
+					carry = value - dest[j];
+				}
+			}
+		}
+		#endregion
+
 		#region peak region analysis
 		/// <summary>
 		/// The counts from start to end inclusive, after keeping both inside the spectrum.
