@@ -95,6 +95,31 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void PeakRegionAnalysisOfAnEnergyLine()
+        {
+            const double sigma = 3, area = 5000;
+            Spectrum s = new Spectrum(1024) { LiveTime = 100 };
+            for (int i = 0; i < 1024; i++)
+                s.eventCounts[i] = (long)Math.Round(40 - 0.02 * i + area / (sigma * Math.Sqrt(2 * Math.PI)) * Math.Exp(-Math.Pow(i + 0.5 - 662, 2) / (2 * sigma * sigma)));
+            s.energyCalib.MakeLinear(0, 1);
+            s.Transformation = new TransformConfig(1024, true);
+            s.Transformation.EnergyCal.MakeLinear(0, 1);
+
+            EnergyLineAnalysis peak = new EnergyLineAnalysis(new EnergyLine() { Energy = 662 });
+            s.spectrumROIAnalysis(peak, 6 * sigma, 8, 8, 0, 0, 10, 1.645, 2.326, 1.96);
+            Assert.True(peak.PeakDetected);
+            Assert.InRange(peak.NetCount, area * 0.97, area * 1.01);
+            Assert.Equal(662, peak.Centroid, 0);
+            Assert.Equal(2.3548 * sigma, peak.Fwhm, 0);
+            Assert.InRange(peak.UpperConfidenceLimit - peak.NetCount, 1.96 * Math.Sqrt(peak.GrossCount), 1.96 * Math.Sqrt(2 * peak.GrossCount));
+
+            EnergyLineAnalysis none = new EnergyLineAnalysis(new EnergyLine() { Energy = 300 });
+            s.spectrumROIAnalysis(none, 6 * sigma, 8, 8, 0, 0, 10, 1.645, 2.326, 1.96);
+            Assert.False(none.PeakDetected);
+            Assert.True(none.UpperConfidenceLimit > none.CriticalLimit);
+        }
+
+        [Fact]
         public void EnergyCalibrationFromPoints()
         {
             EnergyCalibration cal = new EnergyCalibration();

@@ -75,9 +75,10 @@ namespace USBSpect
         }
 
         /// <summary>
-        /// Activity (Bq) = net count rate / (efficiency × emission probability). The limits are
-        /// kα standard deviations from the counting statistics of the net counts (taken from the
-        /// confidence limits) and the efficiency error, added in quadrature.
+        /// Activity (Bq) = net count rate / (efficiency × emission probability). For a detected peak
+        /// the limits are kα standard deviations from the counting statistics of the net counts
+        /// (taken from its confidence limits, made with the same kα) and the efficiency error,
+        /// added in quadrature; otherwise the upper limit comes from the counts' upper limit.
         /// </summary>
         public void CalculateActivity(Spectrum spectrum, double kAlpha)
         {
@@ -90,6 +91,13 @@ namespace USBSpect
                 return;
             }
             Activity = NetCps / denominator;
+            if (!PeakDetected)
+            {
+                // no peak: the upper limit of the counts gives the upper limit of the activity
+                ActivityLowerConfidence = 0;
+                ActivityUpperConfidence = spectrum.LiveTime > 0 ? UpperConfidenceLimit / spectrum.LiveTime / denominator : 0;
+                return;
+            }
             double countSigma = NetCount != 0 ? (UpperConfidenceLimit - LowerConfidenceLimit) / 2 / kAlpha / Math.Abs(NetCount) : 0;
             double efficiencySigma = spectrum.EfficiencyCalibration.GetEfficiencyError(efficiency, Energy) / efficiency;
             double error = kAlpha * Math.Abs(Activity) * Math.Sqrt(countSigma * countSigma + efficiencySigma * efficiencySigma);

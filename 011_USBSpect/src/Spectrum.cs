@@ -334,9 +334,96 @@ namespace USBSpect
 		/// </summary>
 		public static double[] GetROI(long[] counts, ref int start, ref int end)
 		{
+			return GetROI(counts.Select(c => (double)c).ToArray(), counts.Length, ref start, ref end);
+		}
+
+		public double[] GetROI(double[] counts, ref int start, ref int end)
+		{
+			return GetROI(counts, counts.Length, ref start, ref end);
+		}
+
+		private static double[] GetROI(IEnumerable<double> counts, int length, ref int start, ref int end)
+		{
 			start = Math.Max(start, 0);
-			end = Math.Min(end, counts.Length - 1);
-			return counts.Skip(start).Take(Math.Max(end - start + 1, 0)).Select(c => (double)c).ToArray();
+			end = Math.Min(end, length - 1);
+			return counts.Skip(start).Take(Math.Max(end - start + 1, 0)).ToArray();
+		}
+
+		/// <summary>
+		/// Analyses the peak of an energy line in the spectrum's energy bins (Transformation).
+		/// The region is roiWidth keV about the line's energy, moved by the offsets, with
+		/// background windows of the given widths (keV) on each side. The net counts over the
+		/// background line, the centroid, the widths at half and at 1/fwnmN of the maximum, and the
+		/// limits follow; the peak counts as detected when the net counts pass the critical limit
+		/// (kCritical standard deviations of the background). A detected peak gets confidence limits
+		/// of kConfidence standard deviations about the net counts, an undetected one an upper limit
+		/// of kUpper. A region outside the bins leaves the line NotAnalysed.
+		/// </summary>
+		public void spectrumROIAnalysis(EnergyLineAnalysis analysis, double roiWidth, double lowerBackgroundWindowEnergy, double upperBackgroundWindowEnergy,
+			double roiBeginOffset, double roiEndOffset, double fwnmN, double kCritical, double kUpper, double kConfidence)
+		{
+			analysis.ResetResults();
+			EnergyCalibration cal = Transformation.EnergyCal;
+			double[] bins = new double[Transformation.IntervalCount];
+			Transform(bins, cal, InterpolateIntegersOnly);
+
+			analysis.RoiLowEnergy = analysis.Energy - roiWidth / 2 + roiBeginOffset;
+			analysis.RoiHighEnergy = analysis.Energy + roiWidth / 2 + roiEndOffset;
+			int low = (int)Math.Floor(cal.ToChannel(analysis.RoiLowEnergy));
+			int high = (int)Math.Ceiling(cal.ToChannel(analysis.RoiHighEnergy));
+			if (low < 0 || high >= bins.Length || high <= low)
+			{
+				analysis.State = AnalysisState.NotAnalysed;
+				return;
+			}
+			analysis.RoiLowChannel = low;
+			analysis.RoiHighChannel = high;
+
+			int start = low - (int)Math.Ceiling(cal.EnergyRangeToChannels(0, lowerBackgroundWindowEnergy));
+			int end = high + (int)Math.Ceiling(cal.EnergyRangeToChannels(0, upperBackgroundWindowEnergy));
+			double[] roi = GetROI(bins, ref start, ref end);
+			BackgroundBins backgroundBins = new BackgroundBins(low - start, end - high);
+			double gross, net, background, slope;
+			BackgroundAnalysis(roi, backgroundBins, out gross, out net, out background, out slope);
+			int peakChannels = high - low + 1;
+			analysis.GrossCount = gross;
+			analysis.NetCount = net;
+			analysis.BackgroundSlope = slope;
+			analysis.BackgroundOffset = background / peakChannels - slope * (low + high) / 2.0;
+			analysis.NetCps = LiveTime > 0 ? net / LiveTime : 0;
+
+			Point2D[] points = new Point2D[peakChannels];
+			for (int i = low; i <= high; i++)
+				points[i - low] = new Point2D(i, bins[i]);
+			Point2D[] netPoints = Maths.SubtractTrapezium(points, slope, analysis.BackgroundOffset, true);
+			int maxIndex = Maths.FindMaximumY(netPoints);
+			analysis.PeakEnergy = cal.ToEnergy(low + maxIndex + 0.5);
+			analysis.PeakGrossCount = bins[low + maxIndex];
+			double centroid, xmax, ymax, x0, x1;
+			if (Maths.Centroid(netPoints, out centroid))
+				analysis.Centroid = cal.ToEnergy(centroid + 0.5);
+			if (Maths.FindWidthAtProportionOfMaximum(netPoints, 0.5, out xmax, out ymax, out x0, out x1))
+			{
+				analysis.Fwhm = cal.ChannelRangeToEnergy(x0, x1);
+				analysis.PeakWidthRegionLowEnergy = cal.ToEnergy(x0 + 0.5);
+				analysis.PeakWidthRegionHighEnergy = cal.ToEnergy(x1 + 0.5);
+			}
+			if (fwnmN > 0 && Maths.FindWidthAtProportionOfMaximum(netPoints, 1 / fwnmN, out xmax, out ymax, out x0, out x1))
+				analysis.Fwnm = cal.ChannelRangeToEnergy(x0, x1);
+			analysis.FwRatio = analysis.Fwhm > 0 ? analysis.Fwnm / analysis.Fwhm : 0;
+
+			analysis.CriticalLimit = ConfidenceLimit(kCritical, background, 0, end - start, backgroundBins);
+			analysis.PeakDetected = net > analysis.CriticalLimit;
+			if (analysis.PeakDetected)
+			{
+				double limit = ConfidenceLimit(kConfidence, gross, net, end - start, backgroundBins);
+				analysis.LowerConfidenceLimit = net - limit;
+				analysis.UpperConfidenceLimit = net + limit;
+			}
+			else
+			{
+				analysis.UpperConfidenceLimit = Math.Max(net, 0) + ConfidenceLimit(kUpper, gross, net, end - start, backgroundBins);
+			}
 		}
 
 		/// <summary>
