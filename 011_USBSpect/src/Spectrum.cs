@@ -67,7 +67,7 @@ namespace USBSpect
 		public double TotalDoseRate { get; set; }
 		public double GpsLatitude { get; set; }
 		public double GpsLongitude { get; set; }
-		public List<NeutronSummary> NeutronSummarys { get; } = new List<NeutronSummary>();
+		public List<NeutronSummary> NeutronSummarys { get; private set; } = new List<NeutronSummary>();
 		public bool RebinData { get; set; }
 		public double EnergyBinWidth { get; set; } = 1.0;
 
@@ -116,13 +116,14 @@ namespace USBSpect
 		#endregion
 
 		/// <summary>
-		/// Zeroes the counts and times; the calibrations stay.
+		/// Zeroes the counts and times; the calibrations stay. What is acquired next is a new
+		/// measurement, so the spectrum no longer names a database row.
 		/// </summary>
 		public void ClearSpectrum()
 		{
 			Array.Clear(eventCounts, 0, eventCounts.Length);
 			RealTime = LiveTime = 0;
-			saved = false;
+			DBId = -1;
 			SetDirty();
 			DataHasChanged();
 		}
@@ -141,6 +142,9 @@ namespace USBSpect
 			clone._resolutionCalibration = _resolutionCalibration.Clone(-1);
 			clone.EfficiencyCalibration = EfficiencyCalibration.Clone();
 			clone._aggregationInputs = new List<Spectrum>(_aggregationInputs);
+			clone._aggregationInputs.ForEach(input => input.DataChanged += clone.AggregationInput_DataChanged);
+			clone.NeutronSummarys = new List<NeutronSummary>(NeutronSummarys);
+			clone.Transformation = Transformation != null ? new TransformConfig(Transformation) : null;
 			clone.DBId = -1;
 			clone.saved = false;
 			return clone;
@@ -174,7 +178,7 @@ namespace USBSpect
 		}
 
 		/// <summary>
-		/// The counts and times are the sums of the inputs'; the acquisition date is the earliest.
+		/// The counts and times are the sums of the inputs'.
 		/// </summary>
 		private void Aggregate()
 		{
@@ -187,8 +191,7 @@ namespace USBSpect
 				RealTime += input.RealTime;
 				LiveTime += input.LiveTime;
 			}
-			if (_aggregationInputs.Count > 0)
-				AcquisitionDate = _aggregationInputs.Min(s => s.AcquisitionDate);
+			DetermineDetector();
 			saved = false;
 			SetDirty();
 			DataHasChanged();
