@@ -5,15 +5,14 @@ using SpectDB;
 using USBSpect.Model;
 using Xunit;
 
-// The database settings and the model's singletons are static, so the tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace USBSpect.Tests
 {
     /// <summary>
     /// The measurement and analysis model of the program, each test on a fresh copy of the
-    /// default database with a Cs-137 line (661.657 keV, 85.1 %) in the nuclide library.
+    /// default database with a Cs-137 line (661.657 keV, 85.1 %) in the nuclide library. The
+    /// database settings and the model's singletons are static, hence the Database collection.
     /// </summary>
+    [Collection("Database")]
     public class ModelTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
