@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 [assembly: AssemblyDescription("")]
+[assembly: AssemblyCompany("Bellevex")]
 [assembly: AssemblyConfiguration("")]
 [assembly: AssemblyCulture("")]
 
