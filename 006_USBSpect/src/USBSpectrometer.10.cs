@@ -11,16 +11,9 @@ using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 using C1.C1Report;
 
-using USBSpect.ScriptExec;
-using USBSpectLibrary;
-using SpectLibraryDotNet;
 using AutoUpdate;
 using ScriptInterfaces;
-using IPRODLicensing;
 using Spect.DotNet;
-using Economic;
-using Economic.Shared;
-using ConnectionSettings;
 
 namespace USBSpect
 {

@@ -1,19 +1,10 @@
 using AutoUpdate;
 using C1.Win.C1Chart;
 using C1.Win.C1Ribbon;
-using dk.renbelix.MultiSpect.Dose;
-using dk.renbelix.MultiSpect.Measurement;
-using dk.renbelix.MultiSpect.PSpectScriptServer;
-using dk.renbelix.MultiSpect.ReportGenerator;
 using ZenreRel;
-using LicenceLib;
-using M3Widget;
-using PortableOscilloscope;
-using ScriptEngine;
 using ScriptInterfaces;
 using Spect.DotNet;
 using SpectDB;
-using SpectLibraryDotNet;
 using System.Drawing;
 using System.Windows;
 using System;
@@ -22,8 +13,6 @@ using System.Security.Cryptography;
 using System.Net.NetworkInformation;
 using System.Linq;
 using System.Windows.Forms;
-using KromekRadDb;
-using ZenreRel.LanWidget;
 
 namespace USBSpect
 {

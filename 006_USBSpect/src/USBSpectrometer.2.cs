@@ -1,9 +1,5 @@
-using AppResources;
-using Buffers;
 using C1.Win.C1Chart;
 using C1.Win.C1Ribbon;
-using Constants;
-using Gati;
 using ScriptInterfaces;
 using Spect.DotNet;
 using SpectDB;
@@ -20,9 +16,6 @@ using System.Threading;
 using System.Windows.Forms;
 using USBSpect;
 using USBSpect.Controls;
-using USBSpect.Methods;
-using Utility;
-using Utility.Forms.SpectrumTransformation;
 
 namespace USBSpect
 {

@@ -12,37 +12,15 @@ using C1.Win.C1Ribbon;
 using C1.C1Report;
 using Spect.DotNet;
 using ZenreRel;
-using USBSpectLibrary;
-using MentorGraphics.RT;
-using Bellevex.EnergySpectrum.Advanced;
 using SpectDB;
 using AutoUpdate;
 using System.Xml.Serialization;
-using USBSpect.Algorithms;
-using USBSpect.EventArgs;
 using USBSpect.Controls;
-using USBSpect.Licensing;
-using renbelix_licencing.Extensions;
 using C1.Win.C1Report;
-using renbelix_algorithms.renbelix_algoComms;
-using renbelix_algorithms.RadionuclideID.Model;
-using renbelix_algorithms.RadionuclideID.View;
-using renbelix_algorithms.RadionuclideID.ViewModel;
-using renbelix_algorithms.MVC.View;
-using renbelix_algorithms.TranslocationAnalysis.ViewModel;
-using renbelix_algorithms.TranslocationAnalysis.View;
 using PSpectScriptInterfaces;
 using ScriptInterfaces;
-using renbelix_algorithms.ActivityMapping;
-using renbelix_algorithms.FlexiAlgorithm;
-using renbelix_algorithms.PeakSearch.DCC;
-using renbelix_algorithms.MPANormalization;
-using renbelix_algorithms.MPANormalization.Calibration;
-using renbelix_algorithms.MVC.Model;
 using c1Series = C1.Win.C1Chart.SeriesCollection;
 using Point = System.Drawing.Point;
-using USBSpect.Calibration;
-using renbelix_storage.Model;
 
 namespace USBSpect
 {

@@ -15,14 +15,10 @@ using System.Drawing.Printing;
 
 
 using Spect.DotNet;            // .NET version of Spectrometer library
-using DeviceProfile = Spect.DotNet.UsbSpecLibrary.DeviceProfile;
 using USBSpect.Controls;
 using C1.Win.C1Ribbon;
 using C1.Win.C1Chart;
 using ZenreRel;   // Library of Bellevex custom made controls
-using SpectLibraryDotNet;
-using LibRENBELIX;
-using LibRENBELIX.Reporting;
 using System.Collections.Generic;
 
 

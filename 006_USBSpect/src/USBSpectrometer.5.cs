@@ -11,12 +11,8 @@ using C1.Win.C1Chart.Extended;
 using C1.Win.C1Ribbon;
 using Microsoft.Win32;
 using Spect.DotNet;
-using USBSpectLibrary;
-using USBSpectLibrary.Analysis;
 using System.Runtime.InteropServices;
-using SpectLibraryDotNet;
 using ScriptInterfaces;
-using USBSpect.Licensing;
 
 
 namespace USBSpect

@@ -10,20 +10,12 @@ namespace USBSpect
 	using System.Linq;
 	using System.Diagnostics;
 	using System.Diagnostics.CodeAnalysis;
-	using USBSpectLibrary;
 	using C1.Win.C1Chart;
 	using C1.Win.C1FlexGrid;
 	using C1.Win.C1Ribbon;
 	using C1.Win.C1FlexGrid.Util;
 	using C1.C1Report;	
 	using System.Collections.Generic;
-	using Bellevex;
-	using Bellevex.Controls;
-	using Bellevex.Utility;
-	using Bellevex.Algorithms;
-	using Bellevex.Storage;
-	using PSpectException = MultiSpect.Exceptions.PSpectException;
-	using APIException = MultiSpect.Exceptions.APIException;
 
     public partial class USBSpectrometer : C1RibbonForm, ScriptInterfaces.IScriptHost
     {

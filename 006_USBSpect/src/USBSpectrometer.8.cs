@@ -6,35 +6,17 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using AppLicences;
-using AppResources;
 using AutoUpdate;
-using Bellevex.AppUtilities.Base;
-using MultiSpect.Controls.ActivityAnalysis;
-using pSpectScript;
 using ScriptInterfaces;
-using Spect.DeviceLogFile;
 using Spect.DotNet;
 using SpectDB;
-using USBSpect.Commands;
-using USBSpect.Conversions;
-using USBSpect.Devices.DAQ;
-using USBSpect.Licensing;
-using HighLevel=Spect.ROI.WindowDiscriminator.HighLevel;
-using ScriptServer;
 using PSpectScriptInterfaces;
-using Spect.ROI;
-using Spect.ROI.WindowDiscriminator;
 using USBSpect.Controls;
-using USBSpect.IDRoi;
-using USBSpect.ActivityAnalysis;
 using USBSpect.Model;
 using System.Linq;
 using C1.Win.C1Chart;
 using System.Text;
 using C1.Win.C1Ribbon;
-using Bellevex.AppUtilities.Device;
-using MsDetector;
 
 namespace USBSpect
 {

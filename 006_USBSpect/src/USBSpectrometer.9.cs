@@ -1,20 +1,12 @@
 using C1.Win.C1Chart;
 using C1.Win.C1Ribbon;
 using renbelix;
-using MultiSpect;
-using renbelix.Utils;
 using ScriptInterfaces;
 using Spect.DotNet;
-using Spect.DotNet.Analysis;
-using SpectLib.Native;
-using SQLData;
 using USBSpect.Controls;
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using USBSpect.File_Controls;
-using Spect.DotNet.Analysis.Activity;
-using renbelix.Forms.Activity_Analysis;
 
 namespace USBSpect
 {

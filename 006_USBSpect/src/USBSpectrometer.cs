@@ -1,9 +1,7 @@
 using C1.Win.C1Ribbon;
 using C1.Win.C1Chart;
-using DATABASE_MANAGEMENT;
 using ZenreRel;
 using ScriptInterfaces;
-using newgraph;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,14 +13,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using USBSpect.Controls;
-using USBSpect.Controls.Plots;
-using USBSpect.Controls.PseudoForms;
-using USBSpect.Controls.Spectrums;
-using USBSpect.Export;
 using USBSpect.Model;
-using USBSpect.Reporting;
-using USBSpect.Messages;
-using USBSpectLibrary;
 using USBSpect.Properties;
 
 namespace USBSpect
