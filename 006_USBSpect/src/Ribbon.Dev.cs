@@ -103,7 +103,7 @@ namespace USBSpect
             // feature.
             midaReportTabPanel.Visible = ms_edf;
             
-            enterNewLicenceButton.Visible = ProgramInformation.ApplicationType != ProgramInformation.Type.MultiSpect;
+            enterNewLicenceButton.Visible = ProgramInformation.ApplicationType != ProgramInformation.AppType.MultiSpect;
         }
 
         private void UpdateXAxisModeSelection()

@@ -230,7 +230,7 @@ namespace USBSpect
         /// the delegate and returns its result. Exceptions thrown on the UI thread are raised again
         /// here.
         /// </summary>
-        public object InvokeScriptMethod(Delegate method, object[] args)
+        public object InvokeScriptMethod(Delegate method, params object[] args)
         {
             // Execute on GUI thread and return ret val
             IAsyncResult iar = this.BeginInvoke(method, args);

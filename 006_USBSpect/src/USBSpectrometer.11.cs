@@ -449,14 +449,14 @@ namespace USBSpect
 
                 new DeviceTypeDesc(22336, 0x483, ProgramInformation.DeviceName(22336), DetectorType.SodiumIodide),
 
-                new DeviceTypeDesc(467, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(467), DetectorType.SodiumIodide),
-                new DeviceTypeDesc(68, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(68), DetectorType.SodiumIodide),
-                new DeviceTypeDesc(67, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(67), DetectorType.SodiumIodide),
-                new DeviceTypeDesc(69, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(69), DetectorType.SodiumIodide),
-                new DeviceTypeDesc(70, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(70), DetectorType.SodiumIodide),
-                new DeviceTypeDesc(80, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(80), DetectorType.SodiumIodide),
-                new DeviceTypeDesc(65, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(65), DetectorType.SodiumIodide),
-                new DeviceTypeDesc(66, KROMEK_VENDOR_ID, ProgramInformation.DeviceName(66), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(467, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(467), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(68, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(68), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(67, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(67), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(69, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(69), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(70, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(70), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(80, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(80), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(65, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(65), DetectorType.SodiumIodide),
+                new DeviceTypeDesc(66, BELLEVEX_VENDOR_ID, ProgramInformation.DeviceName(66), DetectorType.SodiumIodide),
 
                 new DeviceTypeDesc(81, OLD_VENDOR_ID, ProgramInformation.DeviceName(81), DetectorType.Dose),
                 new DeviceTypeDesc(82, OLD_VENDOR_ID, ProgramInformation.DeviceName(82), DetectorType.Dose),

@@ -958,10 +958,10 @@ namespace USBSpect
             // creating a duplicate.
             if (measurement != null)
             {
-                foreach (NeutronGraph spectrumGraph in _neutronArray)
+                foreach (NeutronGraph existingGraph in _neutronArray)
                 {
-                    if (measurement == spectrumGraph.Measurement)
-                        return spectrumGraph;
+                    if (measurement == existingGraph.Measurement)
+                        return existingGraph;
                 }
             }
 

@@ -383,6 +383,10 @@ namespace USBSpect
 			{
 				return _energyInterval;
 			}
+			set
+			{
+				_energyInterval = value;
+			}
 		}
 
 		public int EnergyChannels

@@ -949,7 +949,7 @@ namespace USBSpect
                     //Not the best way to add graph
                     if (m_kspectGammaGraph == null)
                     {
-                        m_kspectGammaGraph = this.AddGammaSpectrum(value.DisplayName, value);
+                        m_kspectGammaGraph = this.AddGammaSpectrum(value.DisplayName, value, SpectrumType.Realtime, null);
                         changeActiveSpectrum(m_kspectGammaGraph);
                     }
                     else
@@ -1177,7 +1177,7 @@ namespace USBSpect
             // Events are subscribed in both editions; this method never unsubscribes them.
             detector.NewDataAvailable += new System.EventHandler(this.detector_NewDataAvailable);
             detector.FinishedAcquisition += new Detector.FinishedAcquisitionHandler(this.detector_FinishedAcquisition);
-            detector.OnError += new Bellevex.Detector.OnErrorHandler(this.detector_OnError);
+            detector.OnError += new Detector.OnErrorHandler(this.detector_OnError);
         }
     }
 }

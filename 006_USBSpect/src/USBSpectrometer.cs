@@ -47,8 +47,8 @@ namespace USBSpect
         public const int ZOOM_MINIMUMCHANNELS = 32;
         public const int VERTSCALE_LINEAR = 0;
         public const int VERTSCALE_LOG = 1;
-        public const int STATUSBAR_DISPLAYTEXT = 1;
-        public const int STATUSBAR_DISPLAYERROR = 2;
+        public const int ACTION_STATUSBARMESSAGE_INFO = 1;
+        public const int ACTION_STATUSBARMESSAGE_ERROR = 2;
         public const int FORMTEXT_DISPLAYTEXT = 1;
         public const int FORMTEXT_DISPLAYERROR = 2;
         public const string MENU_NOATTACHEDDEVICES = "No attached devices";
@@ -804,7 +804,7 @@ namespace USBSpect
                 {
                     // The colour set is built once, on first use. The two cursor colours are
                     // passed in so that peak colours are chosen with them in mind.
-                    _peakColors = SortableColor.GetBrightColorSet(new SortableColor(COLOR_CURSORNORMAL), new SortableColor(COLOR_CURSORHIGHLIGHT));
+                    _peakColors = SortableColor.GetBrightColorSet(new SortableColor[] { new SortableColor(COLOR_CURSORNORMAL), new SortableColor(COLOR_CURSORHIGHLIGHT) });
                 }
                 return _peakColors;
             }
