@@ -169,7 +169,7 @@ namespace USBSpect
 			if (sections.TryGetValue("$SPEC_REM", out lines))
 				spectrum.Description = string.Join(Environment.NewLine, lines);
 			if (sections.TryGetValue("$DATE_MEA", out lines) && lines.Count > 0)
-				spectrum.AcquisitionDate = DateTime.ParseExact(lines[0], SpeDateFormat, Inv);
+				spectrum.AcquisitionDate = DateTime.Parse(lines[0], Inv);
 			if (sections.TryGetValue("$MEAS_TIM", out lines) && lines.Count > 0)
 			{
 				double[] times = ParseNumbers(lines[0]);
@@ -226,9 +226,13 @@ namespace USBSpect
 					throw new NotSupportedException();
 				return null;
 			}
-			XElement measurement = root.Element(N42 + "RadMeasurement");
-			XElement spectrumElement = measurement.Element(N42 + "Spectrum");
-			double[] counts = ParseNumbers(spectrumElement.Element(N42 + "ChannelData").Value);
+			XElement spectrumElement = root.Elements(N42 + "RadMeasurement").Elements(N42 + "Spectrum").First();
+			XElement measurement = spectrumElement.Parent;
+			XElement channelData = spectrumElement.Element(N42 + "ChannelData");
+			double[] counts = ParseNumbers(channelData.Value);
+			if ((string)channelData.Attribute("compressionCode") == "CountedZeroes")
+				counts = counts.Select((c, i) => i > 0 && counts[i - 1] == 0 ? null : c == 0 ? new double[(int)counts[i + 1]] : new[] { c })
+					.Where(run => run != null).SelectMany(run => run).ToArray();
 			Spectrum spectrum = new Spectrum(counts.Length);
 			for (int i = 0; i < counts.Length; i++)
 				spectrum.eventCounts[i] = (long)counts[i];
