@@ -547,14 +547,22 @@ namespace USBSpect
 				{
 					AppSettings.Instance.DBInstanceName = "BellevexSQLLocalDB";
 					AppSettings.Instance.DBSetupVersion = 2;
+					Directory.CreateDirectory(Path.GetDirectoryName(dbFilePath));
 					File.Copy(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "DefaultDB.mdf"), dbFilePath);
 
-					FileSecurity fileSecurity = File.GetAccessControl(dbFilePath);
-					// Full control for everyone lets any Windows user on the machine open the
-					// shared database file.
-					FileSystemAccessRule accessRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
-					fileSecurity.AddAccessRule(accessRule);
-					File.SetAccessControl(dbFilePath, fileSecurity);
+					try
+					{
+						FileSecurity fileSecurity = File.GetAccessControl(dbFilePath);
+						// Full control for everyone lets any Windows user on the machine open the
+						// shared database file.
+						FileSystemAccessRule accessRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+						fileSecurity.AddAccessRule(accessRule);
+						File.SetAccessControl(dbFilePath, fileSecurity);
+					}
+					catch (PlatformNotSupportedException)
+					{
+						// No file ACLs on this system (Mono): the copy keeps the folder's permissions.
+					}
 
 					AppSettings.Instance.Save();
 				}
@@ -953,7 +961,14 @@ namespace USBSpect
 			UpdateXAxisModeSelection();
 			updateHorzScaleDataDisplay();
 
-			Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.AboveNormal;
+			try
+			{
+				Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.AboveNormal;
+			}
+			catch (Win32Exception)
+			{
+				// Raising the priority needs rights a user may not have (Linux); it runs at normal priority.
+			}
 			Thread.CurrentThread.Priority = ThreadPriority.Normal;
 			timerUpdate1.Interval = 100;
 
