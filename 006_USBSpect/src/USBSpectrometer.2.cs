@@ -406,10 +406,10 @@ namespace USBSpect
 
 		void DoseThumbnail_SaveClick(IThumbnail thumbnail)
 		{
-			if (thumbnail is USBSpect.Controls.NeutronThumbnail == false)
+			if (thumbnail is DoseThumbnail == false)
 				return;
 
-			var graph = (thumbnail as DoseThumbnail).MeasurementGraph;
+			((thumbnail as DoseThumbnail).MeasurementGraph as DoseGraph).SaveMeasurementToDB(false);
 		}
 
 		void DoseThumbnail_Clone(IThumbnail thumbnail)
@@ -417,7 +417,7 @@ namespace USBSpect
 			if (thumbnail is DoseThumbnail ==	 false)
 				return;
 
-			DoseGraph graph = (thumbnail as DoseThumbnail).MeasurementGraph;
+			DoseGraph graph = (thumbnail as DoseThumbnail).MeasurementGraph as DoseGraph;
 
 			CloneGraph(graph);
 		}

@@ -240,24 +240,7 @@ namespace USBSpect
             this.ribbonAppMenu.LeftPaneItems.Add(this.preferencesFileItem);
             this.ribbonAppMenu.LeftPaneItems.Add(this.ribbonSeparator5);
             this.ribbonAppMenu.LeftPaneItems.Add(this.exitFileItem);
-            this.ribbonAppMenu.Name = "ribbonAppMenu";
             this.ribbonAppMenu.Text = "File";
-            // 
-            // ribbonQat
-            // 
-            this.ribbonQat.Name = "ribbonQat";
-            // 
-            // ribbonConfigToolBar1
-            // 
-            this.ribbonConfigToolBar1.Name = "ribbonConfigToolBar1";
-            // 
-            // ribbonTopToolBar1
-            // 
-            this.ribbonTopToolBar1.Name = "ribbonTopToolBar1";
-            // 
-            // ribbonBottomToolBar1
-            // 
-            this.ribbonBottomToolBar1.Name = "ribbonBottomToolBar1";
             // 
             // openFileFileItem
             // 
