@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Spect.DotNet;
 using SpectDB;
 using USBSpect.Model;
 using Xunit;
@@ -177,6 +178,21 @@ namespace USBSpect.Tests
             Assert.Equal(1, found.ResolutionCalibration.GetNumPoints());
             Assert.Equal(0.07, fraction);
             Assert.Null(DeviceMgr.Instance.GetKnownDetector("SN-43"));
+        }
+
+        [Fact]
+        public void DeviceManagerReportsAConnectedDetector()
+        {
+            DeviceSpectrum added = null;
+            DeviceMgr.DeviceChangedHandler handler = (sender, device, isAdded) => { if (isAdded) added = device; };
+            DeviceMgr.Instance.DeviceChanged += handler;
+            DeviceMgr.Instance.Init(new[] { new DeviceTypeDesc(0, 1240, "GR1", DetectorType.SodiumIodide) }, null);
+            DeviceMgr.Instance.DeviceChanged -= handler;
+
+            Assert.NotNull(added);
+            Assert.Contains(added, DeviceMgr.Instance.ConnectedDevices);
+            Assert.Equal("GR1", DeviceMgr.Instance.GetDeviceDesc(added.ProductID, added.VendorID).Name);
+            Assert.Null(DeviceMgr.Instance.GetDetector(added));
         }
 
         [Fact]

@@ -69,13 +69,14 @@ namespace USBSpect
 
 		/// <summary>
 		/// Registers the supported device types and the resolution calibration for devices that
-		/// have no default of their own, then starts looking for devices: each one connected is
-		/// reported through DeviceChanged.
+		/// have no default of their own, reads the known detectors again with those types, then
+		/// starts looking for devices: each one connected is reported through DeviceChanged.
 		/// </summary>
 		public void Init(DeviceTypeDesc[] deviceTypes, ResolutionCalibration defaultResolutionCalibration)
 		{
 			_deviceTypes = deviceTypes ?? new DeviceTypeDesc[0];
 			_defaultResolutionCalibration = defaultResolutionCalibration;
+			_knownDetectors = null;
 			RefreshKnownDeviceList();
 			_spectMgr.Start();
 		}
