@@ -5,6 +5,7 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using renbelix.dotnet;
 using USBSpect.Model;
+using static USBSpect.Maths;
 
 namespace USBSpect
 {

@@ -254,6 +254,16 @@ namespace USBSpect.Model
         {
             item.DeleteFromDB(context);
         }
+
+        /// <summary>
+        /// The line nearest the energy (keV) within 1 keV, which allows for energies written with
+        /// fewer decimals; null when no line is that close.
+        /// </summary>
+        public MSEnergyLine Find(double energy)
+        {
+            MSEnergyLine nearest = this.OrderBy(x => Math.Abs(x.Energy - energy)).FirstOrDefault();
+            return (nearest != null && Math.Abs(nearest.Energy - energy) <= 1.0) ? nearest : null;
+        }
     }
 
     public class MSRadiationSource : RadiationSource, IDBCollectionObject<DBRadiationSource, System.Guid>
