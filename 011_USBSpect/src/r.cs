@@ -5,12 +5,12 @@ using System.ComponentModel;
 // ReSharper disable InconsistentNaming
 internal static class r
 {
-	internal static readonly PropertyChangedEventArgs ActivityEfficiency = new PropertyChangedEventArgs("ActivityEfficiency");
-	internal static readonly PropertyChangedEventArgs ActivityEfficiencyError = new PropertyChangedEventArgs("ActivityEfficiencyError");
 	/// <summary>
 	/// Each field caches one PropertyChangedEventArgs so raising PropertyChanged allocates nothing;
 	/// the string must match the property name exactly or bound controls will not refresh.
 	/// </summary>
+	internal static readonly PropertyChangedEventArgs ActivityEfficiency = new PropertyChangedEventArgs("ActivityEfficiency");
+	internal static readonly PropertyChangedEventArgs ActivityEfficiencyError = new PropertyChangedEventArgs("ActivityEfficiencyError");
 	internal static readonly PropertyChangedEventArgs AnsiCategory = new PropertyChangedEventArgs("AnsiCategory");
 	/// <summary>
 	/// One shared instance serves every object that raises this property, so these instances must
