@@ -1,79 +1,51 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using SpectDB;
+using System.Linq;
 
 namespace USBSpect
 {
     /// <summary>
-    /// The capture devices in the database, read on first use and found by hardware serial. A
-    /// device added here is saved to its row through its OnSave event.
+    /// The capture devices known to the database, looked up by id or by hardware serial.
     /// </summary>
-    public class CaptureDeviceCollection
+    public class CaptureDeviceCollection : DBCollectionBase<CaptureDevice, long, DBCaptureDevice>
     {
-        private List<CaptureDevice> _devices;
-
-        private List<CaptureDevice> Devices
+        protected override DBCaptureDevice GetDBObject(DBContext context, long id)
         {
-            get
-            {
-                if (_devices == null)
-                {
-                    _devices = new List<CaptureDevice>();
-                    using (DBContext context = DB.CreateContext())
-                    {
-                        foreach (DBCaptureDevice row in context.CaptureDevices.ToList())
-                        {
-                            CaptureDevice device = new CaptureDevice();
-                            device.LoadFromDB(context, row);
-                            Add(device);
-                        }
-                    }
-                }
-                return _devices;
-            }
+            return context.CaptureDevices.Where(x => x.DBId == id).SingleOrDefault();
+        }
+
+        protected override void AddDBObject(DBContext context, DBCaptureDevice dbObj)
+        {
+            context.CaptureDevices.InsertOnSubmit(dbObj);
+        }
+
+        protected override void DeleteDBObject(DBContext context, DBCaptureDevice dbObj)
+        {
+            context.CaptureDevices.DeleteOnSubmit(dbObj);
+        }
+
+        protected override long[] GetAllObjectIDs(DBContext context)
+        {
+            return context.CaptureDevices.Select(x => x.DBId).ToArray();
         }
 
         /// <summary>
-        /// Null when no device has the serial.
+        /// Null when no device, cached or stored, has this hardware serial.
         /// </summary>
         public CaptureDevice this[string hardwareSerial]
         {
-            get { return Devices.FirstOrDefault(d => string.Equals(d.HardwareSerial, hardwareSerial, StringComparison.OrdinalIgnoreCase)); }
-        }
-
-        public void Add(CaptureDevice device)
-        {
-            Devices.Add(device);
-            device.OnSave += Device_OnSave;
-        }
-
-        private void Device_OnSave(object sender, DBContext existingContext)
-        {
-            CaptureDevice device = (CaptureDevice)sender;
-            DBContext context = existingContext ?? DB.CreateContext();
-            try
+            get
             {
-                DBCaptureDevice row = context.CaptureDevices.FirstOrDefault(x => x.DBId == device.DBId);
-                if (row == null)
+                CaptureDevice device = _list.Cast<CaptureDevice>().FirstOrDefault(x => x.HardwareSerial == hardwareSerial);
+                if (device != null)
                 {
-                    row = new DBCaptureDevice();
-                    context.CaptureDevices.InsertOnSubmit(row);
+                    return device;
                 }
-                device.SaveToDB(context, row);
-            }
-            finally
-            {
-                if (existingContext == null)
-                    context.Dispose();
+                using (DBContext context = DB.CreateContext())
+                {
+                    long[] ids = context.CaptureDevices.Where(x => x.HardwareSerial == hardwareSerial).Select(x => x.DBId).ToArray();
+                    return ids.Length == 0 ? null : this[ids[0]];
+                }
             }
         }
-    }
-
-    /// <summary>
-    /// Kept by DBMgr beside the capture devices; nothing reads it yet.
-    /// </summary>
-    public class FluenceDataCollection
-    {
     }
 }
