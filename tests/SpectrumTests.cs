@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using SpectDB;
 using Xunit;
 
 namespace USBSpect.Tests
@@ -175,6 +177,58 @@ namespace USBSpect.Tests
                     // the peak's region is filled between the bounds
                     Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(plot.XToPix(3.5), plot.YToPix(10)).ToArgb());
                 }
+            }
+        }
+    }
+
+    [Collection("Database")]
+    public class SpectrumDBTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
+        public SpectrumDBTests()
+        {
+            Directory.CreateDirectory(_folder);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), Path.Combine(_folder, "DB.mdf"));
+            DB.SupportedDBVersion = 21;
+            DB.ConnectionString = "Data Source=(LocalDb)\\BellevexSQLLocalDB; AttachDBFilename=" + Path.Combine(_folder, "DB.mdf") + "; Integrated Security=SSPI;";
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void SpectrumAndAggregateSavedToTheDatabaseLoadBack()
+        {
+            Spectrum s = new Spectrum(5) { Name = "x", RealTime = 10, LiveTime = 9 };
+            new long[] { 1, 2, 30, 4, 5 }.CopyTo(s.eventCounts, 0);
+            s.energyCalib.MakeLinear(1, 2);
+            s.ResolutionCalibration.AddPoint(662, 0.07);
+            s.NeutronSummarys.Add(new NeutronSummary { NeutronDetectorSerial = "n1", DetectorType = "He3", MeasuredCounts = 7 });
+            s.SaveSpectrumToDB(false);
+            Spectrum sum = new Spectrum(5) { Name = "sum" };
+            sum.AddAggregationInput(s);
+            sum.SaveSpectrumToDB(true);
+
+            using (DBContext context = DB.CreateContext())
+            {
+                Spectrum loaded = Spectrum.LoadSpectrum(context, context.GetMeasurement(s.DBId), new Dictionary<long, Spectrum>());
+                Assert.Equal(s.eventCounts, loaded.eventCounts);
+                Assert.Equal(9, loaded.LiveTime);
+                Assert.Equal(3, loaded.energyCalib.ToEnergy(1), 6);
+                Assert.Equal(1, loaded.ResolutionCalibration.GetNumPoints());
+                Assert.Equal(7, loaded.NeutronSummarys.Single().MeasuredCounts);
+
+                Spectrum loadedSum = Spectrum.LoadSpectrum(context, context.GetMeasurement(sum.DBId), new Dictionary<long, Spectrum>());
+                Assert.Equal(SpectrumType.Aggregate, loadedSum.SpectrumType);
+                Assert.Equal(s.DBId, loadedSum.AggregationInputs.Single().DBId);
+                Assert.Equal(s.eventCounts, loadedSum.eventCounts);
+
+                loaded.SaveSpectrumToDB(context, false);
+                Assert.Equal(s.DBId, loaded.DBId);
+                Assert.Equal(2, context.Measurements.Count());
             }
         }
     }
