@@ -10,6 +10,9 @@ namespace USBSpect
     public class RadiationSource : IUserEditable, INamedItem, IComparable<RadiationSource>, IComparable, IEquatable<RadiationSource>,
         INotifyPropertyChanged
     {      
+        protected static readonly PropertyChangedEventArgs ps_DBId = r.DBId;
+        protected static readonly PropertyChangedEventArgs ps_Uncategorised = new PropertyChangedEventArgs("Uncategorised");
+
         #region Fields
 
         string name;
@@ -24,8 +27,6 @@ namespace USBSpect
         bool isNobleGas;
         bool isCustom;
         DateTime modified;
-        protected static readonly PropertyChangedEventArgs ps_DBId = r.DBId;
-        protected static readonly PropertyChangedEventArgs ps_Uncategorised = new PropertyChangedEventArgs("Uncategorised");
         #endregion // Fields
 
         #region INotifyPropertyChanged members
