@@ -34,14 +34,14 @@ namespace USBSpect
         public double Energy { get { return energy; } set { Set(ref energy, value, r.Energy); } }
 
         /// <summary>
-        /// Emissions per 100 decays (%)
+        /// Emissions per decay (a fraction, 0.851 for 662 keV of Cs-137)
         /// </summary>
         public double Intensity { get { return intensity; } set { if (Set(ref intensity, value, r.Intensity)) OnPropertyChanged(r.EmissionProbability); } }
 
         /// <summary>
-        /// Emissions per decay, the intensity as a fraction
+        /// The probability of this emission per decay: the intensity
         /// </summary>
-        public double EmissionProbability { get { return intensity / 100.0; } }
+        public double EmissionProbability { get { return intensity; } }
 
         public double RelativeIntensity { get { return relativeIntensity; } set { Set(ref relativeIntensity, value, r.RelativeIntensity); } }
         public double Background { get { return background; } set { Set(ref background, value, r.Background); } }
