@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Spect.DotNet;
 using SpectDB;
 using USBSpect.Model;
 using Xunit;
@@ -30,7 +31,7 @@ namespace USBSpect.Tests
             RadiationSourceDB.Instance.Load();
 
             _cs137 = new MSRadiationSource { DBId = Guid.NewGuid(), Name = "Cs-137", Element = "Cs", AtomicMass = 137, HalfLife = 9.49e8 };
-            _line = new MSEnergyLine { DBId = Guid.NewGuid(), Energy = 661.657, Intensity = 85.1, RelativeIntensity = 100 };
+            _line = new MSEnergyLine { DBId = Guid.NewGuid(), Energy = 661.657, Intensity = 0.851, RelativeIntensity = 100 };
             _cs137.EnergyLines.Add(_line);
             RadiationSourceDB.Instance.RadiationSources.Add(_cs137);
         }
@@ -177,6 +178,21 @@ namespace USBSpect.Tests
             Assert.Equal(1, found.ResolutionCalibration.GetNumPoints());
             Assert.Equal(0.07, fraction);
             Assert.Null(DeviceMgr.Instance.GetKnownDetector("SN-43"));
+        }
+
+        [Fact]
+        public void DeviceManagerReportsAConnectedDetector()
+        {
+            DeviceSpectrum added = null;
+            DeviceMgr.DeviceChangedHandler handler = (sender, device, isAdded) => { if (isAdded) added = device; };
+            DeviceMgr.Instance.DeviceChanged += handler;
+            DeviceMgr.Instance.Init(new[] { new DeviceTypeDesc(0, 1240, "GR1", DetectorType.SodiumIodide) }, null);
+            DeviceMgr.Instance.DeviceChanged -= handler;
+
+            Assert.NotNull(added);
+            Assert.Contains(added, DeviceMgr.Instance.ConnectedDevices);
+            Assert.Equal("GR1", DeviceMgr.Instance.GetDeviceDesc(added.ProductID, added.VendorID).Name);
+            Assert.Null(DeviceMgr.Instance.GetDetector(added));
         }
 
         [Fact]
