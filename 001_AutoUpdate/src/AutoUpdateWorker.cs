@@ -67,6 +67,7 @@ namespace AutoUpdate
         /// <returns>UpdateErrorCode object with the result of the check</returns>
         private UpdateErrorCode CheckForUpdates()
         {
+            UpdateDetails = null;
             string remotePath = Path.Combine(Settings.UpdateUrl, "AutoUpdate.xml");
             string newXML = ReadRemoteFile(remotePath);
 
@@ -227,11 +228,13 @@ namespace AutoUpdate
             {
                 while ((fs.Position + buffer.Length) < UpdateDetails.CrcSize)
                 {
-                    fs.Read(buffer, 0, buffer.Length);
+                    if (fs.Read(buffer, 0, buffer.Length) < buffer.Length)
+                        return false;
                     crc.TransformBlock(buffer, 0, 4096, buffer, 0);
                 }
                 int remainder = (UpdateDetails.CrcSize - (int)fs.Position);
-                fs.Read(buffer, 0, remainder);
+                if (fs.Read(buffer, 0, remainder) < remainder)
+                    return false;
                 crc.TransformFinalBlock(buffer, 0, remainder);
             }
 

@@ -148,6 +148,7 @@ namespace AutoUpdate
                 UpdateUrl = "https://www.bellevex.example/updates/";
                 LastCheckTime = DateTime.MinValue;
                 LastInstalledVersion = new VersionNumber(0, 0, 0, 0);
+                LastCheckedVersion = new VersionNumber(0, 0, 0, 0);
             }
 
             return false;
