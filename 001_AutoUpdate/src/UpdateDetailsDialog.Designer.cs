@@ -68,6 +68,7 @@ namespace AutoUpdate
             this.textBoxChanges.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.textBoxChanges.Size = new System.Drawing.Size(407, 150);
             this.textBoxChanges.TabIndex = 2;
+            this.textBoxChanges.TabStop = false;
             // 
             // labelNotes
             // 

@@ -9,7 +9,8 @@ class Setup
 {
     static void Main()
     {
-        string directory = AppDomain.CurrentDomain.BaseDirectory;
+        // started as "...\\installer\\setup.exe": Mono keeps the backslashes in the path
+        string directory = Path.GetDirectoryName(typeof(Setup).Assembly.Location.Replace('\\', Path.DirectorySeparatorChar));
         Console.WriteLine("Update installer for version {0}, unpacked in {1}:", File.ReadAllText(Path.Combine(directory, "version.txt")).Trim(), directory);
         foreach (string file in Directory.GetFiles(directory))
         {
