@@ -104,7 +104,7 @@ namespace SQLInstaller
 
             if ((exitCode & unchecked((int)0x80000000)) != 0)
                 success = false;
-            if ((exitCode & 0x00FF0000) != 0)
+            if ((exitCode & 0x00FF0000) != 0 || (exitCode > 0 && exitCode <= 0xFF))
                 success = false;
 
             if (!success)
@@ -150,7 +150,7 @@ namespace SQLInstaller
 
             if ((exitCode & unchecked((int)0x80000000)) != 0)
                 success = false;
-            if ((exitCode & 0x00FF0000) != 0)
+            if ((exitCode & 0x00FF0000) != 0 || (exitCode > 0 && exitCode <= 0xFF))
                 success = false;
 
             if (!success)
