@@ -241,13 +241,13 @@ namespace SQLInstaller
                 {
                     SettingsFile sf = new SettingsFile();
 
-                    SqlConnection conn = new SqlConnection($"Server={sf.InstanceName};Database=master;trusted_connection=true;");
+                    SqlLocalDb.LocalDbConnection conn = new SqlLocalDb.LocalDbConnection($"Server={sf.InstanceName};Database=master;trusted_connection=true;");
 
                     conn.Open();
 
                     string qry = "exec sys.sp_detach_db @dbname";
 
-                    var sqlCmd = new SqlCommand(qry, conn);
+                    var sqlCmd = new SqlLocalDb.LocalDbCommand(qry, conn);
                     sqlCmd.Parameters.AddWithValue("@dbname", DBName);
                     var results = sqlCmd.ExecuteNonQuery();
 

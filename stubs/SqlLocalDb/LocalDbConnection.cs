@@ -18,14 +18,15 @@ namespace SqlLocalDb
         private string _connectionString;
 
         /// <summary>
-        /// Takes the LocalDB connection string; only its AttachDBFilename is used.
+        /// Takes the LocalDB connection string; only its AttachDBFilename is used, or without one
+        /// the instance's master database (Database=master).
         /// </summary>
         public LocalDbConnection(string connectionString)
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             object file;
             if (!builder.TryGetValue("AttachDBFilename", out file) || string.IsNullOrWhiteSpace((string)file))
-                throw new ArgumentException("The connection string names no AttachDBFilename.");
+                file = MasterDatabase.FileOf(builder);
             // The caller sees several readers allowed at once, which SQLite supports on one
             // connection.
             builder["MultipleActiveResultSets"] = "true";
@@ -72,6 +73,7 @@ namespace SqlLocalDb
                 cmd.CommandText = "PRAGMA foreign_keys = ON";
                 cmd.ExecuteNonQuery();
             }
+            MasterDatabase.Attach(_connectionString, _inner);
         }
 
         public override void Close() => _inner.Close();
@@ -127,6 +129,10 @@ namespace SqlLocalDb
         private LocalDbConnection _connection;
         private LocalDbTransaction _transaction;
 
+        public LocalDbCommand(string commandText, LocalDbConnection connection) : this(connection, connection.Inner.CreateCommand()) => CommandText = commandText;
+
+        public new SqliteParameterCollection Parameters => _inner.Parameters;
+
         internal LocalDbCommand(LocalDbConnection connection, SqliteCommand inner)
         {
             _connection = connection;
@@ -139,6 +145,7 @@ namespace SqlLocalDb
         /// </summary>
         internal static string Rewrite(string sql)
         {
+            sql = MasterDatabase.Rewrite(sql);
             Match m = Top.Match(sql);
             if (m.Success)
                 return "SELECT " + sql.Substring(m.Length) + " LIMIT " + m.Groups[1].Value;

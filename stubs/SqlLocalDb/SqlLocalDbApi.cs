@@ -19,7 +19,7 @@ namespace MartinCostello.SqlLocalDb
     /// </summary>
     public class SqlLocalDbApi : IDisposable
     {
-        private static readonly string RecordsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SqlLocalDb", "instances.txt");
+        internal static readonly string RecordsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SqlLocalDb", "instances.txt");
 
         private static List<string[]> ReadRecords()
         {
@@ -61,11 +61,21 @@ namespace MartinCostello.SqlLocalDb
 
         public void StartInstance(string instanceName)
         {
+            SetRunning(instanceName, "1");
+        }
+
+        public void StopInstance(string instanceName)
+        {
+            SetRunning(instanceName, "0");
+        }
+
+        private static void SetRunning(string instanceName, string running)
+        {
             var records = ReadRecords();
             var record = Find(records, instanceName);
             if (record == null)
                 throw new InvalidOperationException(string.Format("The SQL LocalDB instance '{0}' does not exist.", instanceName));
-            record[2] = "1";
+            record[2] = running;
             WriteRecords(records);
         }
 
