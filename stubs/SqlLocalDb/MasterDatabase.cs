@@ -1,8 +1,9 @@
 // Stand-in for the master database of a LocalDB / SQL Server instance, as far as the programs use
 // it: the databases attached to the instance. Each instance's master is a SQLite file beside the
-// instance records. Opening a database file through AttachDBFilename attaches it under the
-// connection's Database name (else its path, as SQL Server names it); "exec sys.sp_detach_db"
-// detaches it again and fails, as on the server, when no database of that name is attached.
+// instance records. Opening a database file through AttachDBFilename with a Database name attaches
+// it under that name (a file opened without one, as the program opens its own, is left out);
+// "exec sys.sp_detach_db" detaches it again and fails, as on the server, when no database of that
+// name is attached.
 using System;
 using System.Data.Common;
 using System.IO;
@@ -81,14 +82,15 @@ END;";
         }
 
         /// <summary>
-        /// Records the database file just opened as attached to the instance, when the instance
-        /// exists and the connection is not to master itself.
+        /// Records the database file just opened as attached to the instance under the connection's
+        /// Database name, when both are named and the instance exists.
         /// </summary>
         internal static void Attach(string connectionString, SqliteConnection database)
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             string instance = InstanceName(builder);
-            if (!builder.ContainsKey("AttachDBFilename") || instance == null)
+            object name;
+            if (!builder.ContainsKey("AttachDBFilename") || instance == null || (!builder.TryGetValue("Database", out name) && !builder.TryGetValue("Initial Catalog", out name)))
                 return;
             using (var api = new SqlLocalDbApi())
             {
@@ -96,9 +98,6 @@ END;";
                     return;
             }
             string file = new SqliteConnectionStringBuilder(database.ConnectionString).DataSource;
-            object name;
-            if (!builder.TryGetValue("Database", out name) && !builder.TryGetValue("Initial Catalog", out name))
-                name = file;
             using (var master = new SqliteConnection(string.Format("Data Source={0}", FileOf(new DbConnectionStringBuilder { ["Data Source"] = instance, ["Database"] = "master" }))))
             {
                 master.Open();
