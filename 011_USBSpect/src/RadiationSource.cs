@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using RadiationSourceChangedArgs = r;
 
 namespace USBSpect
 {
@@ -9,6 +10,9 @@ namespace USBSpect
     public class RadiationSource : IUserEditable, INamedItem, IComparable<RadiationSource>, IComparable, IEquatable<RadiationSource>,
         INotifyPropertyChanged
     {      
+        protected static readonly PropertyChangedEventArgs ps_DBId = r.DBId;
+        protected static readonly PropertyChangedEventArgs ps_Uncategorised = new PropertyChangedEventArgs("Uncategorised");
+
         #region Fields
 
         string name;
