@@ -104,7 +104,7 @@ namespace SQLInstaller
 
             if ((exitCode & unchecked((int)0x80000000)) != 0)
                 success = false;
-            if ((exitCode & 0x00FF0000) != 0)
+            if ((exitCode & 0x00FF0000) != 0 || (exitCode > 0 && exitCode <= 0xFF))
                 success = false;
 
             if (!success)
@@ -150,7 +150,7 @@ namespace SQLInstaller
 
             if ((exitCode & unchecked((int)0x80000000)) != 0)
                 success = false;
-            if ((exitCode & 0x00FF0000) != 0)
+            if ((exitCode & 0x00FF0000) != 0 || (exitCode > 0 && exitCode <= 0xFF))
                 success = false;
 
             if (!success)
@@ -241,13 +241,13 @@ namespace SQLInstaller
                 {
                     SettingsFile sf = new SettingsFile();
 
-                    SqlConnection conn = new SqlConnection($"Server={sf.InstanceName};Database=master;trusted_connection=true;");
+                    SqlLocalDb.LocalDbConnection conn = new SqlLocalDb.LocalDbConnection($"Server={sf.InstanceName};Database=master;trusted_connection=true;");
 
                     conn.Open();
 
                     string qry = "exec sys.sp_detach_db @dbname";
 
-                    var sqlCmd = new SqlCommand(qry, conn);
+                    var sqlCmd = new SqlLocalDb.LocalDbCommand(qry, conn);
                     sqlCmd.Parameters.AddWithValue("@dbname", DBName);
                     var results = sqlCmd.ExecuteNonQuery();
 
