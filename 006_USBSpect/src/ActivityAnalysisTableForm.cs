@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Text;
 
-using USBSpect.UI;
 using USBSpect.Controls;
 
 namespace USBSpect

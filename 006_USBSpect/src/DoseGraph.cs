@@ -43,6 +43,12 @@ namespace USBSpect
 			get { return Measurement.LiveTime; }
 		}
 
+		protected override void OnDetectorChanged(Detector previousDetector, Detector newDetector)
+		{
+			if (newDetector != null)
+				Measurement.DetectorID = newDetector.DBId;
+		}
+
 		private void Measurement_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == "Name")
@@ -52,7 +58,7 @@ namespace USBSpect
 		/// <summary>
 		/// Saves the measurement, under newName when given; false when the save failed.
 		/// </summary>
-		public bool SaveMeasurementToDB(bool saveAsNew, string newName = null)
+		public bool SaveMeasurementToDB(bool saveAsNew = false, string newName = null)
 		{
 			if (!string.IsNullOrWhiteSpace(newName))
 				Measurement.Name = newName.Trim();

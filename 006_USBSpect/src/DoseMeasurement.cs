@@ -74,6 +74,7 @@ namespace USBSpect
 		public DateTime AcquisitionDate { get; set; }
 		public DateTime Date { get; set; }
 		public CaptureDevice CaptureDevice { get; set; }
+		public long DetectorID { get; set; } = -1;
 
 		public DoseMeasurement()
 		{

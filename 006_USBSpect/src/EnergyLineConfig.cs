@@ -100,6 +100,14 @@ namespace USBSpect
             get { return !Selected && string.IsNullOrEmpty(UserText) && !HideText && !HideRoi && RoiBeginOffset == 0 && RoiEndOffset == 0; }
         }
 
+        /// <summary>
+        /// The line passes the analysis filter (false while the line is not in the library).
+        /// </summary>
+        public bool IncludeInAnalysis(AnalysisFilter analysisFilter)
+        {
+            return EnergyLine != null && EnergyLine.IncludeInAnalysis(analysisFilter);
+        }
+
         public void SetToDefaults()
         {
             Selected = false;

@@ -5,11 +5,7 @@ using C1.C1Report;
 using C1.Win.C1Preview;
 using SpectDB;
 using System.IO;
-using USBSpect.Analysis;
 using System.Collections.Generic;
-using USBSpect.ActivityAnalysis;
-using USBSpect.RNID;
-using USBSpect.NeutronReport;
 
 namespace USBSpect
 {
@@ -476,6 +472,22 @@ namespace USBSpect
             }
 
             subReport.DataSource.Recordset = table;
+        }
+
+        private void FillInLocation(C1Report c1Report, Spectrum spectrum)
+        {
+            c1Report.Fields["Latitude"].Text = spectrum.GpsLatitude.ToString("0.000000");
+            c1Report.Fields["Longitude"].Text = spectrum.GpsLongitude.ToString("0.000000");
+
+            // Without a stored file the location image field is left without a picture.
+            using (DBContext db = DB.CreateContext())
+            {
+                var data = db.GetFile(spectrum.LocationImageID);
+                if (data != null)
+                {
+                    c1Report.Fields["LocationImage"].Picture = new System.Drawing.Bitmap(new System.IO.MemoryStream(data));
+                }
+            }
         }
 
         private void FillInRadBar(C1Report c1Report,Spectrum spectrum)

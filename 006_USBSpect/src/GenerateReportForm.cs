@@ -528,6 +528,30 @@ namespace USBSpect
 			pdf.LineBreak ();
 		}
 
+        void WriteLocation( PDFWriter pdf, Spectrum spectrum ) {
+            pdf.SetColumns("100%");
+            pdf.AddText("Location:", PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
+            pdf.LineBreak();
+            pdf.AddText(String.Format("Latitude: {0:0.000000}  Longitude: {1:0.000000}", spectrum.GpsLatitude, spectrum.GpsLongitude),
+                PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
+            pdf.LineBreak();
+
+            // -1 marks a measurement with no location image; only the coordinates are written.
+            if ( spectrum.LocationImageID == -1 )
+                return;
+            byte[] bytes;
+            using ( var db = SpectDB.DB.CreateContext() ) {
+                bytes = db.GetFile(spectrum.LocationImageID);
+            }
+            if ( bytes == null )
+                return;
+            string imgTempFilePath = Path.Combine (Path.GetTempPath (), "location.jpg");
+            File.WriteAllBytes (imgTempFilePath, bytes);
+            pdf.AddJpeg(imgTempFilePath, PDF_TextAlignment.PDF_TEXTALIGN_CENTER);
+            _tempFilePaths.Add(imgTempFilePath);
+            pdf.LineBreak();
+        }
+
         void WriteRadBar( PDFWriter pdf, Spectrum spectrum ) {
             // -1 marks a measurement with no RadBar image, and nothing is written.
             if ( spectrum.RadBarImageFileID == -1 )

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Spect.DotNet;
 
 namespace USBSpect
 {

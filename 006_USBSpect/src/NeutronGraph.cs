@@ -74,7 +74,7 @@ namespace USBSpect
 		/// <summary>
 		/// Saves the measurement, under newName when given; false when the save failed.
 		/// </summary>
-		public bool SaveMeasurementToDB(bool saveAsNew, string newName = null)
+		public bool SaveMeasurementToDB(bool saveAsNew = false, string newName = null)
 		{
 			if (!string.IsNullOrWhiteSpace(newName))
 				Measurement.Name = newName.Trim();

@@ -21,7 +21,7 @@ namespace USBSpect.Controls
         {
             lstConfigurations.Items.Clear();
 
-            var favourites = new Utils.EfficiencyFavouritesCollection();
+            var favourites = new EfficiencyFavouritesCollection();
             favourites.Refresh();
 
             // The list box is Sorted, so items are ordered by their display text, not by
@@ -32,7 +32,7 @@ namespace USBSpect.Controls
 
         private void renameButton_Click(object sender, EventArgs e)
         {
-            var selectedfavorite = lstConfigurations.SelectedItem as USBSpect.Utils.EfficiencyCalibration;
+            var selectedfavorite = lstConfigurations.SelectedItem as EfficiencyCalibration;
             var frmRename = new USBSpect.Controls.FavouriteEfficiencyCalibrationNameForm();
             frmRename.ConfigName = selectedfavorite.DisplayName;
             if (frmRename.ShowDialog() == DialogResult.OK)
@@ -49,7 +49,7 @@ namespace USBSpect.Controls
             if (lstConfigurations.SelectedItem == null)
                 return;
 
-            var selectedfavorite = lstConfigurations.SelectedItem as USBSpect.Utils.EfficiencyCalibration;
+            var selectedfavorite = lstConfigurations.SelectedItem as EfficiencyCalibration;
             if (MessageBox.Show(string.Format("Are you sure you wish to remove '{0}' from your favourites?", selectedfavorite.DisplayName)
                 ,"Confirm?"
                 ,MessageBoxButtons.YesNo
@@ -69,7 +69,7 @@ namespace USBSpect.Controls
         /// </summary>
         private void lstConfigurations_SelectedValueChanged(object sender, EventArgs e)
         {
-            bool available = (lstConfigurations.SelectedItem as USBSpect.Utils.EfficiencyCalibration) != null;
+            bool available = (lstConfigurations.SelectedItem as EfficiencyCalibration) != null;
             removeButton.Enabled = available;
             renameButton.Enabled = available;
         }

@@ -1,7 +1,5 @@
 using USBSpect.Controls;
 using USBSpect.Properties;
-using USBSpect.Spectrum;
-using USBSpect.Spectrum.Gamma;
 using USBSpect;
 
 namespace USBSpect.Controls

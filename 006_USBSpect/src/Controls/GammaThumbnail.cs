@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using USBSpect.Controls;
 using USBSpect.Properties;
-using USBSpect.Spectrum;
-using USBSpect.Spectrum.Gamma;
 using USBSpect;
 
 namespace USBSpect.Controls
