@@ -592,7 +592,8 @@ namespace USBSpect
 			// 
 			// imageListTree
 			// 
-			this.imageListTree.ImageStream = (ImageListStreamer)resources.GetObject("imageListTree.ImageStream");
+			// The tree image is kept as a bitmap: Mono reads no serialized image list stream.
+			this.imageListTree.Images.Add((Image)resources.GetObject("imageListTree.Images"));
 			this.imageListTree.TransparentColor = Color.Transparent;
 			this.imageListTree.Images.SetKeyName(0, "favorite-16.png");
 			// 
