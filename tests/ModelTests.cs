@@ -22,13 +22,7 @@ namespace USBSpect.Tests
 
         public ModelTests()
         {
-            Directory.CreateDirectory(Path.Combine(_folder, "Bellevex"));
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), Path.Combine(_folder, "Bellevex", "BellevexDB.mdf"));
-            DB.SupportedDBVersion = 21;
-            DB.DatabaseName = "BellevexDB";
-            DB.ConnectionString = string.Format("Data Source=(LocalDb)\\BellevexSQLLocalDB; AttachDBFilename={0}\\bellevex\\BellevexDB.mdf; Integrated Security=SSPI;Connection Timeout=60;", _folder);
-            DB.Init(false);
-            RadiationSourceDB.Instance.Load();
+            TestDatabase.Create(_folder);
 
             _cs137 = new MSRadiationSource { DBId = Guid.NewGuid(), Name = "Cs-137", Element = "Cs", AtomicMass = 137, HalfLife = 9.49e8 };
             _line = new MSEnergyLine { DBId = Guid.NewGuid(), Energy = 661.657, Intensity = 0.851, RelativeIntensity = 100 };

@@ -25,13 +25,7 @@ namespace USBSpect.Tests
 
 		public WindowTests()
 		{
-			Directory.CreateDirectory(Path.Combine(_folder, "Bellevex"));
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), Path.Combine(_folder, "Bellevex", "BellevexDB.mdf"));
-			DB.SupportedDBVersion = 21;
-			DB.DatabaseName = "BellevexDB";
-			DB.ConnectionString = string.Format("Data Source=(LocalDb)\\BellevexSQLLocalDB; AttachDBFilename={0}\\bellevex\\BellevexDB.mdf; Integrated Security=SSPI;Connection Timeout=60;", _folder);
-			DB.Init(false);
-			RadiationSourceDB.Instance.Load();
+			TestDatabase.Create(_folder);
 		}
 
 		public void Dispose()
