@@ -163,6 +163,8 @@ namespace USBSpect
 		public DeviceTypeDesc GetDeviceDesc(int productID, int vendorID)
 		{
 			DeviceTypeDesc desc = _deviceTypes.FirstOrDefault(x => x.ProductID == productID && x.VendorID == vendorID);
+			if (desc == null && Enum.IsDefined(typeof(DeviceId), productID))
+				return GetDeviceDesc((DeviceId)productID);
 			return desc ?? new DeviceTypeDesc(productID, vendorID, ProgramInformation.DeviceName(productID), DetectorType.Gamma);
 		}
 

@@ -74,10 +74,15 @@ namespace USBSpect
 		public DateTime AcquisitionDate { get; set; }
 		public DateTime Date { get; set; }
 		public CaptureDevice CaptureDevice { get; set; }
+		/// <summary>
+		/// The Detectors row of the detector that measured it, or -1.
+		/// </summary>
+		public long DetectorID { get; set; }
 
 		public DoseMeasurement()
 		{
 			DBId = -1;
+			DetectorID = -1;
 			Date = DateTime.Now;
 			AcquisitionDate = Date;
 		}
