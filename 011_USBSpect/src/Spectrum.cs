@@ -356,7 +356,7 @@ namespace USBSpect
 		/// Analyses the peak of an energy line in the spectrum's energy bins (Transformation).
 		/// The region is roiWidth keV about the line's energy, moved by the offsets, with
 		/// background windows of the given widths (keV) on each side. The net counts over the
-		/// background line, the centroid, the widths at half and at 1/fwnmN of the maximum, and the
+		/// background line, the centroid, the widths at half and at fwnmN (a fraction) of the maximum, and the
 		/// limits follow; the peak counts as detected when the net counts pass the critical limit
 		/// (kCritical standard deviations of the background). A detected peak gets confidence limits
 		/// of kConfidence standard deviations about the net counts, an undetected one an upper limit
@@ -411,7 +411,7 @@ namespace USBSpect
 				analysis.PeakWidthRegionLowEnergy = cal.ToEnergy(x0 + 0.5);
 				analysis.PeakWidthRegionHighEnergy = cal.ToEnergy(x1 + 0.5);
 			}
-			if (fwnmN > 0 && Maths.FindWidthAtProportionOfMaximum(netPoints, 1 / fwnmN, out xmax, out ymax, out x0, out x1))
+			if (fwnmN > 0 && Maths.FindWidthAtProportionOfMaximum(netPoints, fwnmN, out xmax, out ymax, out x0, out x1))
 				analysis.Fwnm = cal.ChannelRangeToEnergy(x0, x1);
 			analysis.FwRatio = analysis.Fwhm > 0 ? analysis.Fwnm / analysis.Fwhm : 0;
 
