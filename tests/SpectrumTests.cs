@@ -108,15 +108,16 @@ namespace USBSpect.Tests
             s.Transformation.EnergyCal.MakeLinear(0, 1);
 
             EnergyLineAnalysis peak = new EnergyLineAnalysis(new EnergyLine() { Energy = 662 });
-            s.spectrumROIAnalysis(peak, 6 * sigma, 8, 8, 0, 0, 10, 1.645, 2.326, 1.96);
+            s.spectrumROIAnalysis(peak, 6 * sigma, 8, 8, 0, 0, 0.1, 1.645, 2.326, 1.96);
             Assert.True(peak.PeakDetected);
             Assert.InRange(peak.NetCount, area * 0.97, area * 1.01);
             Assert.Equal(662, peak.Centroid, 0);
             Assert.Equal(2.3548 * sigma, peak.Fwhm, 0);
+            Assert.Equal(Math.Sqrt(Math.Log(10) / Math.Log(2)), peak.FwRatio, 1);
             Assert.InRange(peak.UpperConfidenceLimit - peak.NetCount, 1.96 * Math.Sqrt(peak.GrossCount), 1.96 * Math.Sqrt(2 * peak.GrossCount));
 
             EnergyLineAnalysis none = new EnergyLineAnalysis(new EnergyLine() { Energy = 300 });
-            s.spectrumROIAnalysis(none, 6 * sigma, 8, 8, 0, 0, 10, 1.645, 2.326, 1.96);
+            s.spectrumROIAnalysis(none, 6 * sigma, 8, 8, 0, 0, 0.1, 1.645, 2.326, 1.96);
             Assert.False(none.PeakDetected);
             Assert.True(none.UpperConfidenceLimit > none.CriticalLimit);
         }
