@@ -456,6 +456,54 @@ namespace USBSpect
 		}
 
 		/// <summary>
+		/// Analyses a region of background bins, peak and background bins (as GetROI extracts it).
+		/// grossCounts are the peak bins' counts, netCounts those less the background line, and
+		/// totalCounts the whole region's. The peak energy is the net centroid, as energyOffset +
+		/// energyGain × bin within the region (a zero gain gives the bin); the errors are one
+		/// standard deviation. roiStatus is 1 when the region holds peak bins (else 0) and the other
+		/// results then 0; lightLevelStatus is 1 when the net counts lie above minimumNetCounts and,
+		/// if maximumNetCounts is above 0, below it. knownCounts is the net counts over its error.
+		/// </summary>
+		public static void spectrumROIAnalysis(double[] roi, BackgroundBins bins, double energyOffset, double energyGain, double minimumNetCounts, double maximumNetCounts,
+			out double grossCounts, out double netCounts, out double peakEnergy, out double peakCountsFromROI, out double totalCounts,
+			out double peakEnergyError, out double grossCountsError, out double netCountsError, out double roiStatus, out double lightLevelStatus,
+			out double netCounts95Plus, out double netCounts95Minus, out double knownCounts, out double knownCountsError)
+		{
+			double background, slope;
+			BackgroundAnalysis(roi, bins, out grossCounts, out netCounts, out background, out slope);
+			int left = bins.IsDisabled ? 0 : Math.Max(bins.LeftBackground, 0);
+			int peakBins = roi.Length - left - (bins.IsDisabled ? 0 : Math.Max(bins.RightBackground, 0));
+			totalCounts = roi.Sum();
+			peakCountsFromROI = grossCounts;
+			roiStatus = peakBins > 0 ? 1 : 0;
+			peakEnergy = peakEnergyError = 0;
+			if (peakBins > 0)
+			{
+				double weight = 0, sum = 0, sumSquares = 0;
+				for (int i = 0; i < peakBins; i++)
+				{
+					double w = Math.Max(roi[left + i] - (netCounts == grossCounts ? 0 : background / peakBins + slope * (i - (peakBins - 1) / 2.0)), 0);
+					weight += w;
+					sum += w * i;
+					sumSquares += w * i * i;
+				}
+				double centroid = weight > 0 ? sum / weight : (peakBins - 1) / 2.0;
+				double spread = weight > 0 ? Math.Sqrt(Math.Max(sumSquares / weight - centroid * centroid, 0) / weight) : 0;
+				double gain = energyGain != 0 ? energyGain : 1;
+				peakEnergy = energyOffset + gain * (left + centroid);
+				peakEnergyError = Math.Abs(gain) * spread;
+			}
+			grossCountsError = Math.Sqrt(Math.Max(grossCounts, 0));
+			double sigma = ConfidenceLimit(1, grossCounts, netCounts, roi.Length - 1, bins);
+			netCountsError = sigma;
+			netCounts95Plus = netCounts + 1.96 * sigma;
+			netCounts95Minus = netCounts - 1.96 * sigma;
+			knownCounts = sigma > 0 ? netCounts / sigma : 0;
+			knownCountsError = 1;
+			lightLevelStatus = netCounts > minimumNetCounts && (maximumNetCounts <= 0 || netCounts < maximumNetCounts) ? 1 : 0;
+		}
+
+		/// <summary>
 		/// kα times the standard deviation of the net counts: the gross counts' own variance plus
 		/// the background's, which was estimated from the background bins and scaled to the peak.
 		/// channels is the region's span (end - start) including the background bins.
