@@ -511,7 +511,7 @@ namespace USBSpect
 
 		private string GetDBFilePath()
 		{
-			return string.Format("{0}\\bellevex\\BellevexDB.mdf", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+			return string.Format("{0}\\Bellevex\\BellevexDB.mdf", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
 		}
 
 		private bool CreateLocalDBInstance()
