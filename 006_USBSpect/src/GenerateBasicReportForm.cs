@@ -5,11 +5,7 @@ using C1.C1Report;
 using C1.Win.C1Preview;
 using SpectDB;
 using System.IO;
-using USBSpect.Analysis;
 using System.Collections.Generic;
-using USBSpect.ActivityAnalysis;
-using USBSpect.RNID;
-using USBSpect.NeutronReport;
 
 namespace USBSpect
 {
@@ -305,6 +301,26 @@ namespace USBSpect
             subReport.Fields["DetectorLLD"].Text = String.Format("{0}",spectrum.DetectorLLD);
             var swco = _gammaGraph.Spectrum.UseSoftwareCutOff? spectrum.SoftwareCutOff.ToString() : "Disabled";
             subReport.Fields["SoftwareCutOff"].Text = swco;
+        }
+
+        private void FillInLocation(C1Report subReport, Spectrum spectrum)
+        {
+            subReport.Fields["Latitude"].Text = spectrum.GpsLatitude.ToString("F6");
+            subReport.Fields["Longitude"].Text = spectrum.GpsLongitude.ToString("F6");
+
+            // -1 means no location image is stored for this spectrum; the position alone is shown.
+            if (spectrum.LocationImageID == -1)
+            {
+                return;
+            }
+            using (DBContext db = DB.CreateContext())
+            {
+                var data = db.GetFile(spectrum.LocationImageID);
+                if (data != null)
+                {
+                    subReport.Fields["LocationImage"].Picture = new System.Drawing.Bitmap(new System.IO.MemoryStream(data));
+                }
+            }
         }
 
         private void FillInSpectrum(C1Report subReport, Spectrum spectrum)

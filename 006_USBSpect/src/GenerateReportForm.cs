@@ -333,6 +333,42 @@ namespace USBSpect
 			pdf.LineBreak ();
 		}
 
+		/// <summary>
+		/// The GPS position in the 40%/60% rows of the other blocks, then the location image when
+		/// the measurement has one (-1 marks none).
+		/// </summary>
+		void WriteLocation( PDFWriter pdf, Spectrum spectrum ) {
+			uint font = pdf.SetFont (DocumentContentTextFont);
+			pdf.SetColumns ("40%,60%");
+			pdf.AddText ("Latitude:", PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
+			pdf.ColumnBreak (false);
+			pdf.AddText (spectrum.GpsLatitude.ToString ("F6"), PDF_TextAlignment.PDF_TEXTALIGN_LEFT, font);
+			pdf.ColumnBreak ();
+			pdf.AddText ("Longitude:", PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
+			pdf.ColumnBreak (false);
+			pdf.AddText (spectrum.GpsLongitude.ToString ("F6"), PDF_TextAlignment.PDF_TEXTALIGN_LEFT, font);
+			pdf.ColumnBreak ();
+			pdf.LineBreak ();
+
+			if ( spectrum.LocationImageID == -1 )
+				return;
+
+			byte[] bytes;
+			using ( var db = SpectDB.DB.CreateContext() ) {
+				bytes = db.GetFile (spectrum.LocationImageID);
+			}
+			if ( bytes == null )
+				return;
+
+			string imgTempFilePath = Path.Combine (Path.GetTempPath (), "location.jpg");
+			File.WriteAllBytes (imgTempFilePath, bytes);
+			pdf.SetColumns ("100%");
+			pdf.AddJpeg (imgTempFilePath, PDF_TextAlignment.PDF_TEXTALIGN_CENTER);
+			pdf.Attach (imgTempFilePath);
+			_tempFilePaths.Add (imgTempFilePath);
+			pdf.LineBreak ();
+		}
+
 		void WriteSpectrum (PDFWriter pdf, Spectrum spectrum)
 		{
 			uint font = pdf.SetFont (DocumentContentTextFont);

@@ -4,8 +4,6 @@ namespace USBSpect
     using System.Collections.Generic;
     using System.Windows.Forms;
 
-    using Bellevex.USBSpect.USBSpectLibrary;
-    using Bellevex.USBSpect.USBSpectLibrary.Settings;
 
     public partial class MIDAReportSettingsForm : Form
     {
