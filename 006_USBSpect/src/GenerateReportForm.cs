@@ -230,7 +230,7 @@ namespace USBSpect
 
 			if ( openReportCheck.Checked ) {
 				try {
-					Process.Start (saveFileDialog.FileName, "open");
+					ReportViewer.Open (saveFileDialog.FileName);
 				}
 				catch (Exception ex) {
 					MessageBox.Show (string.Format ("Unable to open report '{0}'\n{1}",

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -80,7 +79,7 @@ namespace USBSpect
 
 			if ( openReportCheck.Checked ) {
 				try {
-					Process.Start (saveFileDialog.FileName);
+					ReportViewer.Open (saveFileDialog.FileName);
 				}
 				catch (Exception ex) {
 					MessageBox.Show (string.Format ("Unable to open report '{0}'\n{1}", saveFileDialog.FileName, ex.Message),
