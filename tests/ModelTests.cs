@@ -42,8 +42,10 @@ namespace USBSpect.Tests
         }
 
         /// <summary>
-        /// 1 keV per channel, 20 counts per channel of background and a Gaussian peak of 40 keV
-        /// FWHM and 20000 counts at the Cs-137 line, shown on an energy axis.
+        /// 1 keV per channel, 20 counts per channel of background and a Gaussian peak of 20 keV
+        /// FWHM and 20000 counts at the Cs-137 line, shown on an energy axis in 1 keV bins. The
+        /// resolution calibration (40 keV FWHM) is wider than the peak, so the background windows
+        /// beside the peak region hold no peak counts.
         /// </summary>
         private static Spectrum SyntheticSpectrum(out long[] peak)
         {
@@ -51,7 +53,8 @@ namespace USBSpect.Tests
             spectrum.energyCalib.MakeLinear(0, 1);
             spectrum.ResolutionCalibration.AddPoint(661.657, 40 / 661.657);
             spectrum.Transformation = new TransformConfig(1024, true);
-            double sigma = 40 / 2.3548;
+            spectrum.Transformation.EnergyCal.MakeLinear(0, 1);
+            double sigma = 20 / 2.3548;
             peak = new long[1024];
             for (int ch = 0; ch < 1024; ch++)
             {
@@ -63,8 +66,6 @@ namespace USBSpect.Tests
 
         private EnergyLineAnalysis Analyse(Spectrum spectrum, AnalysisConfig config)
         {
-            // The background windows start where the expected peak is below 0.001 of its maximum.
-            config.AnalysisFilter.FwnmN = 0.001;
             config[_cs137].Include = true;
             config[_line].Selected = true;
             AnalysisResults results = new AnalysisResults();
@@ -82,10 +83,10 @@ namespace USBSpect.Tests
             long expected = Enumerable.Range(analysis.RoiLowChannel, analysis.RoiHighChannel - analysis.RoiLowChannel + 1).Sum(ch => peak[ch]);
             Assert.Equal(AnalysisState.Analysed, analysis.State);
             Assert.True(analysis.PeakDetected);
-            Assert.InRange(expected, 18500, 20000);
+            Assert.InRange(expected, 19900, 20100);
             Assert.InRange(analysis.NetCount, expected * 0.99, expected * 1.01);
-            Assert.InRange(analysis.PeakEnergy, 660.5, 662.5);
-            Assert.InRange(analysis.Fwhm, 38, 42);
+            Assert.InRange(analysis.PeakEnergy, 660.5, 663);
+            Assert.InRange(analysis.Fwhm, 18, 22);
         }
 
         [Fact]
@@ -130,6 +131,28 @@ namespace USBSpect.Tests
             Assert.Equal(config.CalculateHash("x"), loaded.CalculateHash("x"));
             Assert.Equal("Cs", loaded[_line].UserText);
             Assert.Same(_cs137, loaded.RadiationSourceConfigs.Single().RadiationSource);
+        }
+
+        [Fact]
+        public void NuclideLibraryKeepsCategoriesAndFavouriteConfigs()
+        {
+            MSRadiationSourceCategory medical = new MSRadiationSourceCategory { Name = "Medical", AnsiCategory = "medical" };
+            RadiationSourceDB.Instance.RadiationSourceCategories.Add(medical);
+            RadiationSourceDB.Instance.AddToCategory(medical, _cs137);
+            RadiationSourceDB.Instance.AddToCustomRadiationSourceCategory(_cs137);
+            RadiationSourceDB.Instance.RemoveFromCategory(medical, _cs137);
+            MSRadiationSourceCategory custom = RadiationSourceDB.Instance.GetCategoriesInRadiatonSource(_cs137).Single();
+            Assert.True(RadiationSourceDB.Instance.IsUserDefinedCategory(custom));
+
+            AnalysisConfig config = new AnalysisConfig();
+            config[_cs137].Include = true;
+            config.MakeFavourite("Cs only");
+            RadiationSourceDB.Instance.Load();
+
+            AnalysisConfig favourite = RadiationSourceDB.Instance.FavouriteAnalysisConfigs.Values.Single();
+            Assert.Equal("Cs only", favourite.DisplayName);
+            Assert.True(favourite.IsFavourite);
+            Assert.True(favourite[RadiationSourceDB.Instance.RadiationSources[_cs137.DBId]].Include);
         }
 
         [Fact]

@@ -10,20 +10,12 @@ namespace USBSpect
 	using System.Linq;
 	using System.Diagnostics;
 	using System.Diagnostics.CodeAnalysis;
-	using USBSpectLibrary;
 	using C1.Win.C1Chart;
 	using C1.Win.C1FlexGrid;
 	using C1.Win.C1Ribbon;
 	using C1.Win.C1FlexGrid.Util;
 	using C1.C1Report;	
 	using System.Collections.Generic;
-	using Bellevex;
-	using Bellevex.Controls;
-	using Bellevex.Utility;
-	using Bellevex.Algorithms;
-	using Bellevex.Storage;
-	using PSpectException = MultiSpect.Exceptions.PSpectException;
-	using APIException = MultiSpect.Exceptions.APIException;
 
     public partial class USBSpectrometer : C1RibbonForm, ScriptInterfaces.IScriptHost
     {
@@ -957,7 +949,7 @@ namespace USBSpect
                     //Not the best way to add graph
                     if (m_kspectGammaGraph == null)
                     {
-                        m_kspectGammaGraph = this.AddGammaSpectrum(value.DisplayName, value);
+                        m_kspectGammaGraph = this.AddGammaSpectrum(value.DisplayName, value, SpectrumType.Realtime, null);
                         changeActiveSpectrum(m_kspectGammaGraph);
                     }
                     else
@@ -1185,7 +1177,7 @@ namespace USBSpect
             // Events are subscribed in both editions; this method never unsubscribes them.
             detector.NewDataAvailable += new System.EventHandler(this.detector_NewDataAvailable);
             detector.FinishedAcquisition += new Detector.FinishedAcquisitionHandler(this.detector_FinishedAcquisition);
-            detector.OnError += new Bellevex.Detector.OnErrorHandler(this.detector_OnError);
+            detector.OnError += new Detector.OnErrorHandler(this.detector_OnError);
         }
     }
 }
