@@ -4,7 +4,6 @@ namespace USBSpect
     using System.Collections.Generic;
     using System.Windows.Forms;
 
-
     public partial class MIDAReportSettingsForm : Form
     {
         private MIDAReportSettings _reportSettings = new MIDAReportSettings();
