@@ -230,7 +230,7 @@ namespace USBSpect
 
 			if ( openReportCheck.Checked ) {
 				try {
-					Process.Start (saveFileDialog.FileName, "open");
+					ReportViewer.Open (saveFileDialog.FileName);
 				}
 				catch (Exception ex) {
 					MessageBox.Show (string.Format ("Unable to open report '{0}'\n{1}",
@@ -330,6 +330,42 @@ namespace USBSpect
 				pdf.AddText ("Disabled", PDF_TextAlignment.PDF_TEXTALIGN_LEFT, font);
 			}
 			pdf.ColumnBreak ();
+			pdf.LineBreak ();
+		}
+
+		/// <summary>
+		/// The GPS position in the 40%/60% rows of the other blocks, then the location image when
+		/// the measurement has one (-1 marks none).
+		/// </summary>
+		void WriteLocation( PDFWriter pdf, Spectrum spectrum ) {
+			uint font = pdf.SetFont (DocumentContentTextFont);
+			pdf.SetColumns ("40%,60%");
+			pdf.AddText ("Latitude:", PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
+			pdf.ColumnBreak (false);
+			pdf.AddText (spectrum.GpsLatitude.ToString ("F6"), PDF_TextAlignment.PDF_TEXTALIGN_LEFT, font);
+			pdf.ColumnBreak ();
+			pdf.AddText ("Longitude:", PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
+			pdf.ColumnBreak (false);
+			pdf.AddText (spectrum.GpsLongitude.ToString ("F6"), PDF_TextAlignment.PDF_TEXTALIGN_LEFT, font);
+			pdf.ColumnBreak ();
+			pdf.LineBreak ();
+
+			if ( spectrum.LocationImageID == -1 )
+				return;
+
+			byte[] bytes;
+			using ( var db = SpectDB.DB.CreateContext() ) {
+				bytes = db.GetFile (spectrum.LocationImageID);
+			}
+			if ( bytes == null )
+				return;
+
+			string imgTempFilePath = Path.Combine (Path.GetTempPath (), "location.jpg");
+			File.WriteAllBytes (imgTempFilePath, bytes);
+			pdf.SetColumns ("100%");
+			pdf.AddJpeg (imgTempFilePath, PDF_TextAlignment.PDF_TEXTALIGN_CENTER);
+			pdf.Attach (imgTempFilePath);
+			_tempFilePaths.Add (imgTempFilePath);
 			pdf.LineBreak ();
 		}
 
@@ -527,30 +563,6 @@ namespace USBSpect
 			pdf.EndTable ();
 			pdf.LineBreak ();
 		}
-
-        void WriteLocation( PDFWriter pdf, Spectrum spectrum ) {
-            pdf.SetColumns("100%");
-            pdf.AddText("Location:", PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
-            pdf.LineBreak();
-            pdf.AddText(String.Format("Latitude: {0:0.000000}  Longitude: {1:0.000000}", spectrum.GpsLatitude, spectrum.GpsLongitude),
-                PDF_TextAlignment.PDF_TEXTALIGN_LEFT);
-            pdf.LineBreak();
-
-            // -1 marks a measurement with no location image; only the coordinates are written.
-            if ( spectrum.LocationImageID == -1 )
-                return;
-            byte[] bytes;
-            using ( var db = SpectDB.DB.CreateContext() ) {
-                bytes = db.GetFile(spectrum.LocationImageID);
-            }
-            if ( bytes == null )
-                return;
-            string imgTempFilePath = Path.Combine (Path.GetTempPath (), "location.jpg");
-            File.WriteAllBytes (imgTempFilePath, bytes);
-            pdf.AddJpeg(imgTempFilePath, PDF_TextAlignment.PDF_TEXTALIGN_CENTER);
-            _tempFilePaths.Add(imgTempFilePath);
-            pdf.LineBreak();
-        }
 
         void WriteRadBar( PDFWriter pdf, Spectrum spectrum ) {
             // -1 marks a measurement with no RadBar image, and nothing is written.
