@@ -15,14 +15,10 @@ using System.Drawing.Printing;
 
 
 using Spect.DotNet;            // .NET version of Spectrometer library
-using DeviceProfile = Spect.DotNet.UsbSpecLibrary.DeviceProfile;
 using USBSpect.Controls;
 using C1.Win.C1Ribbon;
 using C1.Win.C1Chart;
 using ZenreRel;   // Library of Bellevex custom made controls
-using SpectLibraryDotNet;
-using LibRENBELIX;
-using LibRENBELIX.Reporting;
 using System.Collections.Generic;
 
 
@@ -387,6 +383,10 @@ namespace USBSpect
 			{
 				return _energyInterval;
 			}
+			set
+			{
+				_energyInterval = value;
+			}
 		}
 
 		public int EnergyChannels
@@ -547,14 +547,22 @@ namespace USBSpect
 				{
 					AppSettings.Instance.DBInstanceName = "BellevexSQLLocalDB";
 					AppSettings.Instance.DBSetupVersion = 2;
+					Directory.CreateDirectory(Path.GetDirectoryName(dbFilePath));
 					File.Copy(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "DefaultDB.mdf"), dbFilePath);
 
-					FileSecurity fileSecurity = File.GetAccessControl(dbFilePath);
-					// Full control for everyone lets any Windows user on the machine open the
-					// shared database file.
-					FileSystemAccessRule accessRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
-					fileSecurity.AddAccessRule(accessRule);
-					File.SetAccessControl(dbFilePath, fileSecurity);
+					try
+					{
+						FileSecurity fileSecurity = File.GetAccessControl(dbFilePath);
+						// Full control for everyone lets any Windows user on the machine open the
+						// shared database file.
+						FileSystemAccessRule accessRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+						fileSecurity.AddAccessRule(accessRule);
+						File.SetAccessControl(dbFilePath, fileSecurity);
+					}
+					catch (PlatformNotSupportedException)
+					{
+						// No file ACLs on this system (Mono): the copy keeps the folder's permissions.
+					}
 
 					AppSettings.Instance.Save();
 				}
@@ -953,7 +961,14 @@ namespace USBSpect
 			UpdateXAxisModeSelection();
 			updateHorzScaleDataDisplay();
 
-			Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.AboveNormal;
+			try
+			{
+				Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.AboveNormal;
+			}
+			catch (Win32Exception)
+			{
+				// Raising the priority needs rights a user may not have (Linux); it runs at normal priority.
+			}
 			Thread.CurrentThread.Priority = ThreadPriority.Normal;
 			timerUpdate1.Interval = 100;
 
