@@ -47,7 +47,7 @@ namespace USBSpect.Tests
 		/// Runs the action; each window it opens meanwhile is handed to answer (which may fill it
 		/// in and close it), then answered OK. Returns the titles of those windows.
 		/// </summary>
-		private static List<string> Answering(Action action, Action<Form> answer = null)
+		internal static List<string> Answering(Action action, Action<Form> answer = null)
 		{
 			List<string> titles = new List<string>();
 			HashSet<Form> known = new HashSet<Form>(Application.OpenForms.Cast<Form>());

@@ -48,6 +48,9 @@ namespace C1.Win.C1FlexGrid
             _view.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
             _view.CurrentCellChanged += (s, e) =>
             {
+                // A grid without data has no cell to enter (the view reports its old cell going).
+                if (_table == null || _view.CurrentCell == null)
+                    return;
                 _entering = true;
                 try { EnterCell?.Invoke(this, EventArgs.Empty); }
                 finally { _entering = false; }

@@ -1,0 +1,151 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using SpectDB;
+using USBSpect.Controls;
+using USBSpect.Model;
+using Xunit;
+
+namespace USBSpect.Tests
+{
+	/// <summary>
+	/// The windows that reach the main window, through their own code, on a fresh copy of the
+	/// default database.
+	/// </summary>
+	[Collection("Database")]
+	public class WindowUnitTests : IDisposable
+	{
+		private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
+		public WindowUnitTests()
+		{
+			TestDatabase.Create(_folder);
+		}
+
+		public void Dispose()
+		{
+			USBSpectrometer.USBSpectrometerInstance = null;
+			Directory.Delete(_folder, true);
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		/// <summary>
+		/// 1 keV per channel: 10 counts of background and a Gaussian of height 1000 and sigma 5
+		/// channels at channel 500.
+		/// </summary>
+		private static Spectrum PeakSpectrum()
+		{
+			Spectrum spectrum = new Spectrum(1024) { Name = "peak", LiveTime = 100, RealTime = 100, Date = DateTime.Now };
+			spectrum.energyCalib.MakeLinear(0, 1);
+			for (int ch = 0; ch < 1024; ch++)
+				spectrum.eventCounts[ch] = 10 + (long)Math.Round(1000 * Math.Exp(-Math.Pow(ch - 500, 2) / 50));
+			return spectrum;
+		}
+
+		[Fact]
+		public void GaussianFormFitsTheSyntheticPeak()
+		{
+			Spectrum spectrum = PeakSpectrum();
+			GammaGraph graph = new GammaGraph("peak", spectrum, 1, 1024, Color.Blue, Color.Red);
+			using (GaussianForm form = new GaussianForm(new ROIAnalysis(graph, spectrum.energyCalib, false), 470, 530, false))
+			{
+				Assert.Equal(500, double.Parse(Field<TextBox>(form, "centroidText").Text), 1);
+				Assert.Equal(5, double.Parse(Field<TextBox>(form, "sigmaText").Text), 1);
+				Assert.Equal(1000, double.Parse(Field<TextBox>(form, "amplitudeText").Text), 0);
+				Assert.Equal(2 * Math.Sqrt(2 * Math.Log(2)) * 5, double.Parse(Field<TextBox>(form, "fwhmText").Text), 1);
+				Assert.Equal(500, double.Parse(Field<TextBox>(form, "centroidEnergyText").Text), 1);
+			}
+		}
+
+		[Fact]
+		public void CalibrationControlFitsTheEnteredPoints()
+		{
+			// The control edits only while a main window exists; it asks only for its (empty) gamma graphs.
+			USBSpectrometer main = (USBSpectrometer)FormatterServices.GetUninitializedObject(typeof(USBSpectrometer));
+			typeof(USBSpectrometer).GetField("_gammaArray", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, new System.Collections.Generic.List<GammaGraph>());
+			USBSpectrometer.USBSpectrometerInstance = main;
+			Spectrum spectrum = new Spectrum(1024) { SpectrumType = SpectrumType.File };
+			using (CalibrationControl control = new CalibrationControl())
+			{
+				control.EditSpectrum = spectrum;
+				control.Enabled = true;
+				CalibrationInputGrid grid = Field<CalibrationInputGrid>(control, "inputGrid");
+				grid.AddData(new double?[] { 100, 210 });
+				grid.AddData(new double?[] { 500, 1010 });
+				grid.AddData(new double?[] { 900, 1810 });
+			}
+			Assert.True(spectrum.energyCalib.IsValid);
+			Assert.Equal(610, spectrum.energyCalib.ToEnergy(300), 6);
+			Assert.Equal(new[] { 10.0, 2.0 }, spectrum.energyCalib.FittingCoefficients.Select(c => Math.Round(c, 6)));
+		}
+
+		[Fact]
+		public void PeakAnalysisTableShowsTheResultsOfTheAnalysedSpectrum()
+		{
+			MSRadiationSource source = new MSRadiationSource { DBId = Guid.NewGuid(), Name = "Xq-500", Element = "Xq", AtomicMass = 500, HalfLife = 1e9 };
+			MSEnergyLine line = new MSEnergyLine { DBId = Guid.NewGuid(), Energy = 500, Intensity = 0.9, RelativeIntensity = 1 };
+			source.EnergyLines.Add(line);
+			RadiationSourceDB.Instance.RadiationSources.Add(source);
+
+			Spectrum spectrum = PeakSpectrum();
+			spectrum.ResolutionCalibration.AddPoint(500, 40 / 500.0);
+			spectrum.Transformation = new TransformConfig(1024, true);
+			spectrum.Transformation.EnergyCal.MakeLinear(0, 1);
+			GammaGraph graph = new GammaGraph("peak", spectrum, 1, 1024, Color.Blue, Color.Red);
+			graph.PeakAnalysisConfig = new AnalysisConfig();
+			graph.PeakAnalysisConfig[source].Include = true;
+			graph.PeakAnalysisConfig[line].Selected = true;
+			graph.PeakAnalysisConfig.UpdateAnalysis(spectrum, graph.PeakAnalysisResults);
+
+			using (PeakAnalysisTableForm form = new PeakAnalysisTableForm())
+			{
+				form.Measurement = graph;
+				var rows = (SortableBindingList<EnergyLineAnalysis>)Field<DataGridView>(form, "dataGridResults").DataSource;
+				EnergyLineAnalysis result = rows.Single(r => r.EnergyLine == line);
+				Assert.True(result.PeakDetected);
+				Assert.True(result.NetCount > 0);
+			}
+		}
+
+		[Fact]
+		public void MeasurementLibraryFiltersBySavedNameAndBatchExportsAFile()
+		{
+			Spectrum wanted = PeakSpectrum();
+			wanted.Name = "Library-1";
+			wanted.SaveSpectrumToDB(false);
+			Spectrum other = PeakSpectrum();
+			other.Name = "Other";
+			other.SaveSpectrumToDB(false);
+
+			using (MeasurementLibrary library = new MeasurementLibrary())
+			{
+				library.Show();
+				Field<TextBox>(library, "nameFilterText").Text = "Library";
+				DataGridView grid = Field<DataGridView>(library, "measurementGrid");
+				Assert.Equal(new[] { "Library-1" }, grid.Rows.Cast<DataGridViewRow>().Select(r => ((MeasurementLibrary.QueryResult)r.DataBoundItem).Name));
+
+				grid.Rows[0].Selected = true;
+				WindowTests.Answering(() => typeof(MeasurementLibrary).GetMethod("ExportBatch", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(library, null), dialog =>
+				{
+					if (dialog is BatchExportForm)
+					{
+						Field<TextBox>(dialog, "pathText").Text = _folder;
+						Field<TextBox>(dialog, "nameText").Text = "[NAME]";
+						dialog.GetType().GetMethod("exportButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+					}
+				});
+			}
+			FileLoadResult loaded;
+			Spectrum exported = Spectrum.loadSpectrum(Path.Combine(_folder, "Library-1.spe"), out loaded);
+			Assert.Equal(wanted.Counts, exported.Counts);
+		}
+	}
+}
