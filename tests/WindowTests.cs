@@ -33,12 +33,12 @@ namespace USBSpect.Tests
 			Directory.Delete(_folder, true);
 		}
 
-		private static T Field<T>(object owner, string name)
+		internal static T Field<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
-		private static void Click(object owner, string handler)
+		internal static void Click(object owner, string handler)
 		{
 			owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { owner, EventArgs.Empty });
 		}

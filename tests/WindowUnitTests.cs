@@ -32,11 +32,6 @@ namespace USBSpect.Tests
 			Directory.Delete(_folder, true);
 		}
 
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-		}
-
 		/// <summary>
 		/// 1 keV per channel: 10 counts of background and a Gaussian of height 1000 and sigma 5
 		/// channels at channel 500.
@@ -57,11 +52,11 @@ namespace USBSpect.Tests
 			GammaGraph graph = new GammaGraph("peak", spectrum, 1, 1024, Color.Blue, Color.Red);
 			using (GaussianForm form = new GaussianForm(new ROIAnalysis(graph, spectrum.energyCalib, false), 470, 530, false))
 			{
-				Assert.Equal(500, double.Parse(Field<TextBox>(form, "centroidText").Text), 1);
-				Assert.Equal(5, double.Parse(Field<TextBox>(form, "sigmaText").Text), 1);
-				Assert.Equal(1000, double.Parse(Field<TextBox>(form, "amplitudeText").Text), 0);
-				Assert.Equal(2 * Math.Sqrt(2 * Math.Log(2)) * 5, double.Parse(Field<TextBox>(form, "fwhmText").Text), 1);
-				Assert.Equal(500, double.Parse(Field<TextBox>(form, "centroidEnergyText").Text), 1);
+				Assert.Equal(500, double.Parse(WindowTests.Field<TextBox>(form, "centroidText").Text), 1);
+				Assert.Equal(5, double.Parse(WindowTests.Field<TextBox>(form, "sigmaText").Text), 1);
+				Assert.Equal(1000, double.Parse(WindowTests.Field<TextBox>(form, "amplitudeText").Text), 0);
+				Assert.Equal(2 * Math.Sqrt(2 * Math.Log(2)) * 5, double.Parse(WindowTests.Field<TextBox>(form, "fwhmText").Text), 1);
+				Assert.Equal(500, double.Parse(WindowTests.Field<TextBox>(form, "centroidEnergyText").Text), 1);
 			}
 		}
 
@@ -77,7 +72,7 @@ namespace USBSpect.Tests
 			{
 				control.EditSpectrum = spectrum;
 				control.Enabled = true;
-				CalibrationInputGrid grid = Field<CalibrationInputGrid>(control, "inputGrid");
+				CalibrationInputGrid grid = WindowTests.Field<CalibrationInputGrid>(control, "inputGrid");
 				grid.AddData(new double?[] { 100, 210 });
 				grid.AddData(new double?[] { 500, 1010 });
 				grid.AddData(new double?[] { 900, 1810 });
@@ -108,7 +103,7 @@ namespace USBSpect.Tests
 			using (PeakAnalysisTableForm form = new PeakAnalysisTableForm())
 			{
 				form.Measurement = graph;
-				var rows = (SortableBindingList<EnergyLineAnalysis>)Field<DataGridView>(form, "dataGridResults").DataSource;
+				var rows = (SortableBindingList<EnergyLineAnalysis>)WindowTests.Field<DataGridView>(form, "dataGridResults").DataSource;
 				EnergyLineAnalysis result = rows.Single(r => r.EnergyLine == line);
 				Assert.True(result.PeakDetected);
 				Assert.True(result.NetCount > 0);
@@ -128,8 +123,8 @@ namespace USBSpect.Tests
 			using (MeasurementLibrary library = new MeasurementLibrary())
 			{
 				library.Show();
-				Field<TextBox>(library, "nameFilterText").Text = "Library";
-				DataGridView grid = Field<DataGridView>(library, "measurementGrid");
+				WindowTests.Field<TextBox>(library, "nameFilterText").Text = "Library";
+				DataGridView grid = WindowTests.Field<DataGridView>(library, "measurementGrid");
 				Assert.Equal(new[] { "Library-1" }, grid.Rows.Cast<DataGridViewRow>().Select(r => ((MeasurementLibrary.QueryResult)r.DataBoundItem).Name));
 
 				grid.Rows[0].Selected = true;
@@ -137,9 +132,9 @@ namespace USBSpect.Tests
 				{
 					if (dialog is BatchExportForm)
 					{
-						Field<TextBox>(dialog, "pathText").Text = _folder;
-						Field<TextBox>(dialog, "nameText").Text = "[NAME]";
-						dialog.GetType().GetMethod("exportButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+						WindowTests.Field<TextBox>(dialog, "pathText").Text = _folder;
+						WindowTests.Field<TextBox>(dialog, "nameText").Text = "[NAME]";
+						WindowTests.Click(dialog, "exportButton_Click");
 					}
 				});
 			}
