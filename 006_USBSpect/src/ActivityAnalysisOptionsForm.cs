@@ -39,9 +39,9 @@ namespace USBSpect
         public ActivityAnalysisOptionsForm()
         {
             InitializeComponent();
-            comboBoxPeakROIWidthConfidence.DataSource = new BindingSource(Maths.Normal2TailedPeakROIWidth.Select(x => x.X), string.Empty);
-            comboBoxCriticalConfidence.DataSource = new BindingSource(Maths.Normal1TailedConfidence.Select(x => x.X), string.Empty);
-            comboBoxConfidenceConfidence.DataSource = new BindingSource(Maths.Normal2TailedConfidence.Select(x => x.X), string.Empty);
+            comboBoxPeakROIWidthConfidence.DataSource = new BindingSource(Maths.Normal2TailedPeakROIWidth.Select(x => x.X).ToList(), string.Empty);
+            comboBoxCriticalConfidence.DataSource = new BindingSource(Maths.Normal1TailedConfidence.Select(x => x.X).ToList(), string.Empty);
+            comboBoxConfidenceConfidence.DataSource = new BindingSource(Maths.Normal2TailedConfidence.Select(x => x.X).ToList(), string.Empty);
             comboBoxContainer.Items.Add(new ActivityAnalysisEfficiencyValuesForm.ContainerListItem("Maypack (Charcoal)", ContainerType.Charcoal));
             comboBoxContainer.Items.Add(new ActivityAnalysisEfficiencyValuesForm.ContainerListItem("Filter", ContainerType.Filter));
             comboBoxContainer.Items.Add(new ActivityAnalysisEfficiencyValuesForm.ContainerListItem("Maypack and Filter", ContainerType.Combined));

@@ -61,9 +61,9 @@ namespace USBSpect
             comboBoxMaxHalfLifeUnits.DataSource = new BindingSource(units, string.Empty);
             comboBoxMinHalfLifeUnits.SelectedIndex = 0;
             comboBoxMaxHalfLifeUnits.SelectedIndex = 0;
-            comboBoxPeakROIWidthConfidence.DataSource = new BindingSource(Maths.Normal2TailedPeakROIWidth.Select(x => x.X), string.Empty);
-            comboBoxCriticalConfidence.DataSource = new BindingSource(Maths.Normal1TailedConfidence.Select(x => x.X), string.Empty);
-            comboBoxConfidenceConfidence.DataSource = new BindingSource(Maths.Normal2TailedConfidence.Select(x => x.X), string.Empty);
+            comboBoxPeakROIWidthConfidence.DataSource = new BindingSource(Maths.Normal2TailedPeakROIWidth.Select(x => x.X).ToList(), string.Empty);
+            comboBoxCriticalConfidence.DataSource = new BindingSource(Maths.Normal1TailedConfidence.Select(x => x.X).ToList(), string.Empty);
+            comboBoxConfidenceConfidence.DataSource = new BindingSource(Maths.Normal2TailedConfidence.Select(x => x.X).ToList(), string.Empty);
         }
 
         protected override void OnLoad(EventArgs e)

@@ -624,9 +624,13 @@ namespace USBSpect
       splash.Close();
       Visible = true;
       // Toggling ShowInTaskbar recreates the window handle so the taskbar button appears after the
-      // hidden startup.
-      ShowInTaskbar = false;
-      ShowInTaskbar = true;
+      // hidden startup. Mono runs OnLoad again for a handle recreated inside it, so there the
+      // toggle is left out.
+      if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+      {
+        ShowInTaskbar = false;
+        ShowInTaskbar = true;
+      }
       
       // Show any license messages
       LicenceManager.Instance.ShowLicenceMessages(this);
