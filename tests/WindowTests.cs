@@ -100,6 +100,31 @@ namespace USBSpect.Tests
 			}
 		}
 
+		private class ClickableTree : ZenreRel.TriStateTreeView
+		{
+			public void ClickAt(System.Windows.Forms.TreeNode node, int x)
+			{
+				OnNodeMouseClick(new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, x, node.Bounds.Top + 2));
+			}
+		}
+
+		[Fact]
+		public void TreeCheckBoxClickTogglesOnlyOnTheBox()
+		{
+			using (Form form = new Form())
+			using (ClickableTree tree = new ClickableTree { Dock = DockStyle.Fill })
+			{
+				ZenreRel.TriStateTreeNode node = new ZenreRel.TriStateTreeNode("Cs-137", false);
+				tree.Nodes.Add(node);
+				form.Controls.Add(tree);
+				form.Show();
+				tree.ClickAt(node, node.Bounds.Left + 5);
+				Assert.False(node.Checked);
+				tree.ClickAt(node, node.Bounds.Left - 8);
+				Assert.True(node.Checked);
+			}
+		}
+
 		[Fact]
 		public void NuclideFinderListsTheLinesInTheEnergyWindow()
 		{
