@@ -39,7 +39,8 @@ namespace USBSpect
 			_spectrum.Name = name;
 			InitialColor = plotColor;
 
-			int channels = Math.Max(spectrumSize, spectrum.Counts.Count);
+			// The traces follow the spectrum's own channels (a file may hold fewer than the display).
+			int channels = spectrum.Counts.Count;
 			Trace = new Trace(name, channels, spectrum.Counts, true);
 			Trace.LinePen = new Pen(plotColor, 1);
 			Trace.SymbolPen = new Pen(plotColor);
@@ -131,11 +132,11 @@ namespace USBSpect
 		/// </summary>
 		public Trace ROITrace { get; private set; }
 
-		public bool ROIVisible
-		{
-			get { return ROITrace.Visible; }
-			set { ROITrace.Visible = value; }
-		}
+		/// <summary>
+		/// The ROIs are shown for this graph (the main window shows them for the active one); the
+		/// ROI trace itself is shown while this is set and the graph is on screen.
+		/// </summary>
+		public bool ROIVisible { get; set; }
 
 		public ROIMask MaskROI { get; private set; }
 
