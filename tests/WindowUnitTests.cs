@@ -61,6 +61,37 @@ namespace USBSpect.Tests
 		}
 
 		[Fact]
+		public void DetectorSettingsWriteGainVoltageAndLLDToTheDeviceAndTheDatabase()
+		{
+			using (Spect.DotNet.SpectMgr manager = new Spect.DotNet.SpectMgr())
+			using (DetectorSettingsForm form = new DetectorSettingsForm())
+			{
+				manager.DeviceChanged += (device, added) => { };
+				manager.Start();
+				Detector detector = new Detector(DeviceMgr.Instance.GetDeviceDesc(0)) { SerialNumber = "SET-1" };
+				detector.Device = manager.Devices[0];
+				GammaGraph graph = new GammaGraph("settings", new Spectrum(1024), 1, 1024, Color.Blue, Color.Red) { Detector = detector };
+				form.MeasurementGraph = graph;
+				WindowTests.Field<NumericUpDown>(form, "gainNumeric").Value = 120;
+				WindowTests.Field<NumericUpDown>(form, "highVoltageNumeric").Value = 700;
+				WindowTests.Field<NumericUpDown>(form, "lldNumeric").Value = 25;
+				WindowTests.Field<ComboBox>(form, "polarityCombo").SelectedIndex = 1;
+				WindowTests.Click(form, "applyButton_Click");
+
+				ushort value = 0;
+				Assert.True(detector.Device.GetConfigurationSettingUInt16(Spect.DotNet.ConfigurationID.HighVoltage, ref value));
+				Assert.Equal(700, value);
+				Assert.True(detector.Device.GetConfigurationSettingUInt16(Spect.DotNet.ConfigurationID.LLD, ref value));
+				Assert.Equal(25, value);
+				using (DBContext context = DB.CreateContext())
+				{
+					DBDetector row = context.GetDetector(detector.DBId);
+					Assert.Equal(new[] { 120, 700, 25, 1 }, new[] { row.Gain, row.HighVoltage, row.LLD, row.Polarity });
+				}
+			}
+		}
+
+		[Fact]
 		public void CalibrationControlFitsTheEnteredPoints()
 		{
 			// The control edits only while a main window exists; it asks only for its (empty) gamma graphs.

@@ -134,10 +134,13 @@ namespace USBSpect
             Detector detector = Detector;
             if (detector == null || !ValidateChildren())
                 return;
-            detector.Gain = (int)gainNumeric.Value;
-            detector.HighVoltage = (int)highVoltageNumeric.Value;
-            detector.LLD = (int)lldNumeric.Value;
-            detector.Polarity = (DetectorPolarity)Math.Max(0, polarityCombo.SelectedIndex);
+            // All values are read first: each change the detector reports redraws the boxes.
+            int gain = (int)gainNumeric.Value, highVoltage = (int)highVoltageNumeric.Value, lld = (int)lldNumeric.Value;
+            DetectorPolarity polarity = (DetectorPolarity)Math.Max(0, polarityCombo.SelectedIndex);
+            detector.Gain = gain;
+            detector.HighVoltage = highVoltage;
+            detector.LLD = lld;
+            detector.Polarity = polarity;
             if (detector.Device != null)
             {
                 bool written = detector.Device.SetConfigurationSettingUInt16(ConfigurationID.GainControl, (ushort)detector.Gain)
