@@ -92,6 +92,26 @@ namespace USBSpect.Tests
 		}
 
 		[Fact]
+		public void RateMonitorTabAddsAMonitorForTheActiveDetectorAndStoresIt()
+		{
+			Detector detector = new Detector(DeviceMgr.Instance.GetDeviceDesc(0)) { SerialNumber = "RATE-1" };
+			detector.SaveToDB();
+			RateMonitorMgr manager = new RateMonitorMgr { Enabled = true };
+			using (RateMonitorControl control = new RateMonitorControl())
+			{
+				control.Init(manager);
+				control.ActiveMeasurement = new GammaGraph("rate", new Spectrum(1024), 1, 1024, Color.Blue, Color.Red) { Detector = detector };
+				control.AddMonitorClicked();
+				RateMonitorGraph graph = WindowTests.Field<FlowLayoutPanel>(control, "monitorsPanel").Controls.OfType<RateMonitorGraph>().Single();
+				Assert.Equal("RATE-1", graph.RateMonitor.Detector.SerialNumber);
+			}
+			using (DBContext context = DB.CreateContext())
+			{
+				Assert.Single(context.GetRateMonitors(detector.DBId));
+			}
+		}
+
+		[Fact]
 		public void CalibrationControlFitsTheEnteredPoints()
 		{
 			// The control edits only while a main window exists; it asks only for its (empty) gamma graphs.
