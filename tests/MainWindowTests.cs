@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace USBSpect.Tests
+{
+    /// <summary>
+    /// Starts the main window once, the way Program.Main does (new USBSpectrometer(args), then
+    /// Application.Run on its own thread), with the simulated gamma detector and a .spe file on the
+    /// command line. A timer on the window's thread confirms the serial entry form and answers
+    /// message boxes, recording their text.
+    /// </summary>
+    public sealed class MainWindowFixture : IDisposable
+    {
+        private static readonly string DBFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Bellevex", "BellevexDB.mdf");
+        private readonly Thread _ui;
+        public readonly string SpeFile = Path.Combine(Path.GetTempPath(), "cmdline" + Guid.NewGuid().ToString("N") + ".spe");
+        public readonly List<string> Messages = new List<string>();
+        public USBSpectrometer Window;
+        public bool SerialConfirmed;
+
+        public MainWindowFixture()
+        {
+            Environment.SetEnvironmentVariable("USBSPECT_SIM_DETECTORS", "gamma");
+            File.WriteAllText(SpeFile, "$SPEC_ID:\nsample\n$DATE_MEA:\n05/17/2024 09:30:15\n$MEAS_TIM:\n95 100\n$DATA:\n0 1023\n"
+                + string.Join("\n", Enumerable.Range(0, 1024).Select(i => i == 300 ? 313 : 1)) + "\n$ENDRECORD:\n");
+            // The program keeps its database in the machine's common data folder; one left by an
+            // earlier start is set aside and put back afterwards.
+            if (File.Exists(DBFile))
+                File.Move(DBFile, DBFile + ".keep");
+            // The first start copies DefaultDB.mdf from beside the program; here the program is
+            // the test host, so the copy is made for it.
+            Directory.CreateDirectory(Path.GetDirectoryName(DBFile));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), DBFile);
+
+            var shown = new ManualResetEventSlim();
+            _ui = new Thread(() =>
+            {
+                Application.ThreadException += (s, e) => Messages.Add(e.Exception.ToString());
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (s, e) => AnswerDialogs();
+                timer.Start();
+                Window = new USBSpectrometer(new[] { SpeFile });
+                Window.Shown += (s, e) => shown.Set();
+
+                Application.Run(Window);
+            });
+            _ui.SetApartmentState(ApartmentState.STA);
+            _ui.Start();
+            Assert.True(shown.Wait(TimeSpan.FromSeconds(90)), "the main window was not shown: " + string.Join(" | ", Messages));
+            Assert.True(WaitFor(() => Window.IsHandleCreated), "no handle: " + Window.IsDisposed + " " + Window.Text + " " + string.Join(" | ", Messages) + " " + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
+            Assert.True(WaitFor(() => Run(() => Window.GammaArray.Any(g => g.Detector != null))), "no detector graph: " + string.Join(" | ", Messages));
+        }
+
+        private void AnswerDialogs()
+        {
+            // Only the forms of this thread: other tests' windows live on theirs.
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList())
+            {
+                if (form is SerialEntryForm && form.Visible)
+                {
+                    foreach (ComboBox serial in Descendants(form).OfType<ComboBox>())
+                        serial.Text = "SIM-0001";
+                    SerialConfirmed = true;
+                    Invoke(form, "buttonOkay_Click", null, EventArgs.Empty);
+                }
+                else if (form.GetType().Name != "USBSpectrometer" && form.Modal)
+                {
+                    Messages.Add(string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)) + " " + form.Text);
+                    form.Close();
+                }
+            }
+        }
+
+        private static IEnumerable<Control> Descendants(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
+        }
+
+        public T Run<T>(Func<T> f)
+        {
+            return (T)Window.Invoke(f);
+        }
+
+        public void Run(Action a)
+        {
+            Window.Invoke(a);
+        }
+
+        public bool WaitFor(Func<bool> condition, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    return false;
+                Thread.Sleep(100);
+            }
+            return true;
+        }
+
+        public static object Invoke(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+
+        public T Field<T>(string name)
+        {
+            return (T)typeof(USBSpectrometer).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Window);
+        }
+
+        public void Handler(string name)
+        {
+            Run(() => Invoke(Window, name, null, EventArgs.Empty));
+        }
+
+        public void Dispose()
+        {
+            Run(() => Window.Close());
+            _ui.Join(TimeSpan.FromSeconds(30));
+            // The device manager goes with the program's process; here the next test starts anew.
+            typeof(DeviceMgr).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            File.Delete(SpeFile);
+            File.Delete(DBFile);
+            if (File.Exists(DBFile + ".keep"))
+                File.Move(DBFile + ".keep", DBFile);
+        }
+    }
+
+    [Collection("Database")]
+    public class MainWindowTests : IClassFixture<MainWindowFixture>
+    {
+        private readonly MainWindowFixture _app;
+
+        public MainWindowTests(MainWindowFixture app)
+        {
+            _app = app;
+        }
+
+        private GammaGraph DetectorGraph
+        {
+            get { return _app.Run(() => _app.Window.GammaArray.First(g => g.Detector != null)); }
+        }
+
+        [Fact]
+        public void AcquisitionFromTheAcquireButtonRunsToItsPreset()
+        {
+            Assert.True(_app.SerialConfirmed);
+            GammaGraph graph = DetectorGraph;
+            _app.Run(() =>
+            {
+                _app.Window.ActiveMeasurementGraph = graph;
+                _app.Field<C1.Win.C1Ribbon.RibbonNumericBox>("liveTimeNumeric").Value = 2;
+            });
+            _app.Handler("buttonAcquire_Click");
+            Assert.True(_app.WaitFor(() => _app.Run(() => graph.Detector.Device.IsAcquiring)), "acquisition did not start");
+            Assert.True(_app.WaitFor(() => !_app.Run(() => graph.Detector.Device.IsAcquiring)), "acquisition did not stop at its preset");
+            // The window takes the detector's last data on its next update.
+            Assert.True(_app.WaitFor(() => _app.Run(() => graph.Spectrum.LiveTime) >= 2, 10), "live time " + _app.Run(() => graph.Spectrum.LiveTime));
+            _app.Run(() =>
+            {
+                Assert.True(graph.Spectrum.Counts.Sum() > 0);
+                Assert.InRange(graph.Spectrum.LiveTime, 2.0, 3.0);
+            });
+        }
+
+        [Fact]
+        public void TheCommandLineSpectrumOpensAsAThumbnail()
+        {
+            string name = Path.GetFileName(_app.SpeFile);
+            Assert.True(_app.Run(() => _app.Window.GammaArray.Any(g => g.Detector == null && g.Spectrum.Counts.Sum() == 313 + 1023)));
+            Assert.True(_app.Run(() => _app.Field<Controls.ThumbnailsFlowLayoutPanel>("flowLayoutPanelThumbnails").Controls.Count) >= 2);
+        }
+
+        [Fact]
+        public void EnergyAxisAndZoomChangeThePlotRange()
+        {
+            SpectrumPlot plot = _app.Run(() => _app.Field<SpectrumPlot>("spectrumPlot1"));
+            _app.Run(() => _app.Window.ActiveMeasurementGraph = DetectorGraph);
+            _app.Handler("zoomResetButton_Click");
+            int full = _app.Run(() => plot.XAxis.Max - plot.XAxis.Min);
+            _app.Handler("zoomInButton_Click");
+            Assert.True(_app.Run(() => plot.XAxis.Max - plot.XAxis.Min) < full);
+            _app.Handler("zoomResetButton_Click");
+            Assert.Equal(full, _app.Run(() => plot.XAxis.Max - plot.XAxis.Min));
+        }
+
+        [Fact]
+        public void TheLowestTierDisablesThePremiumGroups()
+        {
+            foreach (string group in new[] { "displayModeTabPanel", "aggregateTabPanel", "peakAnalysisTabPanel", "activityAnalysisTabPanel" })
+                Assert.False(_app.Run(() => _app.Field<C1.Win.C1Ribbon.RibbonGroup>(group).Enabled), group);
+            Assert.True(_app.Run(() => _app.Field<C1.Win.C1Ribbon.RibbonGroup>("zoomTabPanel").Enabled));
+        }
+    }
+}
