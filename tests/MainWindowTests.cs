@@ -121,7 +121,8 @@ namespace USBSpect.Tests
 
         public void Dispose()
         {
-            Run(() => Window.Close());
+            if (Window.IsHandleCreated)
+                Run(() => Window.Close());
             _ui.Join(TimeSpan.FromSeconds(30));
             // The device manager goes with the program's process; here the next test starts anew.
             typeof(DeviceMgr).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
