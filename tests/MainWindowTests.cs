@@ -192,6 +192,21 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void AnRoiDefinedFromTheRibbonReportsItsCountsInTheRoiPanel()
+        {
+            GammaGraph file = _app.Run(() => _app.Window.GammaArray.First(g => g.Detector == null));
+            _app.Run(() => { _app.Window.changeActiveSpectrum(file); _app.Window.MainCursorIndex = 290; });
+            _app.Handler("roiStartOrEndButton_Click");
+            _app.Run(() => _app.Window.MainCursorIndex = 310);
+            _app.Handler("roiStartOrEndButton_Click");
+            _app.Run(() => _app.Window.MainCursorIndex = 300);
+            Label counts = _app.Run(() => (Label)typeof(Controls.ROIInformationPanel).GetField("labelIntegralCnts", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(_app.Field<Controls.ROIInformationPanel>("roiInformationPanel")));
+            // Channels 290 to 310: the 313-count peak over 1 count a channel.
+            Assert.True(_app.WaitFor(() => _app.Run(() => counts.Text.Trim()) == "333", 10), "ROI counts " + _app.Run(() => counts.Text));
+        }
+
+        [Fact]
         public void TheLowestTierDisablesThePremiumGroups()
         {
             foreach (string group in new[] { "displayModeTabPanel", "aggregateTabPanel", "peakAnalysisTabPanel", "activityAnalysisTabPanel" })
