@@ -221,7 +221,16 @@ namespace SQLInstaller
 
         private void GiveFilePermissions(string path)
         {
-            FileSecurity fileSecurity = File.GetAccessControl(path);
+            FileSecurity fileSecurity;
+            try
+            {
+                fileSecurity = File.GetAccessControl(path);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // No file ACLs on this system (Mono): the file keeps its folder's permissions.
+                return;
+            }
 
             FileSystemAccessRule userRule = new FileSystemAccessRule(
                 new SecurityIdentifier(WellKnownSidType.WorldSid, null),
