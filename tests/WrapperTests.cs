@@ -250,7 +250,7 @@ namespace USBSpect.Tests
             Directory.Delete(dir, true);
         }
 
-        static IEnumerable<string> Strings(CObject obj)
+        internal static IEnumerable<string> Strings(CObject obj)
         {
             if (obj is CString s)
                 yield return s.Value;
