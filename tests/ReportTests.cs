@@ -33,7 +33,7 @@ namespace USBSpect.Tests
             TestDatabase.Create(_folder);
 
             _cs137 = new MSRadiationSource { DBId = Guid.NewGuid(), Name = "Cs-137", Element = "Cs", AtomicMass = 137, HalfLife = 9.49e8 };
-            _line = new MSEnergyLine { DBId = Guid.NewGuid(), Energy = 661.657, Intensity = 85.1, RelativeIntensity = 100 };
+            _line = new MSEnergyLine { DBId = Guid.NewGuid(), Energy = 661.657, Intensity = 0.851, RelativeIntensity = 100 };
             _cs137.EnergyLines.Add(_line);
             RadiationSourceDB.Instance.RadiationSources.Add(_cs137);
 
