@@ -76,13 +76,18 @@ namespace USBSpect.Tests
         /// </summary>
         private string StandardReport(bool neutronData)
         {
-            USBSpectrometer main = (USBSpectrometer)FormatterServices.GetUninitializedObject(typeof(USBSpectrometer));
-            typeof(USBSpectrometer).GetField("_xAxisMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, XAxisModeType.Energy);
-            USBSpectrometer.USBSpectrometerInstance = main;
+            MainWindowInEnergyMode();
             AppSettings.Instance.ReportIncludeDescription = AppSettings.Instance.ReportIncludeDetector = AppSettings.Instance.ReportIncludeSpectrum = true;
             AppSettings.Instance.ReportIncludePeakAnalysis = true;
             AppSettings.Instance.ReportIncludeNeutronData = neutronData;
             return Report(() => new GenerateReportForm(_graph).ShowDialog());
+        }
+
+        private static void MainWindowInEnergyMode()
+        {
+            USBSpectrometer main = (USBSpectrometer)FormatterServices.GetUninitializedObject(typeof(USBSpectrometer));
+            typeof(USBSpectrometer).GetField("_xAxisMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, XAxisModeType.Energy);
+            USBSpectrometer.USBSpectrometerInstance = main;
         }
 
         [Fact]
@@ -104,6 +109,25 @@ namespace USBSpect.Tests
             Assert.Contains("Cs-137 check source", text);
             Assert.DoesNotContain("Neutron Data:", text);
             Assert.DoesNotContain("NEUTRON-3", text);
+        }
+
+        [Fact]
+        public void BasicReportFillsTheSectionsOfItsDefinition()
+        {
+            MainWindowInEnergyMode();
+            AppSettings.Instance.ReportIncludeLocation = AppSettings.Instance.ReportIncludePeakAnalysis = true;
+            _graph.Spectrum.GpsLatitude = 51.5;
+            GenerateBasicReportForm form = new GenerateBasicReportForm(_graph);
+
+            // The report is shown in the print preview, closed here; an error would be a message.
+            List<string> titles = Answer(() => form.ShowDialog(), null);
+
+            Assert.Equal(new[] { "Print Preview" }, titles.Where(t => t != form.Text));
+            C1.C1Report.C1Report report = Field<C1.C1Report.C1Report>(form, "c1Report1");
+            Assert.Equal("Cs-137 check source", report.Fields["DescriptionReport"].Subreport.Fields["MeasurementName"].Text);
+            Assert.Equal("51.500000", report.Fields["LocationReport"].Subreport.Fields["Latitude"].Text);
+            var peaks = (System.Data.DataTable)report.Fields["PeakAreaAnalysisReport"].Subreport.DataSource.Recordset;
+            Assert.Equal("661.657", peaks.Rows.Cast<System.Data.DataRow>().Single()["Energy"]);
         }
 
         [Fact]
@@ -143,29 +167,40 @@ namespace USBSpect.Tests
         private string Report(Action open)
         {
             string path = Path.Combine(_folder, Guid.NewGuid().ToString("N") + ".pdf");
-            var answered = new HashSet<Form>();
+            Answer(open, path);
+            using (PdfDocument doc = PdfReader.Open(path, PdfDocumentOpenMode.Import))
+                return string.Concat(doc.Pages.Cast<PdfPage>().SelectMany(page => WrapperTests.Strings(ContentReader.ReadContent(page))));
+        }
+
+        /// <summary>
+        /// Runs open; each window it opens is answered after the tick returns (a timer does not
+        /// tick again inside its own handler): a report form saves (to path, if it asks for a
+        /// file), other windows are accepted or closed. Returns their titles.
+        /// </summary>
+        private static List<string> Answer(Action open, string path)
+        {
+            var answered = new List<Form>();
             using (var timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && answered.Add(f)).ToList())
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !answered.Contains(f)).ToList())
                     {
+                        answered.Add(form);
                         SaveFileDialog dialog = Field<SaveFileDialog>(form, "saveFileDialog");
-                        Button accept = dialog != null ? Field<Button>(form, "saveButton") : form.AcceptButton as Button;
                         if (dialog != null)
                         {
                             dialog.FileName = path;
                             Field<CheckBox>(form, "openReportCheck").Checked = false;
                         }
-                        if (accept != null)
-                            form.BeginInvoke((Action)accept.PerformClick);
+                        Button accept = Field<Button>(form, "saveButton") ?? form.AcceptButton as Button;
+                        form.BeginInvoke(accept != null ? (Action)accept.PerformClick : form.Close);
                     }
                 };
                 timer.Start();
                 open();
             }
-            using (PdfDocument doc = PdfReader.Open(path, PdfDocumentOpenMode.Import))
-                return string.Concat(doc.Pages.Cast<PdfPage>().SelectMany(page => WrapperTests.Strings(ContentReader.ReadContent(page))));
+            return answered.Select(f => f.Text).ToList();
         }
 
         private static T Field<T>(object owner, string name) where T : class
