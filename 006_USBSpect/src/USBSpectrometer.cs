@@ -1,9 +1,7 @@
 using C1.Win.C1Ribbon;
 using C1.Win.C1Chart;
-using DATABASE_MANAGEMENT;
 using ZenreRel;
 using ScriptInterfaces;
-using newgraph;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,14 +13,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using USBSpect.Controls;
-using USBSpect.Controls.Plots;
-using USBSpect.Controls.PseudoForms;
-using USBSpect.Controls.Spectrums;
-using USBSpect.Export;
 using USBSpect.Model;
-using USBSpect.Reporting;
-using USBSpect.Messages;
-using USBSpectLibrary;
 using USBSpect.Properties;
 
 namespace USBSpect
@@ -56,8 +47,8 @@ namespace USBSpect
         public const int ZOOM_MINIMUMCHANNELS = 32;
         public const int VERTSCALE_LINEAR = 0;
         public const int VERTSCALE_LOG = 1;
-        public const int STATUSBAR_DISPLAYTEXT = 1;
-        public const int STATUSBAR_DISPLAYERROR = 2;
+        public const int ACTION_STATUSBARMESSAGE_INFO = 1;
+        public const int ACTION_STATUSBARMESSAGE_ERROR = 2;
         public const int FORMTEXT_DISPLAYTEXT = 1;
         public const int FORMTEXT_DISPLAYERROR = 2;
         public const string MENU_NOATTACHEDDEVICES = "No attached devices";
@@ -813,7 +804,7 @@ namespace USBSpect
                 {
                     // The colour set is built once, on first use. The two cursor colours are
                     // passed in so that peak colours are chosen with them in mind.
-                    _peakColors = SortableColor.GetBrightColorSet(new SortableColor(COLOR_CURSORNORMAL), new SortableColor(COLOR_CURSORHIGHLIGHT));
+                    _peakColors = SortableColor.GetBrightColorSet(new SortableColor[] { new SortableColor(COLOR_CURSORNORMAL), new SortableColor(COLOR_CURSORHIGHLIGHT) });
                 }
                 return _peakColors;
             }
