@@ -33,12 +33,12 @@ namespace USBSpect.Tests
 			Directory.Delete(_folder, true);
 		}
 
-		private static T Field<T>(object owner, string name)
+		internal static T Field<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
-		private static void Click(object owner, string handler)
+		internal static void Click(object owner, string handler)
 		{
 			owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { owner, EventArgs.Empty });
 		}
@@ -47,7 +47,7 @@ namespace USBSpect.Tests
 		/// Runs the action; each window it opens meanwhile is handed to answer (which may fill it
 		/// in and close it), then answered OK. Returns the titles of those windows.
 		/// </summary>
-		private static List<string> Answering(Action action, Action<Form> answer = null)
+		internal static List<string> Answering(Action action, Action<Form> answer = null)
 		{
 			List<string> titles = new List<string>();
 			HashSet<Form> known = new HashSet<Form>(Application.OpenForms.Cast<Form>());
