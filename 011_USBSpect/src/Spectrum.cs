@@ -59,7 +59,8 @@ namespace USBSpect
 		public int DetectorLLD { get; set; }
 		public int SoftwareCutOff { get; set; }
 		public bool UseSoftwareCutOff { get; set; }
-		public CaptureDevice CaptureDevice { get; set; }
+		// Unknown until a device is assigned (the device import asks IsUnknown of every spectrum it loads)
+		public CaptureDevice CaptureDevice { get; set; } = new CaptureDevice { CaptureSerial = SpectDB.DBCaptureDevice.UNKNOWN_SERIAL_ID, HardwareSerial = SpectDB.DBCaptureDevice.UNKNOWN_SERIAL_ID, Type = "Unknown" };
 		public long AnalysisConfigID { get; set; } = -1;
 		public long ActivityAnalysisConfigID { get; set; } = -1;
 		public long RadBarImageFileID { get; set; } = -1;

@@ -80,7 +80,9 @@ namespace SqlLocalDb
 
         public override void ChangeDatabase(string databaseName) => throw new NotSupportedException();
 
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => new LocalDbTransaction(this, _inner.BeginTransaction());
+        // Deferred (SQLite takes its write lock at the first write), as a SQL Server transaction
+        // leaves other connections free to write until it touches their rows.
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => new LocalDbTransaction(this, _inner.BeginTransaction(IsolationLevel.ReadCommitted));
 
         protected override DbCommand CreateDbCommand() => new LocalDbCommand(this, _inner.CreateCommand());
 
