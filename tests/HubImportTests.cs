@@ -15,15 +15,9 @@ namespace USBSpect.Tests
     /// <summary>
     /// The Device Import window over the handheld stand-in (a folder named by
     /// USBSPECT_HANDHELD_DIR), on a fresh copy of the default database with Cs-137 in the
-    /// library. Message boxes are answered OK and their captions kept. The window runs alone:
-    /// Mono's WinForms hangs with windows pumped on two test threads at once.
+    /// library. Message boxes are answered OK and their captions kept.
     /// </summary>
-    [CollectionDefinition("Device import window", DisableParallelization = true)]
-    public class DeviceImportWindowCollection
-    {
-    }
-
-    [Collection("Device import window")]
+    [Collection("Database")]
     public class HubImportTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
