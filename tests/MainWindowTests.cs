@@ -207,6 +207,25 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void AMeasurementSavedToTheDatabaseReopensFromTheMeasurementDatabase()
+        {
+            GammaGraph file = _app.Run(() => _app.Window.GammaArray.First(g => g.Detector == null));
+            _app.Run(() => _app.Window.changeActiveSpectrum(file));
+            _app.Handler("saveMeasurementFileItem_Click");
+            long id = _app.Run(() => file.Spectrum.DBId);
+            Assert.True(_app.Run(() => file.Saved) && id > 0);
+            _app.Handler("closeAllFilesToolButton_Click");
+            Assert.DoesNotContain(file, _app.Run(() => _app.Window.GammaArray));
+            // What the measurement database window's Open does for the selected row.
+            _app.Run(() =>
+            {
+                using (SpectDB.DBContext db = SpectDB.DB.CreateContext())
+                    _app.Window.LoadGammaSpectrumFromDB(db, db.GetMeasurement(id));
+            });
+            Assert.True(_app.Run(() => _app.Window.GammaArray.Any(g => g.Spectrum.DBId == id && g.Spectrum.Counts.Sum() == 313 + 1023)));
+        }
+
+        [Fact]
         public void TheLowestTierDisablesThePremiumGroups()
         {
             foreach (string group in new[] { "displayModeTabPanel", "aggregateTabPanel", "peakAnalysisTabPanel", "activityAnalysisTabPanel" })
