@@ -123,6 +123,10 @@ namespace USBSpect.Tests
         {
             if (Window.IsHandleCreated)
                 Run(() => Window.Close());
+            // A close the answered prompts cancelled still ends the window's thread, and its
+            // dialog-answering timer with it, before other tests open their dialogs.
+            if (!Window.IsDisposed)
+                Run(() => Application.ExitThread());
             _ui.Join(TimeSpan.FromSeconds(30));
             // The device manager goes with the program's process; here the next test starts anew.
             typeof(DeviceMgr).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
