@@ -11,16 +11,9 @@ using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 using C1.C1Report;
 
-using USBSpect.ScriptExec;
-using USBSpectLibrary;
-using SpectLibraryDotNet;
 using AutoUpdate;
 using ScriptInterfaces;
-using IPRODLicensing;
 using Spect.DotNet;
-using Economic;
-using Economic.Shared;
-using ConnectionSettings;
 
 namespace USBSpect
 {
@@ -237,7 +230,7 @@ namespace USBSpect
         /// the delegate and returns its result. Exceptions thrown on the UI thread are raised again
         /// here.
         /// </summary>
-        public object InvokeScriptMethod(Delegate method, object[] args)
+        public object InvokeScriptMethod(Delegate method, params object[] args)
         {
             // Execute on GUI thread and return ret val
             IAsyncResult iar = this.BeginInvoke(method, args);

@@ -1,9 +1,5 @@
-using AppResources;
-using Buffers;
 using C1.Win.C1Chart;
 using C1.Win.C1Ribbon;
-using Constants;
-using Gati;
 using ScriptInterfaces;
 using Spect.DotNet;
 using SpectDB;
@@ -20,9 +16,6 @@ using System.Threading;
 using System.Windows.Forms;
 using USBSpect;
 using USBSpect.Controls;
-using USBSpect.Methods;
-using Utility;
-using Utility.Forms.SpectrumTransformation;
 
 namespace USBSpect
 {
@@ -413,10 +406,10 @@ namespace USBSpect
 
 		void DoseThumbnail_SaveClick(IThumbnail thumbnail)
 		{
-			if (thumbnail is USBSpect.Controls.NeutronThumbnail == false)
+			if (thumbnail is DoseThumbnail == false)
 				return;
 
-			var graph = (thumbnail as DoseThumbnail).MeasurementGraph;
+			((thumbnail as DoseThumbnail).MeasurementGraph as DoseGraph).SaveMeasurementToDB(false);
 		}
 
 		void DoseThumbnail_Clone(IThumbnail thumbnail)
@@ -424,7 +417,7 @@ namespace USBSpect
 			if (thumbnail is DoseThumbnail ==	 false)
 				return;
 
-			DoseGraph graph = (thumbnail as DoseThumbnail).MeasurementGraph;
+			DoseGraph graph = (thumbnail as DoseThumbnail).MeasurementGraph as DoseGraph;
 
 			CloneGraph(graph);
 		}
