@@ -869,7 +869,7 @@ namespace USBSpect
 			WindowMgr.Instance.GetWindow<DetectorSettingsForm>(WindowMgr.WindowID.DetectorSettings).Initialise(this);
 			WindowMgr.Instance.GetWindow<ManageNuclidesForm>(WindowMgr.WindowID.ManageNuclides).VisibleChanged += new EventHandler(ManageNuclidesWindow_VisibleChanged);
 
-			deviceConfigurationRibbonTab.Visible = false;
+			deviceConfigurationRibbonTab.Visible = _commandLineArgs.Length > 0 && _commandLineArgs[0] == "optimisation";
 
 			bool disableMMost = !(LicenceManager.Instance.IsFeatureAvailable(ProductFeatures.MultiSpect));
 

@@ -181,6 +181,9 @@ namespace USBSpect
                 f.FormClosed += new FormClosedEventHandler(ScriptFormInstance_FormClosed);
                 commandLineScript = false;
             }
+
+            if (deviceConfigurationRibbonTab.Visible)
+                InitialiseOptimisation();
         }
 
         private void UpdateDeviceDisplayNames()
@@ -849,6 +852,7 @@ namespace USBSpect
 
         public void InitialiseOptimisation()
         {
+            new MultiOptimisation(DeviceMgr.Instance.DetectorsWithDevice).Show(this);
         }
         #endregion Optimisation
 
@@ -1041,6 +1045,9 @@ namespace USBSpect
 
         private void sigmaConfigurationButton_Click(object sender, EventArgs e)
         {
+            var form = Application.OpenForms.OfType<SigmaConfiguration>().FirstOrDefault() ?? new SigmaConfiguration();
+            form.ActiveDevice = ActiveMeasurementGraph?.Detector;
+            form.Show(this);
         }
         #endregion Sigma Options
 
@@ -1048,6 +1055,9 @@ namespace USBSpect
 
         private void cpgConfigurationButton_Click(object sender, EventArgs e)
         {
+            var form = Application.OpenForms.OfType<CPGOptimizationForm>().FirstOrDefault() ?? new CPGOptimizationForm();
+            form.ActiveDevice = ActiveMeasurementGraph?.Detector;
+            form.Show(this);
         }
         #endregion CPG Options
 
@@ -1055,6 +1065,9 @@ namespace USBSpect
 
         private void lcsConfigurationButton_Click(object sender, EventArgs e)
         {
+            var form = Application.OpenForms.OfType<LCSOptimisationForm>().FirstOrDefault() ?? new LCSOptimisationForm();
+            form.ActiveDevice = ActiveMeasurementGraph?.Detector;
+            form.Show(this);
         }
         #endregion LCS Options
 

@@ -3,7 +3,7 @@
 // acquisition). No hardware here: the manager reports simulated detectors when it is started,
 // chosen by the environment variable USBSPECT_SIM_DETECTORS, a comma list of gamma, neutron and
 // dose (unset: one gamma detector; "none": no detector). Gamma is vendor 1240 product 0, dose
-// vendor 1240 product 81, neutron vendor 1240 product 96. A started detector counts in real
+// vendor 1240 product 81, neutron vendor 1240 product 96; "kind:N" reports product N instead. A started detector counts in real
 // time: random counts of a fixed peak over a flat background (gamma), random neutron counts or a
 // dose rate, with real and live time advancing until the preset, then the finished callback.
 // Configuration values are kept in memory.
@@ -63,9 +63,11 @@ namespace Spect
 			foreach (string name in (string.IsNullOrWhiteSpace(list) ? "gamma" : list).Split(','))
 			{
 				SimulatedDetector.Kind kind;
-				if (m_count == MaxDevices || !Enum.TryParse(name.Trim(), true, out kind))
+				string[] parts = name.Split(':');
+				int product = -1;
+				if (m_count == MaxDevices || !Enum.TryParse(parts[0].Trim(), true, out kind) || (parts.Length > 1 && !int.TryParse(parts[1], out product)))
 					continue;
-				m_devices[m_count] = (long)DeviceSpectrum.Create(new SimulatedDetector(kind, m_count));
+				m_devices[m_count] = (long)DeviceSpectrum.Create(new SimulatedDetector(kind, m_count, product));
 				m_count++;
 			}
 			var callback = (DeviceChangedCallback)GCHandle.FromIntPtr(m_callback).Target;
@@ -149,11 +151,11 @@ namespace Spect
 		public DeviceErrorCallback Error;
 		public IntPtr DataChangedContext, FinishedContext, ErrorContext;
 
-		public SimulatedDetector(Kind kind, int index)
+		public SimulatedDetector(Kind kind, int index, int product = -1)
 		{
 			m_kind = kind;
 			VendorID = 1240;
-			ProductID = kind == Kind.Gamma ? 0 : kind == Kind.Dose ? 81 : 96;
+			ProductID = product >= 0 ? product : kind == Kind.Gamma ? 0 : kind == Kind.Dose ? 81 : 96;
 			Hash = (uint)(0x5A000000 + (VendorID << 12) + ProductID * 16 + index);
 			m_config[ConfigurationID.LLD] = 30;
 			m_config[ConfigurationID.CFGID_LLD] = 30;
