@@ -19,7 +19,7 @@ namespace USBSpect.Tests
     public class DeviceConfigTests
     {
         [Fact]
-        public void WindowsOpenFromTheProgramAndTheCpgSweepCompletes()
+        public void ConfigurationWindowsOpenFromTheProgramAndTheirSweepsComplete()
         {
             // The update check at start goes to this machine.
             string updates = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Bellevex", "KSpect", "UpdateSettings.xml");
@@ -98,6 +98,7 @@ namespace USBSpect.Tests
             Directory.SetCurrentDirectory(folder);
             // ROI around the simulated peak, 1 s steps, differential gain 100, 102, 104
             File.WriteAllLines(CPGOptimizationForm.INITFILESPEC, new[] { "1100", "1500", "1", "1", "100", "104", "2" });
+            File.Copy(CPGOptimizationForm.INITFILESPEC, LCSOptimisationForm.INITFILESPEC, true);
 
             USBSpectrometer main = new USBSpectrometer(new[] { "optimisation" });
             main.Show();
@@ -170,7 +171,7 @@ namespace USBSpect.Tests
                 sigmaDevice.GetConfigurationSettingUInt16(ConfigurationID.kEigeriPARAID_14_THRESHOLDVALUE_READ, ref lld);
                 Assert.Equal(new[] { 130, 17001, 250, 250 }, new[] { gain8, bias, lld, detectors[1].LLD });
 
-                // LCS reads and writes the pulse width (not inverted).
+                // LCS reads and writes the pulse width (not inverted), and its sweep completes.
                 detectors[2].Device.SetConfigurationSettingUInt8(ConfigurationID.PEAKDETECT_Pulse_Width, 90);
                 Call(main, "lcsConfigurationButton_Click");
                 LCSOptimisationForm lcs = Application.OpenForms.OfType<LCSOptimisationForm>().Single();
@@ -180,6 +181,10 @@ namespace USBSpect.Tests
                 Call(lcs, "buttonWriteSetting_Click", Get(lcs, "buttonWritePulseWidth"));
                 detectors[2].Device.GetConfigurationSettingUInt8(ConfigurationID.PEAKDETECT_Pulse_Width, ref raw);
                 Assert.Equal(100, raw);
+                Call(lcs, "buttonOptimizeDifferentialGain_Click");
+                log = (TextBox)Get(lcs, "textBoxSetGains");
+                PumpUntil(() => log.Text.Contains("Final differential gain"), 60);
+                Assert.Equal(3, log.Lines.Count(l => l.StartsWith("Differential gain, FWHM")));
             }
             finally
             {
