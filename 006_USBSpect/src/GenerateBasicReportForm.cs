@@ -303,6 +303,26 @@ namespace USBSpect
             subReport.Fields["SoftwareCutOff"].Text = swco;
         }
 
+        private void FillInLocation(C1Report subReport, Spectrum spectrum)
+        {
+            subReport.Fields["Latitude"].Text = spectrum.GpsLatitude.ToString("F6");
+            subReport.Fields["Longitude"].Text = spectrum.GpsLongitude.ToString("F6");
+
+            // -1 means no location image is stored for this spectrum; the position alone is shown.
+            if (spectrum.LocationImageID == -1)
+            {
+                return;
+            }
+            using (DBContext db = DB.CreateContext())
+            {
+                var data = db.GetFile(spectrum.LocationImageID);
+                if (data != null)
+                {
+                    subReport.Fields["LocationImage"].Picture = new System.Drawing.Bitmap(new System.IO.MemoryStream(data));
+                }
+            }
+        }
+
         private void FillInSpectrum(C1Report subReport, Spectrum spectrum)
         {            
             // The value is right-aligned in 10 characters with one decimal, e.g. 12.345 becomes "
@@ -472,22 +492,6 @@ namespace USBSpect
             }
 
             subReport.DataSource.Recordset = table;
-        }
-
-        private void FillInLocation(C1Report c1Report, Spectrum spectrum)
-        {
-            c1Report.Fields["Latitude"].Text = spectrum.GpsLatitude.ToString("0.000000");
-            c1Report.Fields["Longitude"].Text = spectrum.GpsLongitude.ToString("0.000000");
-
-            // Without a stored file the location image field is left without a picture.
-            using (DBContext db = DB.CreateContext())
-            {
-                var data = db.GetFile(spectrum.LocationImageID);
-                if (data != null)
-                {
-                    c1Report.Fields["LocationImage"].Picture = new System.Drawing.Bitmap(new System.IO.MemoryStream(data));
-                }
-            }
         }
 
         private void FillInRadBar(C1Report c1Report,Spectrum spectrum)
