@@ -15,7 +15,16 @@ namespace USBSpect.Tests
     /// three simulated detectors: a CPG one (product 0), a Sigma one (34) and an LCS one (256). The
     /// program runs in its own application domain, so its device manager and main window are its own.
     /// </summary>
-    [Collection("Database")]
+    [CollectionDefinition("DeviceConfig", DisableParallelization = true)]
+    public class DeviceConfigCollection
+    {
+    }
+
+    /// <remarks>
+    /// Alone: the simulated detectors are chosen by an environment variable, and the program has
+    /// the database file and the settings of a real start.
+    /// </remarks>
+    [Collection("DeviceConfig")]
     public class DeviceConfigTests
     {
         [Fact]
