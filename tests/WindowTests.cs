@@ -33,12 +33,12 @@ namespace USBSpect.Tests
 			Directory.Delete(_folder, true);
 		}
 
-		private static T Field<T>(object owner, string name)
+		internal static T Field<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
-		private static void Click(object owner, string handler)
+		internal static void Click(object owner, string handler)
 		{
 			owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { owner, EventArgs.Empty });
 		}
@@ -47,7 +47,7 @@ namespace USBSpect.Tests
 		/// Runs the action; each window it opens meanwhile is handed to answer (which may fill it
 		/// in and close it), then answered OK. Returns the titles of those windows.
 		/// </summary>
-		private static List<string> Answering(Action action, Action<Form> answer = null)
+		internal static List<string> Answering(Action action, Action<Form> answer = null)
 		{
 			List<string> titles = new List<string>();
 			HashSet<Form> known = new HashSet<Form>(Application.OpenForms.Cast<Form>());
@@ -97,6 +97,31 @@ namespace USBSpect.Tests
 			{
 				Assert.Equal("Xq-322", context.GetRadiationSource(nuclide.DBId).Name);
 				Assert.Equal(123.45, context.GetEnergyLines(nuclide.DBId).Single().Energy, 6);
+			}
+		}
+
+		private class ClickableTree : ZenreRel.TriStateTreeView
+		{
+			public void ClickAt(System.Windows.Forms.TreeNode node, int x)
+			{
+				OnNodeMouseClick(new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, x, node.Bounds.Top + 2));
+			}
+		}
+
+		[Fact]
+		public void TreeCheckBoxClickTogglesOnlyOnTheBox()
+		{
+			using (Form form = new Form())
+			using (ClickableTree tree = new ClickableTree { Dock = DockStyle.Fill })
+			{
+				ZenreRel.TriStateTreeNode node = new ZenreRel.TriStateTreeNode("Cs-137", false);
+				tree.Nodes.Add(node);
+				form.Controls.Add(tree);
+				form.Show();
+				tree.ClickAt(node, node.Bounds.Left + 5);
+				Assert.False(node.Checked);
+				tree.ClickAt(node, node.Bounds.Left - 8);
+				Assert.True(node.Checked);
 			}
 		}
 
