@@ -12,13 +12,12 @@ namespace USBSpect.Tests
     /// <summary>
     /// Runs the program in its own application domain (its device manager and windows are
     /// singletons that other tests use too), the way Program.Main does: the simulated gamma detector
-    /// and a script file on its command line, on a fresh default database. A timer on the window's
+    /// and a script file on its command line, on the machine's database. A timer on the window's
     /// thread confirms the detector's serial number and answers message boxes (No to saving on exit).
     /// </summary>
     public sealed class ProgramRunner : MarshalByRefObject
     {
         private static readonly string DBFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Bellevex", "BellevexDB.mdf");
-        private readonly byte[] _keptDB = File.Exists(DBFile) ? File.ReadAllBytes(DBFile) : null;
         private readonly string _scriptFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cs");
         private Thread _ui;
         private USBSpectrometer _window;
@@ -28,8 +27,11 @@ namespace USBSpect.Tests
         {
             Environment.SetEnvironmentVariable("USBSPECT_SIM_DETECTORS", "gamma");
             File.WriteAllText(_scriptFile, script);
+            // On its first start the program copies DefaultDB.mdf from beside itself; here the
+            // program is the test host, so the copy is made for it.
             Directory.CreateDirectory(Path.GetDirectoryName(DBFile));
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), DBFile, true);
+            if (!File.Exists(DBFile))
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), DBFile);
             _ui = new Thread(() =>
             {
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -149,10 +151,6 @@ namespace USBSpect.Tests
                 _window.Invoke(new Action(() => _window.Close()));
             _ui?.Join(TimeSpan.FromSeconds(30));
             File.Delete(_scriptFile);
-            if (_keptDB != null)
-                File.WriteAllBytes(DBFile, _keptDB);
-            else
-                File.Delete(DBFile);
         }
     }
 
