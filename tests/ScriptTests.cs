@@ -12,12 +12,13 @@ namespace USBSpect.Tests
     /// <summary>
     /// Runs the program in its own application domain (its device manager and windows are
     /// singletons that other tests use too), the way Program.Main does: the simulated gamma detector
-    /// and a script file on its command line, on the machine's database. A timer on the window's
+    /// and a script file on its command line, on the machine's database (made for the run when there is none). A timer on the window's
     /// thread confirms the detector's serial number and answers message boxes (No to saving on exit).
     /// </summary>
     public sealed class ProgramRunner : MarshalByRefObject
     {
         private static readonly string DBFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Bellevex", "BellevexDB.mdf");
+        private readonly bool _madeDB = !File.Exists(DBFile);
         private readonly string _scriptFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cs");
         private Thread _ui;
         private USBSpectrometer _window;
@@ -30,7 +31,7 @@ namespace USBSpect.Tests
             // On its first start the program copies DefaultDB.mdf from beside itself; here the
             // program is the test host, so the copy is made for it.
             Directory.CreateDirectory(Path.GetDirectoryName(DBFile));
-            if (!File.Exists(DBFile))
+            if (_madeDB)
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DefaultDB.mdf"), DBFile);
             _ui = new Thread(() =>
             {
@@ -151,6 +152,8 @@ namespace USBSpect.Tests
                 _window.Invoke(new Action(() => _window.Close()));
             _ui?.Join(TimeSpan.FromSeconds(30));
             File.Delete(_scriptFile);
+            if (_madeDB)
+                File.Delete(DBFile);
         }
     }
 
@@ -198,7 +201,16 @@ public class RoiScript : IScriptScript
         }
     }
 
-    [Collection("Database")]
+    /// <summary>
+    /// The program uses machine-wide files (its database, settings and update folders), so its
+    /// tests run alone, after the others.
+    /// </summary>
+    [CollectionDefinition("Program", DisableParallelization = true)]
+    public class ProgramCollection
+    {
+    }
+
+    [Collection("Program")]
     public class ScriptTests : IClassFixture<ScriptHostFixture>
     {
         private readonly ScriptHostFixture _app;
