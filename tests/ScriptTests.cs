@@ -196,8 +196,9 @@ public class RoiScript : IScriptScript
 
         public void Dispose()
         {
+            // The domain stays loaded: unloading one that ran Windows Forms breaks Mono's native
+            // drawing for the windows of later tests.
             Program.Stop();
-            AppDomain.Unload(_domain);
         }
     }
 
