@@ -480,16 +480,15 @@ namespace USBSpect
 			peakEnergy = peakEnergyError = 0;
 			if (peakBins > 0)
 			{
-				double weight = 0, sum = 0, sumSquares = 0;
+				Point2D[] points = new Point2D[peakBins];
 				for (int i = 0; i < peakBins; i++)
-				{
-					double w = Math.Max(roi[left + i] - (netCounts == grossCounts ? 0 : background / peakBins + slope * (i - (peakBins - 1) / 2.0)), 0);
-					weight += w;
-					sum += w * i;
-					sumSquares += w * i * i;
-				}
-				double centroid = weight > 0 ? sum / weight : (peakBins - 1) / 2.0;
-				double spread = weight > 0 ? Math.Sqrt(Math.Max(sumSquares / weight - centroid * centroid, 0) / weight) : 0;
+					points[i] = new Point2D(i, roi[left + i]);
+				Point2D[] netPoints = Maths.SubtractTrapezium(points, slope, background / peakBins - slope * (peakBins - 1) / 2.0, true);
+				double centroid;
+				if (!Maths.Centroid(netPoints, out centroid))
+					centroid = (peakBins - 1) / 2.0;
+				double weight = netPoints.Sum(p => p.Y);
+				double spread = weight > 0 ? Math.Sqrt(Math.Max(netPoints.Sum(p => p.Y * p.X * p.X) / weight - centroid * centroid, 0) / weight) : 0;
 				double gain = energyGain != 0 ? energyGain : 1;
 				peakEnergy = energyOffset + gain * (left + centroid);
 				peakEnergyError = Math.Abs(gain) * spread;
