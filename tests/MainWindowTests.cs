@@ -477,11 +477,17 @@ namespace USBSpect.Tests
         }
 
         [Fact]
-        public void TheLibraryImportedAtTheFirstStartKeepsItsCategories()
+        public void TheLibraryImportedAtTheFirstStartKeepsItsCategoriesAndEfficiencyRows()
         {
             Model.MSRadiationSource cs137 = RadiationSourceDB.Instance.RadiationSources.Single(rs => rs.Name == "Cs-137");
             Assert.False(cs137.Uncategorised);
             Assert.Equal(new[] { "Calibration", "Fission Product" }, RadiationSourceDB.Instance.GetCategoriesInRadiatonSource(cs137).Select(c => c.Name).OrderBy(n => n));
+            // The efficiency values window lists a line in a geometry only where it has a row.
+            using (SpectDB.DBContext context = SpectDB.DB.CreateContext())
+            {
+                Assert.Equal(new[] { 0, 1, 2, 3 }, context.GetRadiationSourceEfficiencys(cs137.DBId).Select(e => e.ContainerType).OrderBy(c => c));
+                Assert.Equal(0.9545, context.GetCalibrationEfficiencys(cs137.DBId).Single().PeakROIWidthFactor);
+            }
         }
 
         [Fact]
