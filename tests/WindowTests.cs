@@ -100,6 +100,29 @@ namespace USBSpect.Tests
 			}
 		}
 
+		[Fact]
+		public void ManageNuclidesListsAnAddedNuclideAndDropsADeletedOne()
+		{
+			using (ManageNuclidesForm form = new ManageNuclidesForm())
+			{
+				form.Show();
+				DataGridView grid = Field<DataGridView>(form, "nuclidesList");
+				Func<string, DataGridViewRow> row = name => grid.Rows.Cast<DataGridViewRow>().SingleOrDefault(r => ((MSRadiationSource)r.DataBoundItem).Name == name);
+				Answering(() => Click(form, "addNuclideButton_Click"), dialog =>
+				{
+					Field<TextBox>(dialog, "elementText").Text = "Xq";
+					Field<NumericUpDown>(dialog, "massNumeric").Value = 323;
+					Click(dialog, "saveButton_Click");
+				});
+				Assert.NotNull(row("Xq-323"));
+
+				grid.ClearSelection();
+				row("Xq-323").Selected = true;
+				Answering(() => Click(form, "deleteNuclideButton_Click"), dialog => dialog.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Yes")?.PerformClick());
+				Assert.Null(row("Xq-323"));
+			}
+		}
+
 		private class ClickableTree : ZenreRel.TriStateTreeView
 		{
 			public void ClickAt(System.Windows.Forms.TreeNode node, int x)

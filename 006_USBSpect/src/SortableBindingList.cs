@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 
 namespace USBSpect
@@ -19,8 +20,26 @@ namespace USBSpect
         {
         }
 
+        /// <summary>
+        /// A collection that tells of its changes (the shared nuclide library) is followed, so the
+        /// list shows its live contents rather than a copy.
+        /// </summary>
         public SortableBindingList(IEnumerable<T> items) : base(new List<T>(items))
         {
+            INotifyCollectionChanged source = items as INotifyCollectionChanged;
+            if (source != null)
+            {
+                source.CollectionChanged += (sender, e) =>
+                {
+                    Items.Clear();
+                    foreach (T item in items)
+                        Items.Add(item);
+                    if (_isSorted)
+                        ApplySortCore(_sortProperty, _sortDirection);
+                    else
+                        ResetBindings();
+                };
+            }
         }
 
         /// <summary>
