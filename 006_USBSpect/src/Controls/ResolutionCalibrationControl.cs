@@ -224,7 +224,8 @@ namespace USBSpect.Controls {
         dropDown.Items.Add(tsb);
       }
       // The copy is hooked on the drop-down itself: Mono raises no DropDownItemClicked on the
-      // button for the items of a drop-down given to it.
+      // button for the items of a drop-down given to it, nor closes it for a clicked button.
+      dropDown.ItemClicked += delegate { dropDown.Close(); };
       dropDown.ItemClicked += copyCalibrationFromButton_DropDownItemClicked;
       copyCalibrationFromButton.DropDown = dropDown;
     }
