@@ -25,6 +25,11 @@ namespace USBSpect
         private void okButton_Click(object sender, EventArgs e)
         {
             AppSettings.Instance.InterpolateIntegersOnly = interpolateIntegersCheck.Checked;
+            // As the ribbon's time boxes do, the typed text is taken: Mono's box may keep a first
+            // typed number without taking it into Value.
+            decimal typed;
+            if (decimal.TryParse(slopeHalfWidthNumeric.Text, out typed))
+                slopeHalfWidthNumeric.Value = Math.Max(slopeHalfWidthNumeric.Minimum, Math.Min(slopeHalfWidthNumeric.Maximum, typed));
             AppSettings.Instance.InterpolationSlopeHalfWidth = (int)slopeHalfWidthNumeric.Value;
             DialogResult = DialogResult.OK;
         }
