@@ -71,13 +71,13 @@ namespace USBSpect.Tests
         public void MalformedFilesGiveTheirLoadResult()
         {
             FileLoadResult result;
-            Assert.Null(Spectrum.loadSpectrum(Write(".spe", SpeText("3\n10\nx\n40")), out result));
+            Assert.Empty(Spectrum.loadSpectrum(Write(".spe", SpeText("3\n10\nx\n40")), out result).eventCounts);
             Assert.Equal(FileLoadResult.BAD_FORMAT, result);
-            Assert.Null(Spectrum.loadSpectrum(Write(".n42", N42Text("http://physics.nist.gov/N42/2006/N42").Replace("RadInstrumentData", "N42InstrumentData")), out result));
+            Assert.Empty(Spectrum.loadSpectrum(Write(".n42", N42Text("http://physics.nist.gov/N42/2006/N42").Replace("RadInstrumentData", "N42InstrumentData")), out result).eventCounts);
             Assert.Equal(FileLoadResult.N42_OLD_VERSION, result);
-            Assert.Null(Spectrum.loadSpectrum(Write(".txt", "Real time: 10\n"), out result));
+            Assert.Empty(Spectrum.loadSpectrum(Write(".txt", "Real time: 10\n"), out result).eventCounts);
             Assert.Equal(FileLoadResult.BAD_DATA, result);
-            Assert.Null(Spectrum.loadSpectrum(Path.Combine(Path.GetTempPath(), "missing", "a.spe"), out result));
+            Assert.Empty(Spectrum.loadSpectrum(Path.Combine(Path.GetTempPath(), "missing", "a.spe"), out result).eventCounts);
             Assert.Equal(FileLoadResult.BAD_PATH, result);
         }
 

@@ -19,8 +19,8 @@ namespace USBSpect
 		private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
 		/// <summary>
-		/// Loads a spectrum file chosen by its extension. Null, with the reason in result, when
-		/// the file cannot be read or holds no spectrum.
+		/// Loads a spectrum file chosen by its extension. An empty spectrum, with the reason in
+		/// result, when the file cannot be read or holds no spectrum.
 		/// </summary>
 		public static Spectrum loadSpectrum(string path, out FileLoadResult result)
 		{
@@ -32,7 +32,7 @@ namespace USBSpect
 			catch (Exception)
 			{
 				result = FileLoadResult.FileAccessError;
-				return null;
+				return new Spectrum(0);
 			}
 			switch (Path.GetExtension(path).ToLowerInvariant())
 			{
@@ -41,7 +41,7 @@ namespace USBSpect
 				case ".txt": return Load(text, LoadTxt, out result);
 			}
 			result = FileLoadResult.WrongFormat;
-			return null;
+			return new Spectrum(0);
 		}
 
 		/// <summary>
@@ -62,17 +62,17 @@ namespace USBSpect
 			catch (NotSupportedException)
 			{
 				result = FileLoadResult.InvalidN42Version;
-				return null;
+				return new Spectrum(0);
 			}
 			catch (Exception e) when (e is FormatException || e is XmlException || e is OverflowException || e is NullReferenceException || e is IndexOutOfRangeException)
 			{
 				result = FileLoadResult.ParseError;
-				return null;
+				return new Spectrum(0);
 			}
 			if (spectrum == null || spectrum.eventCounts.Length == 0)
 			{
 				result = spectrum == null ? FileLoadResult.ParseError : FileLoadResult.NoDataError;
-				return null;
+				return new Spectrum(0);
 			}
 			spectrum.SpectrumType = SpectrumType.File;
 			spectrum.Date = spectrum.AcquisitionDate;
