@@ -60,6 +60,44 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void RenamedDetectorMeasurementsAreSavedUnderTheTypedNameAndShownUnderTheirDetectors()
+        {
+            GammaGraph gamma = _app.Run(() => _app.Window.GammaArray.First(g => g.Detector != null));
+            NeutronGraph neutron = _app.Run(() => _app.Window.NeutronArray.Single(g => g.Detector != null));
+            DoseGraph dose = _app.Run(() => _app.Window.DoseArray.Single(g => g.Detector != null));
+            foreach (IMeasurementGraph graph in new IMeasurementGraph[] { gamma, neutron, dose })
+            {
+                _app.Run(() => _app.Window.changeActiveSpectrum(graph));
+                // The information dialog is modal: the fixture types the name into it and presses OK.
+                _app.RenameTo = "renamed " + graph.GetType().Name;
+                _app.Handler("measurementInformationButton_Click");
+                _app.Handler("saveMeasurementAsFileItem_Click");
+                Assert.Equal(_app.Run(() => graph.Detector.DisplayName), _app.Run(() => graph.Name));
+            }
+            using (DBContext context = DB.CreateContext())
+            {
+                Assert.Equal("renamed GammaGraph", context.GetMeasurement(gamma.Spectrum.DBId).Name);
+                Assert.Equal("renamed NeutronGraph", context.GetNeutronMeasurement(neutron.Measurement.DBId).Name);
+                Assert.Equal("renamed DoseGraph", context.GetMeasurement(dose.Measurement.DBId).Name);
+            }
+
+            // The command-line file dropped once more: two files named alike, told apart on screen only.
+            string name = _app.Run(() => _app.Window.GammaArray.Single(g => g.Detector == null).Spectrum.Name);
+            _app.Run(() => MainWindowFixture.Invoke(_app.Window, "USBSpectrometer_DragDrop", null,
+                new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { _app.SpeFile }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
+            GammaGraph[] files = _app.Run(() => _app.Window.GammaArray.Where(g => g.Detector == null).ToArray());
+            try
+            {
+                Assert.Equal(new[] { name + " (1)", name + " (2)" }, _app.Run(() => files.Select(g => g.Name).ToArray()));
+                Assert.Equal(new[] { name, name }, _app.Run(() => files.Select(g => g.Spectrum.Name).ToArray()));
+            }
+            finally
+            {
+                _app.Run(() => _app.Window.RemoveGammaSpectrum(files.Last()));
+            }
+        }
+
+        [Fact]
         public void ANeutronDetectorComesOutAsNeutron()
         {
             Detector neutron = _app.Run(() => DeviceMgr.Instance.DetectorsWithDevice.Single(d => d.DeviceProductID == 96));

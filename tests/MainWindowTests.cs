@@ -27,6 +27,7 @@ namespace USBSpect.Tests
         public USBSpectrometer Window;
         public bool SerialConfirmed;
         public string OpenFileName;
+        public string RenameTo;
 
         private readonly bool _premium;
 
@@ -119,6 +120,13 @@ namespace USBSpect.Tests
                     Descendants(form).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = OpenFileName;
                     OpenFileName = null;
                     ((Button)form.AcceptButton).PerformClick();
+                }
+                else if (RenameTo != null && form is MeasurementInformationForm && form.Visible)
+                {
+                    // The name typed into the information dialog, then its OK button.
+                    form.Controls.Find("nameText", true).Single().Text = RenameTo;
+                    RenameTo = null;
+                    ((Button)form.Controls.Find("okButton", true).Single()).PerformClick();
                 }
                 else if (form.GetType().Name != "USBSpectrometer" && form.Modal)
                 {

@@ -32,12 +32,14 @@ namespace USBSpect
 		private int _aggregationInputCount;
 		private bool _lastSaved;
 		private XAxisModeType _xAxisMode;
+		private string _name;
 
 		public GammaGraph(string name, Spectrum spectrum, int uniqueID, int spectrumSize, Color plotColor, Color roiColor)
 			: base(uniqueID)
 		{
 			_spectrum = spectrum;
 			_spectrum.Name = name;
+			_name = name;
 			InitialColor = plotColor;
 
 			// The traces follow the spectrum's own channels (a file may hold fewer than the display).
@@ -81,12 +83,12 @@ namespace USBSpect
 
 		public override string Name
 		{
-			get { return _spectrum.Name; }
+			get { return _name; }
 			set
 			{
-				if (_spectrum.Name != value)
+				if (_name != value)
 				{
-					_spectrum.Name = value;
+					_name = value;
 					Trace.Id = value;
 					OnPropertyChanged("Name");
 				}
@@ -296,7 +298,7 @@ namespace USBSpect
 		public bool SaveSpectrumToDB(bool saveAsNew, string newName, List<GammaGraph> gammaArray, List<NeutronGraph> neutronArray)
 		{
 			if (!string.IsNullOrWhiteSpace(newName))
-				Name = newName.Trim();
+				_spectrum.Name = newName.Trim();
 
 			if (IsDetectorSpectrum && neutronArray != null)
 			{

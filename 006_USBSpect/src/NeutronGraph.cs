@@ -13,6 +13,7 @@ namespace USBSpect
 		{
 			Measurement = measurement;
 			Measurement.Name = name;
+			_name = name;
 			Measurement.PropertyChanged += Measurement_PropertyChanged;
 		}
 
@@ -20,9 +21,10 @@ namespace USBSpect
 
 		public override string Name
 		{
-			get { return Measurement.Name; }
-			set { Measurement.Name = value; }
+			get { return _name; }
+			set { if (_name != value) { _name = value; OnPropertyChanged("Name"); } }
 		}
+		private string _name;
 
 		public override bool Saved
 		{

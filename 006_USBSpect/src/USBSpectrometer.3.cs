@@ -674,8 +674,6 @@ namespace USBSpect
         {
             foreach (GammaGraph spectrumGraph in GammaArray)
             {
-                // Assigning Name can raise Spectrum PropertyChanged("Name") again, which calls
-                // back into this method.
                 spectrumGraph.Name = GetUniqueDisplayName(spectrumGraph);
             }
             foreach (NeutronGraph spectrumGraph in NeutronArray)

@@ -18,6 +18,7 @@ namespace USBSpect
 		private ResolutionCalibration _resolutionCalibration = new ResolutionCalibration();
 		private List<Spectrum> _aggregationInputs = new List<Spectrum>();
 		private string _detectorSerialNumber;
+		private string _name;
 
 		public event PropertyChangedEventHandler PropertyChanged;
 		public event EventHandler DataChanged;
@@ -46,7 +47,11 @@ namespace USBSpect
 		public bool IsDirty { get; private set; }
 
 		public long DBId { get; set; } = -1;
-		public string Name { get; set; }
+		public string Name
+		{
+			get { return _name; }
+			set { if (_name != value) { _name = value; OnPropertyChanged("Name"); } }
+		}
 		public string Description { get; set; }
 		public SpectrumType SpectrumType { get; set; } = SpectrumType.Detector;
 		public string ImportPath { get; set; }
