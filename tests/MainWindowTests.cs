@@ -239,6 +239,8 @@ namespace USBSpect.Tests
                 Assert.InRange(graph.Spectrum.LiveTime, 2.0, 3.0);
                 // The device's thousandths are kept: the real time is the live time and the dead time.
                 Assert.True(graph.Spectrum.RealTime > graph.Spectrum.LiveTime, graph.Spectrum.RealTime + " " + graph.Spectrum.LiveTime);
+                // A single acquisition ends with its data unsaved.
+                Assert.False(graph.Saved);
             });
         }
 
@@ -304,6 +306,9 @@ namespace USBSpect.Tests
             Assert.All(saved, m => Assert.Equal(1.0, m.LiveTime, 2));
             // The last repeat stays on screen: what was saved is all the detector counted.
             Assert.Equal(_app.Run(() => graph.Spectrum.Counts.Sum()), saved[2].Counts.Sum());
+            // The display's next pass leaves it saved: Exit does not ask to save it again.
+            _app.Handler("timerUpdate1_Tick");
+            Assert.True(_app.Run(() => graph.Saved));
         }
 
         [Fact]

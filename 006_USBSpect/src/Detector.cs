@@ -276,7 +276,6 @@ namespace USBSpect
 
 		private void Device_FinishedAcquisition(DeviceSpectrum sender, bool forced)
 		{
-			HasNewData = true;
 			if (FinishedAcquisition != null)
 				FinishedAcquisition(this, forced);
 		}
