@@ -141,7 +141,7 @@ namespace Spect
 		const int Channels = 4096;
 		const int TickMs = 100;
 		// The most ticks the end of an acquisition waits for its final data to be fetched.
-		const int FetchTicks = 10;
+		const int FetchTicks = 30;
 		const double PeakChannel = 1290, PeakSigma = 38;
 		static int s_seed = Environment.TickCount;
 
@@ -308,6 +308,7 @@ namespace Spect
 		{
 			if (Ending())
 				return;
+			bool ending;
 			lock (m_lock)
 			{
 				if (m_timer == null)
@@ -359,13 +360,20 @@ namespace Spect
 					monitor->AddCounts(now, window, elapsed / 1000.0);
 				}
 
-				if ((m_realPreset > 0 && m_realTicks >= m_realPreset) || (m_livePreset > 0 && m_liveTicks >= m_livePreset))
+				ending = (m_realPreset > 0 && m_realTicks >= m_realPreset) || (m_livePreset > 0 && m_liveTicks >= m_livePreset);
+				if (ending)
 				{
 					m_ending = 1;
 					m_fetched = false;
 				}
 			}
 			DataChanged?.Invoke((void*)DataChangedContext);
+			// Only a readout after the final data is announced is the last one: a readout waiting
+			// on this tick may take the final data before the display is told of it, and the
+			// display then reads it once more.
+			if (ending)
+				lock (m_lock)
+					m_fetched = false;
 		}
 
 		/// <summary>
