@@ -9,22 +9,14 @@ namespace USBSpect
 	public class DoseGraph : MeasurementGraph
 	{
 		public DoseGraph(string name, DoseMeasurement measurement, int uniqueID)
-			: base(uniqueID)
+			: base(uniqueID, name)
 		{
 			Measurement = measurement;
 			Measurement.Name = name;
-			_name = name;
 			Measurement.PropertyChanged += Measurement_PropertyChanged;
 		}
 
 		public DoseMeasurement Measurement { get; private set; }
-
-		public override string Name
-		{
-			get { return _name; }
-			set { if (_name != value) { _name = value; OnPropertyChanged("Name"); } }
-		}
-		private string _name;
 
 		public override bool Saved
 		{

@@ -32,14 +32,12 @@ namespace USBSpect
 		private int _aggregationInputCount;
 		private bool _lastSaved;
 		private XAxisModeType _xAxisMode;
-		private string _name;
 
 		public GammaGraph(string name, Spectrum spectrum, int uniqueID, int spectrumSize, Color plotColor, Color roiColor)
-			: base(uniqueID)
+			: base(uniqueID, name)
 		{
 			_spectrum = spectrum;
 			_spectrum.Name = name;
-			_name = name;
 			InitialColor = plotColor;
 
 			// The traces follow the spectrum's own channels (a file may hold fewer than the display).
@@ -83,14 +81,13 @@ namespace USBSpect
 
 		public override string Name
 		{
-			get { return _name; }
+			get { return base.Name; }
 			set
 			{
-				if (_name != value)
+				if (base.Name != value)
 				{
-					_name = value;
 					Trace.Id = value;
-					OnPropertyChanged("Name");
+					base.Name = value;
 				}
 			}
 		}

@@ -19,15 +19,31 @@ namespace USBSpect
 
 		private Detector _detector;
 		private bool _visible = true;
+		private string _name;
 
-		protected MeasurementGraph(int uniqueID)
+		protected MeasurementGraph(int uniqueID, string name)
 		{
 			UniqueID = uniqueID;
+			_name = name;
 		}
 
 		public int UniqueID { get; private set; }
 
-		public abstract string Name { get; set; }
+		/// <summary>
+		/// The name the graph is shown under; the measurement keeps the name it was given.
+		/// </summary>
+		public virtual string Name
+		{
+			get { return _name; }
+			set
+			{
+				if (_name != value)
+				{
+					_name = value;
+					OnPropertyChanged("Name");
+				}
+			}
+		}
 
 		public abstract bool Saved { get; }
 
