@@ -121,6 +121,7 @@ namespace USBSpect.Tests
             _app.Run(() => dropdown.SelectedItem = other);
 
             Assert.Same(next, _app.Run(() => graph.Detector));
+            Assert.Equal(next.DisplayName, _app.Run(() => graph.Spectrum.Name));
             Label serial = WindowTests.Field<Label>(_app.Field<Controls.DetectorInformationPanel>("detectorInformationPanel"), "serialNumberLabel");
             Assert.Equal(next.SerialNumber, _app.Run(() => serial.Text));
             NumericUpDown gain = WindowTests.Field<NumericUpDown>(window, "gainNumeric");
@@ -135,6 +136,38 @@ namespace USBSpect.Tests
                 Assert.Equal(50, context.GetDetector(next.DBId).Gain);
                 Assert.NotEqual(50, context.GetDetector(shown.DBId).Gain);
             }
+        }
+
+        [Fact]
+        public void NeutronAndDoseRepeatsAreEachSavedInTheirOwnRowWithTheirFinalData()
+        {
+            NeutronGraph neutron = _app.Run(() => _app.Window.NeutronArray.Single(g => g.Detector != null));
+            DoseGraph dose = _app.Run(() => _app.Window.DoseArray.Single(g => g.Detector != null));
+            _app.Run(() =>
+            {
+                _app.Field<RibbonNumericBox>("liveTimeNumeric").Value = 1;
+                _app.Field<RibbonNumericBox>("repeatsNumeric").Value = 3;
+                _app.Field<RibbonTextBox>("repeatsPrefixText").Text = "nd";
+                _app.Field<RibbonCheckBox>("clearRepeatsCheck").Checked = true;
+            });
+            _app.Handler("buttonAcquire_Click");
+            DBNeutronMeasurement[] neutrons = null;
+            DBMeasurement[] doses = null;
+            Assert.True(_app.WaitFor(() =>
+            {
+                using (DBContext db = DB.CreateContext())
+                {
+                    neutrons = db.NeutronMeasurements.ToList().Where(m => m.Name.StartsWith("nd_")).OrderBy(m => m.Name).ToArray();
+                    doses = db.Measurements.ToList().Where(m => m.Name != null && m.Name.StartsWith("nd_") && m.DetectorID == dose.Detector.DBId).OrderBy(m => m.Name).ToArray();
+                }
+                return neutrons.Length == 3 && doses.Length == 3 && !_app.Run(() => neutron.Detector.Device.IsAcquiring || dose.Detector.Device.IsAcquiring);
+            }), "saved: " + string.Join(", ", neutrons.Select(m => m.Name)) + " / " + string.Join(", ", doses.Select(m => m.Name)));
+            _app.Run(() => _app.Field<RibbonNumericBox>("repeatsNumeric").Value = 1);
+            Assert.Equal(new[] { "nd_1", "nd_2", "nd_3" }, neutrons.Select(m => m.Name));
+            Assert.Equal(new[] { "nd_1", "nd_2", "nd_3" }, doses.Select(m => m.Name));
+            // The last repeat stays on screen: its rows hold what the detectors gave at the end.
+            Assert.Equal(_app.Run(() => neutron.Measurement.MeasuredCounts), neutrons[2].MeasuredCounts);
+            Assert.Equal(_app.Run(() => (double)dose.Measurement.DoseRate), doses[2].TotalDoseRate, 3);
         }
     }
 

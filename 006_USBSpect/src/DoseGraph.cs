@@ -36,7 +36,11 @@ namespace USBSpect
 		protected override void OnDetectorChanged(Detector previousDetector, Detector newDetector)
 		{
 			if (newDetector != null)
+			{
 				Measurement.DetectorID = newDetector.DBId;
+				Measurement.DetectorSerialNumber = newDetector.SerialNumber;
+				Measurement.Name = newDetector.DisplayName;
+			}
 		}
 
 		private void Measurement_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

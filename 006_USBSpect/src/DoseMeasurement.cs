@@ -18,6 +18,7 @@ namespace USBSpect
 		private float _accumulatedDose;
 		private double _realTime;
 		private double _liveTime;
+		private string _detectorSerialNumber;
 
 		public long DBId { get; private set; }
 
@@ -80,6 +81,12 @@ namespace USBSpect
 		/// </summary>
 		public long DetectorID { get; set; }
 
+		public string DetectorSerialNumber
+		{
+			get { return _detectorSerialNumber; }
+			set { if (_detectorSerialNumber != value) { _detectorSerialNumber = value; OnPropertyChanged("DetectorSerialNumber"); } }
+		}
+
 		public DoseMeasurement()
 		{
 			DBId = -1;
@@ -88,8 +95,12 @@ namespace USBSpect
 			AcquisitionDate = Date;
 		}
 
+		/// <summary>
+		/// Empties the measurement for a new acquisition, which no longer names a database row.
+		/// </summary>
 		public void Clear()
 		{
+			DBId = -1;
 			DoseRate = 0;
 			AccumulatedDose = 0;
 			RealTime = 0;

@@ -262,6 +262,7 @@ namespace USBSpect
 				_spectrum.DetectorID = newDetector.DBId;
 				_spectrum.DetectorSerialNumber = newDetector.SerialNumber;
 				_spectrum.DetectorName = newDetector.Name;
+				_spectrum.Name = newDetector.DisplayName;
 				_spectrum.DetectorLLD = newDetector.LLD;
 			}
 		}

@@ -45,6 +45,7 @@ namespace USBSpect
 			{
 				Measurement.DetectorID = newDetector.DBId;
 				Measurement.DetectorSerialNumber = newDetector.SerialNumber;
+				Measurement.Name = newDetector.DisplayName;
 			}
 		}
 

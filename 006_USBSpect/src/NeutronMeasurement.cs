@@ -28,6 +28,7 @@ namespace USBSpect
 		private long _measuredCounts;
 		private double _realTime;
 		private double _liveTime;
+		private string _detectorSerialNumber;
 
 		public long DBId { get; private set; }
 
@@ -94,7 +95,11 @@ namespace USBSpect
 		public int LLD { get; set; }
 		public CaptureDevice CaptureDevice { get; set; }
 		public long DetectorID { get; set; }
-		public string DetectorSerialNumber { get; set; }
+		public string DetectorSerialNumber
+		{
+			get { return _detectorSerialNumber; }
+			set { if (_detectorSerialNumber != value) { _detectorSerialNumber = value; OnPropertyChanged("DetectorSerialNumber"); } }
+		}
 
 		public double CountsPerSecond
 		{
@@ -112,10 +117,11 @@ namespace USBSpect
 		}
 
 		/// <summary>
-		/// Empties the measurement for a new acquisition.
+		/// Empties the measurement for a new acquisition, which no longer names a database row.
 		/// </summary>
 		public void Clear()
 		{
+			DBId = -1;
 			MeasuredCounts = 0;
 			RealTime = 0;
 			LiveTime = 0;
