@@ -88,7 +88,7 @@ namespace dorvalix
                 {
                     // fDeleteOld frees what the block is taken to hold from an earlier structure,
                     // but this block is freshly allocated and uninitialized.
-                    Marshal.StructureToPtr(obj, ptr, fDeleteOld: true);
+                    Marshal.StructureToPtr(obj, ptr, fDeleteOld: false);
 
                     var buffer = new byte[length];
 
@@ -201,7 +201,7 @@ namespace dorvalix
             string ext = Path.GetExtension(filename);
             // Starts the index at the count of similarly named files to skip most taken names. The
             // loop then steps past any that remain.
-            int i = Directory.GetFiles(path, $"{name}*.*").Length;
+            int i = Directory.GetFiles(string.IsNullOrEmpty(path) ? "." : path, $"{name}*.*").Length;
 
             while (File.Exists(filename))
                 filename = Path.Combine(path, name + string.Format(format, i++) + ext);
