@@ -268,8 +268,7 @@ namespace dorvalix
 	{
 		private string GetEnumDescription(Enum enumObj)
 		{
-			// Only the first attribute is read; if it is not a DescriptionAttribute the next line
-			// throws.
+			// The first DescriptionAttribute is read; without one the member name is used.
 			object[] attribArray = enumObj.GetType().GetField(enumObj.ToString()).GetCustomAttributes(false);
 
 			if (attribArray.Length == 0)
@@ -278,8 +277,8 @@ namespace dorvalix
 			}
 			else
 			{
-				DescriptionAttribute attrib = attribArray[0] as DescriptionAttribute;
-				return attrib.Description;
+				DescriptionAttribute attrib = attribArray.OfType<DescriptionAttribute>().FirstOrDefault();
+				return attrib != null ? attrib.Description : enumObj.ToString();
 			}
 		}
 		public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
