@@ -251,6 +251,7 @@ namespace dorvalix
 			try
 			{
 				Trace.TraceInformation("Saving Settings {0}", filename);
+				Directory.CreateDirectory(RootFolder);
 				using (FileStream fs = new FileStream(String.Format(@"{0}\{1}", RootFolder, filename), FileMode.Create))
 				{
 					XmlSerializer serialize = new XmlSerializer(typeof(T));
@@ -272,6 +273,7 @@ namespace dorvalix
 			try
 			{
 				Trace.TraceInformation("Loading Settings {0}", filename);
+				Directory.CreateDirectory(RootFolder);
 				using (FileStream fs = new FileStream(String.Format(@"{0}\{1}", RootFolder, filename), FileMode.Open))
 				{
 					XmlSerializer serialize = new XmlSerializer(typeof(T));
