@@ -73,5 +73,13 @@ namespace dorvalix
 			_source [index] = item;
 			base.SetItem (index, item);
 		}
+		
+		protected override void MoveItem (int oldIndex, int newIndex)
+		{
+			T item = _source [oldIndex];
+			_source.RemoveAt (oldIndex);
+			_source.Insert (newIndex, item);
+			base.MoveItem (oldIndex, newIndex);
+		}
 	}
 }
