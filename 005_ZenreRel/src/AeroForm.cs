@@ -264,6 +264,20 @@ namespace ZenreRel
 
 			dwm.hRgnBlur = blurHrgn;
             DwmEnableBlurBehindWindow(Handle, ref dwm);
+
+			if(region != null)
+			{
+				if(blurHrgn != IntPtr.Zero)
+				{
+					region.ReleaseHrgn(blurHrgn);
+				}
+				region.Dispose();
+			}
+
+			if(graphics != null)
+			{
+				graphics.Dispose();
+			}
 		}
 
 		/// <summary>
