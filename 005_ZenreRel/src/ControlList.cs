@@ -68,8 +68,8 @@ namespace ZenreRel
 		{
 			// With duplicates, only the first match is removed.
 			bool ret = m_items.Remove(item);
-			// Raised even when the item was absent and ret is false.
-			if(OnItemRemoved != null) OnItemRemoved(item);
+			// Raised only when the item was present and ret is true.
+			if(ret && OnItemRemoved != null) OnItemRemoved(item);
 			return ret;
 		}
 
