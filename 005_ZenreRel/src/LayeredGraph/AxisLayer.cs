@@ -62,13 +62,15 @@ namespace ZenreRel.LayeredGraph
             // Axis coordinates below are control pixels, so any transform left by an earlier layer
             // is cleared first.
             g.ResetTransform();
-            Pen linePen = new Pen(ctrl.ForeColor);
-            Brush textBrush = new SolidBrush(ctrl.ForeColor);
-            g.CompositingQuality = CompositingQuality.HighSpeed;
-            g.SmoothingMode = SmoothingMode.HighSpeed;
+            using (Pen linePen = new Pen(ctrl.ForeColor))
+            using (Brush textBrush = new SolidBrush(ctrl.ForeColor))
+            {
+                g.CompositingQuality = CompositingQuality.HighSpeed;
+                g.SmoothingMode = SmoothingMode.HighSpeed;
 
-            DrawXAxis(ctrl, g, linePen, textBrush);
-            DrawYAxis(ctrl, g, linePen, textBrush);
+                DrawXAxis(ctrl, g, linePen, textBrush);
+                DrawYAxis(ctrl, g, linePen, textBrush);
+            }
         }
 
         public void OnResize(LayeredGraph ctrl)
@@ -150,6 +152,7 @@ namespace ZenreRel.LayeredGraph
             g.RotateTransform(-90);
             g.DrawString(ctrl.YAxis.Text, ctrl.Font, textBrush, -(textY + size.Width / 2), ctrl.Margin.Left / 2f - size.Height / 2);
             g.Transform = m;
+            m.Dispose();
 
             DrawYAxisMarker(ctrl.Font, g, linePen, textBrush, ctrl.YAxis.ConvertValue(ctrl.MinY).ToString("G3"), x, y2);
             DrawYAxisMarker(ctrl.Font, g, linePen, textBrush, ctrl.YAxis.ConvertValue(ctrl.MaxY).ToString("G3"), x, y1);
