@@ -176,7 +176,7 @@ namespace ZenreRel.LayeredGraph
             float yScale = (float)gHeight / (float)(MaxY - MinY);
 
             float gX = mousePos.X - Margin.Left - (int)YAxis.Size;
-            float gY = mousePos.Y - Margin.Top;
+            float gY = gHeight - (mousePos.Y - Margin.Top);
 
             return new PointF(gX / xScale + VisibleMinX, gY / yScale + MinY);
         }
@@ -321,6 +321,7 @@ namespace ZenreRel.LayeredGraph
                 if (layer.Visible)
                     layer.Draw(this, graphics);
             }
+            graphics.Dispose();
 
             _requiresRedraw = false;
         }
