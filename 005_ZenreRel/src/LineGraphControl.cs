@@ -161,6 +161,7 @@ namespace ZenreRel
             YAxis2Format = "{0:0.##}";
 
             XAxisScale = 1f;
+            XAxisAutoScale = true;
             XAxisMarkerSpacing = 100;
             // Defaults to 10 markers, reusing the value of AxisMarkerLineLength.
             YAxisVisualMarkers = AxisMarkerLineLength;
@@ -239,14 +240,14 @@ namespace ZenreRel
             bool redrawNeeded = false;
 
             // The new segment goes straight onto the existing bitmap only when its x lies within
-            // the last x marker already laid out and its y does not exceed the axis maximum.
+            // the last x marker already laid out and its y lies within the axis range.
             // Anything else needs the axes recomputed.
             if (m_renderBitmap != null && xValue <= m_maxXValueDrawn)
             {
                 if (pl.Axis == Axis.Left)
-                    redrawNeeded = yValue > m_yLeftAxisMax;
+                    redrawNeeded = yValue > m_yLeftAxisMax || yValue < m_yLeftAxisMin;
                 else
-                    redrawNeeded = yValue > m_yRightAxisMax;
+                    redrawNeeded = yValue > m_yRightAxisMax || yValue < m_yRightAxisMin;
             }
             else
             {
@@ -645,8 +646,9 @@ namespace ZenreRel
         }
 
         /// <summary>
-        /// Draws count segments through count + 1 points starting at fromIndex. X and y are scaled
-        /// from zero at the left and bottom margins, not from the axis minimums.
+        /// Draws count segments through count + 1 points starting at fromIndex. X is scaled from
+        /// zero at the left margin, not from the axis minimum; y is scaled from the axis minimum at
+        /// the bottom margin.
         /// </summary>
         private void DrawLine(Graphics g, PlottedLine line, int fromIndex, int count)
         {
@@ -673,7 +675,7 @@ namespace ZenreRel
             for (int n = fromIndex; n < toIndex; n++)
             {
                 scaledPoints[s].X = MarginSize + line.Points[n].X * m_currentXAxisScale;
-                scaledPoints[s].Y = m_renderBitmap.Height - (MarginSize +   (line.Points[n].Y * ((line.Axis == Axis.Left) ? leftAxisWidth : rightAxisWidth)));
+                scaledPoints[s].Y = m_renderBitmap.Height - (MarginSize +   ((line.Points[n].Y - ((line.Axis == Axis.Left) ? m_yLeftAxisMin : m_yRightAxisMin)) * ((line.Axis == Axis.Left) ? leftAxisWidth : rightAxisWidth)));
                 s++;
             } 
             g.DrawLines(line.Pen, scaledPoints);
