@@ -52,6 +52,7 @@ namespace ZenreRel
         /// </summary>
         public static DialogResult Show(Control owner, string title, string message, bool showOKButton, bool showCancelButton, RadMessageBox.RadMessageBoxIcon icon)
         {
+            _rowLength = 45;
             messageBox = new RadMessageBox();
             messageBox.labelMessage.Text = message;
             messageBox.labelTitle.Text = title;
@@ -112,6 +113,7 @@ namespace ZenreRel
         /// </summary>
         public static DialogResult Show(string title, string message, bool showOKButton, bool showCancelButton, RadMessageBox.RadMessageBoxIcon icon)
         {
+            _rowLength = 45;
             messageBox = new RadMessageBox();
             messageBox.labelMessage.Text = message;
             messageBox.labelTitle.Text = title;
@@ -165,6 +167,7 @@ namespace ZenreRel
         /// </summary>
         public static DialogResult Show(string title, string message)
         {
+            _rowLength = 45;
             messageBox = new RadMessageBox();
             messageBox.labelMessage.Text = message;
             messageBox.labelTitle.Text = title;
