@@ -22,11 +22,12 @@ namespace USBSpect.Tests
 		}
 
 		[Fact]
-		public void ToggleClickSwapsLookAndTextButSetterOnlyText()
+		public void ToggleClickAndSetterSwapLookAndText()
 		{
 			using (ClickableToggleButton button = new ClickableToggleButton { CheckedTrueText = "On", CheckedFalseText = "Off" })
 			{
 				Color top = button.TopColor, selectedTop = button.SelectedTopColor;
+				Assert.Equal("Off", button.Text);
 
 				button.Click();
 				Assert.True(button.IsChecked);
@@ -36,7 +37,7 @@ namespace USBSpect.Tests
 
 				button.IsChecked = false;
 				Assert.Equal("Off", button.Text);
-				Assert.Equal(selectedTop, button.TopColor);
+				Assert.Equal(top, button.TopColor);
 			}
 		}
 

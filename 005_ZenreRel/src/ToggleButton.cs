@@ -47,6 +47,8 @@ namespace ZenreRel
                 if (this._checkedText != value)
                 {
                     this._checkedText = value;
+                    if (this._isChecked)
+                        setText();
                     Invalidate();
                 }
             }
@@ -65,6 +67,8 @@ namespace ZenreRel
                 if (this._notCheckedText != value)
                 {
                     this._notCheckedText = value;
+                    if (!this._isChecked)
+                        setText();
                     Invalidate();
                 }
             }
@@ -83,8 +87,8 @@ namespace ZenreRel
                 if (this._isChecked != value)
                 {
                     this._isChecked = value;
-                    // Only the text follows the new value here. The colour sets are swapped only
-                    // by Toggle.
+                    // The colour sets and the text follow the new value, as in Toggle.
+                    ToggleSelectedColor();
                     setText();
                     Invalidate();
                 }
