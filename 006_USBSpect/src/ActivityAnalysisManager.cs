@@ -472,7 +472,7 @@ namespace USBSpect
 
                         var calibration = new EnergyCalibration();
                         calibration.FitOrder = 1;
-                        calibration.FittingCoefficients[0] = subSpectrum.energyCalib.ToEnergy(0.0);
+                        calibration.FittingCoefficients[0] = 0.0;
                         calibration.FittingCoefficients[1] = RM_ANALYSIS_REBIN_WIDTH;
                         subSpectrum.Transform(innerSpec, calibration, subSpectrum.InterpolateIntegersOnly);  // Handles shifting and rebinning for us.
 
