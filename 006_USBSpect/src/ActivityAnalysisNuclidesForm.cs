@@ -91,7 +91,7 @@ namespace USBSpect
 			radiationSourceTree.RadiationSources = RadiationSourceDB.Instance.RadiationSources;
 
 			// Subscribes to a process-wide singleton; this handler keeps the form reachable from
-			// RadiationSourceDB.Instance for as long as the database lives.
+			// RadiationSourceDB.Instance until it is removed in Dispose.
 			RadiationSourceDB.Instance.CategoryNuclideChanged += Instance_CategoryNuclideChanged;
         }
 
@@ -273,6 +273,10 @@ namespace USBSpect
 		/// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				RadiationSourceDB.Instance.CategoryNuclideChanged -= Instance_CategoryNuclideChanged;
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
