@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 using System.IO;
@@ -163,22 +164,22 @@ namespace USBSpect
                         postfix = MeasurementUnitsConverter.ActivityUnits;
                     }
                     streamWriter.WriteLine(string.Format("Setup Type, {0}", setupType));
-                    streamWriter.WriteLine(string.Format("Weight Factor, {0}", this.AnalysisResults.WeightFactor));
-                    streamWriter.WriteLine(string.Format("Lower Background Window (keV), {0}", this.AnalysisResults.LowerBackgroundWindow));
-                    streamWriter.WriteLine(string.Format("Upper Background Window (keV), {0}", this.AnalysisResults.UpperBackgroundWindow));
-                    streamWriter.WriteLine(string.Format("Peak ROI Width Factor, {0}", this.AnalysisResults.PeakROIWidthFactor));
-                    streamWriter.WriteLine(string.Format("Confidence Level for Critical Limit, {0}", this.AnalysisResults.ConfidenceLevelForCriticalLimit));
-                    streamWriter.WriteLine(string.Format("Confidence Level for Confidence Limits, {0}", this.AnalysisResults.ConfidenceLevelForConfidenceLimits));
+                    streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "Weight Factor, {0}", this.AnalysisResults.WeightFactor));
+                    streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "Lower Background Window (keV), {0}", this.AnalysisResults.LowerBackgroundWindow));
+                    streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "Upper Background Window (keV), {0}", this.AnalysisResults.UpperBackgroundWindow));
+                    streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "Peak ROI Width Factor, {0}", this.AnalysisResults.PeakROIWidthFactor));
+                    streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "Confidence Level for Critical Limit, {0}", this.AnalysisResults.ConfidenceLevelForCriticalLimit));
+                    streamWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "Confidence Level for Confidence Limits, {0}", this.AnalysisResults.ConfidenceLevelForConfidenceLimits));
                     streamWriter.WriteLine(String.Format("Source,Energy (keV),Result ({0}),Uncertainty ({0}),MDA ({0}),Activity ({0}),Critical Limit ({0})", postfix));
                     foreach (ActivityAnalysisResults.ActivityResult results in this.AnalysisResults.Results)
                     {
                         // The Result column holds the numeric value, blank when negative; the
                         // Activity column holds the display string, which carries the "Activity <"
                         // text for non-detects.
-                        string line = String.Format("{0},{1},{2},{3},{4},{5},{6}",
+                        string line = String.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6}",
                             results.RadiationSourceName,
                             results.EnergyLine.Energy,
-                            results.Result < 0 ? "" : results.Result.ToString(),
+                            results.Result < 0 ? "" : Math.Round(results.Result, MeasurementUnitsConverter.ActivityDecimals).ToString(CultureInfo.InvariantCulture),
                             Math.Round(MeasurementUnitsConverter.GetActivity(results.Error, MeasurementUnit.SI, AppSettings.Instance.SelectedDisplayUnits), MeasurementUnitsConverter.ActivityDecimals),
                             Math.Round(MeasurementUnitsConverter.GetActivity(results.MDA, MeasurementUnit.SI, AppSettings.Instance.SelectedDisplayUnits), MeasurementUnitsConverter.ActivityDecimals),
                             results.ResultString,
