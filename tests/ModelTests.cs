@@ -138,6 +138,7 @@ namespace USBSpect.Tests
             AnalysisConfig loaded = AnalysisConfig.Load(stream);
 
             Assert.NotNull(loaded);
+            Assert.False(loaded.IsDirty);
             Assert.Equal(config.CalculateHash("x"), loaded.CalculateHash("x"));
             Assert.Equal("Cs", loaded[_line].UserText);
             Assert.Same(_cs137, loaded.RadiationSourceConfigs.Single().RadiationSource);

@@ -232,12 +232,13 @@ namespace USBSpect
         }
 
         /// <summary>
-        /// Every property notification, including DBId and DisplayName, marks the config dirty.
+        /// Every property notification but IsDirty's own, including DBId and DisplayName, marks the
+        /// config dirty.
         /// That is how SaveToDB learns there is something to write.
         /// </summary>
         private void RaisePropertyChanged(string propertyName)
         {
-            if (!IsDirty) IsDirty = true;
+            if (!IsDirty && propertyName != "IsDirty") IsDirty = true;
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
@@ -343,8 +344,9 @@ namespace USBSpect
 
         public void SaveToDB(DBContext dbContext, long measurementID)
         {            
-            // Nothing is written unless a property changed since the last save or load.
-            if (!IsDirty) return;
+            // Nothing is written unless a property changed since the last save or load, or the
+            // config has no row yet.
+            if (!IsDirty && DBId != -1) return;
 
             string hash = CalculateHash(DisplayName);
 

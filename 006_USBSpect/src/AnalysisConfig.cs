@@ -861,12 +861,13 @@ namespace USBSpect
 
 		public event PropertyChangedEventHandler PropertyChanged;
 		/// <summary>
-		/// Every notification also sets IsDirty to true before PropertyChanged is raised, so any
+		/// Every notification other than IsDirty's own also sets IsDirty to true before PropertyChanged is raised, so any
 		/// setter that changes a value marks the config as changed, including DBId and DisplayName.
 		/// </summary>
 		private void NotifyPropertyChanged(string propertyName)
 		{
-			this.IsDirty = true;
+			if (propertyName != "IsDirty")
+				this.IsDirty = true;
 
 			if (PropertyChanged != null)
 			{
@@ -948,8 +949,8 @@ namespace USBSpect
 		/// </summary>
 		public void SaveToDB(DBContext dbContext, long measurementID)
 		{
-			// Nothing is written when the config is unchanged.
-			if (IsDirty)
+			// Nothing is written when the config is unchanged and already has a row.
+			if (IsDirty || DBId == -1)
 			{
 				// The hash covers the stored settings plus the display name. An identical named
 				// config already in the database is found here and reused, so no duplicate row is
