@@ -84,6 +84,21 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void RemovingAnAnalysedLineFromItsNuclideDropsItsAnalysis()
+        {
+            long[] peak;
+            AnalysisConfig config = new AnalysisConfig();
+            config[_cs137].Include = true;
+            config[_line].Selected = true;
+            AnalysisResults results = new AnalysisResults();
+            config.UpdateAnalysis(SyntheticSpectrum(out peak), results);
+            Assert.Single(results[_cs137].EnergyLines);
+
+            _cs137.EnergyLines.Remove(_line);
+            Assert.Empty(results[_cs137].EnergyLines);
+        }
+
+        [Fact]
         public void ActivityIsNetRateOverEfficiencyAndEmissionProbabilityAndNeedsPremium()
         {
             long[] peak;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Windows.Forms;
 using USBSpect.Model;
 using System.Threading.Tasks;
@@ -61,10 +62,10 @@ namespace USBSpect
         /// </summary>
         private void EnergyLines_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            RadiationSource radiationSource = sender as RadiationSource;
-            // The sender may not be a tracked source, or may not be a RadiationSource at all, so
-            // events from unknown senders are ignored.
-            if (!_radiationSourcesLookup.ContainsKey(radiationSource))
+            RadiationSource radiationSource = _radiationSourcesLookup.Keys.FirstOrDefault(s => s is MSRadiationSource && object.ReferenceEquals(((MSRadiationSource)s).EnergyLines, sender));
+            // The sender is a source's energy line collection; events from the collections of
+            // untracked sources are ignored.
+            if (radiationSource == null || !_radiationSourcesLookup.ContainsKey(radiationSource))
                 return;
 
             RadiationSourceAnalysis analysis = _radiationSourcesLookup[radiationSource];
@@ -388,9 +389,9 @@ namespace USBSpect
             }
             else // Assumption of a number
             {
-                // Numbers go through ToString, which uses the current culture, so a decimal comma
-                // in a number would split that field into two.
-                streamWriter.Write(o.ToString());
+                // Numbers are written with the invariant culture, so a decimal comma cannot split
+                // a field into two.
+                streamWriter.Write(Convert.ToString(o, CultureInfo.InvariantCulture));
             }
 
             streamWriter.Write(',');
