@@ -305,7 +305,7 @@ namespace USBSpect
                         // reported as a duplicate.
                         if (row != e.RowIndex)
                         {
-                            string otherValue = (string)dataGridView.Rows[row].Cells[columnIndex].Value;
+                            string otherValue = Convert.ToString(dataGridView.Rows[row].Cells[columnIndex].Value);
                             // The comparison ignores case and surrounding spaces, so "Abc" and "
                             // abc " clash.
                             if (otherValue != null && String.Compare(value, otherValue.Trim(), true) == 0)
