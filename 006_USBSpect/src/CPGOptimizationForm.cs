@@ -717,13 +717,13 @@ namespace USBSpect
 				eg = temp;
 			}
 
-			// Only negative times are corrected, so 0 passes this check. The NumericUpDown minimum
-			// of 1 then throws when the value is assigned to the control.
-			if( rtt < 0 )
+			// Times below 1 are corrected to 1, the NumericUpDown minimum, so assigning the value
+			// to the control does not throw.
+			if( rtt < 1 )
 			{
 				rtt = 1;
 			}
-			if( frtt < 0 )
+			if( frtt < 1 )
 			{
 				frtt = 1;
 			}
@@ -763,8 +763,15 @@ namespace USBSpect
 				dgh = temp;
 			}
 
-			// dgs comes from the file unchecked. A value of 0 throws here, and a negative value
-			// gives a negative array size.
+			// dgs from the file is kept within the step control's range of 1 to 255.
+			if( dgs < 1 )
+			{
+				dgs = 1;
+			}
+			if( dgs > 255 )
+			{
+				dgs = 255;
+			}
 			n = ((int)(dgh - dgg) / dgs) + 1;
 			this.xdgain = new double[n];
 			this.yfwhm = new double[n];
@@ -1343,6 +1350,7 @@ namespace USBSpect
 		private void buttonOptimizeDifferentialGain_Click(object sender, EventArgs e)
 		{
 			stopOptimize = 0;
+			errorcode = 0;
 			dgainstart = (int)numericUpDownDiffGainStart.Value;
 			dgainstop = (int)numericUpDownDiffGainStop.Value;
 			dgainstep = (int)numericUpDownDiffGainStep.Value;
@@ -1465,17 +1473,16 @@ namespace USBSpect
 			// acquisition restarts.
 			Thread.Sleep(COMMAND_WAITTIME);
 
-			// errorcode is set after EndOptimize has run, so this failure is reported only through
-			// the "set failed" line. Later runs see errorcode -1 until something resets it; this
-			// method never does.
+			// errorcode is set before EndOptimize runs, so it takes the failed branch. Each new run
+			// resets errorcode when it starts.
 			if( !ok )
 			{
 				diffGainKnown = false;
 				updateDiffGainDisplay();
 				textBoxSetGains.AppendText("Set differential gain failed" + Environment.NewLine);
 
-				EndOptimize();
 				errorcode = -1;
+				EndOptimize();
 				return;
 			}
 
