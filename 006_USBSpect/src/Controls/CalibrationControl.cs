@@ -297,7 +297,7 @@ namespace USBSpect.Controls
 
             var data = new List<double?[]>();
 
-            foreach (double coeff in EditSpectrum.energyCalib.FittingCoefficients)
+            foreach (double coeff in EditSpectrum?.energyCalib.FittingCoefficients ?? new double[0])
             {
                 data.Add(new double?[] { coeff });
             }
@@ -307,7 +307,7 @@ namespace USBSpect.Controls
 
             // Only terms from index 2 upward are appended, because c₀ and c₁x are already in the
             // starting text.
-            for (int i = 2; i < EditSpectrum.energyCalib.FittingCoefficients.Length; ++i)
+            for (int i = 2; i < (EditSpectrum?.energyCalib.FittingCoefficients.Length ?? 0); ++i)
             {
                 sb.AppendFormat(" + c{0}x{1}", subscript[i], superscript[i]);
             }
