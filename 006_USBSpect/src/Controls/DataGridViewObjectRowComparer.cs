@@ -51,9 +51,11 @@ namespace USBSpect.Controls {
                 if (!(yRowTag is IComparable))
                     throw new ArgumentException("Second argument is not IComparable");
 
-                // The order comes only from the first Tag's CompareTo; the stored sort order is
-                // not applied here, so descending order never reverses the result.
+                // The order comes from the first Tag's CompareTo; the stored sort order is
+                // applied here, so descending order reverses the result.
                 result = ((IComparable)xRowTag).CompareTo(yRowTag);
+                if (_sortOrder == SortOrder.Descending)
+                    result = -Math.Sign(result);
             }
 
             return result;
