@@ -157,6 +157,8 @@ namespace USBSpect.Controls
         previousDetector.PropertyChanged -= Detector_PropertyChanged;
       if (newDetector != null)
         newDetector.PropertyChanged += Detector_PropertyChanged;
+      SetToolTip(newDetector != null ? newDetector.DisplayName : MeasurementGraph.Name);
+      UpdateName();
       UpdateEnabledButton();
     }
 

@@ -161,6 +161,8 @@ namespace USBSpect.Controls
             {
                 newDetector.PropertyChanged += Detector_PropertyChanged;
             }
+            SetToolTip(newDetector != null ? newDetector.DisplayName : _neutronGraph.Name);
+            UpdateName();
             UpdateEnabledButton();
         }
 
