@@ -131,6 +131,20 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void BasicReportOfASpectrumWithoutPeakAnalysisLeavesThePeakTablesOut()
+        {
+            MainWindowInEnergyMode();
+            AppSettings.Instance.ReportIncludePeakAnalysis = true;
+            _graph.PeakAnalysisConfig = null;
+            GenerateBasicReportForm form = new GenerateBasicReportForm(_graph);
+
+            List<string> titles = Answer(() => form.ShowDialog(), null);
+
+            Assert.Equal(new[] { "Print Preview" }, titles.Where(t => t != form.Text));
+            Assert.False(Field<C1.C1Report.C1Report>(form, "c1Report1").Fields["PeakAreaAnalysisReport"].Visible);
+        }
+
+        [Fact]
         public void MidaReportHoldsTheDoseRatesOfItsNuclide()
         {
             using (DBContext context = DB.CreateContext())

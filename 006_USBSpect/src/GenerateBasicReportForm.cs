@@ -135,9 +135,9 @@ namespace USBSpect
             // by an earlier click does not carry over.
             using (Stream standardReport = ResourceHelper.GetEmbeddedResourceStream("USBSpect.Resources.StandardReport.xml"))
             {
+                var xaxisMode = USBSpectrometer.USBSpectrometerInstance.XAxisMode;
                 try
                 {
-                    var xaxisMode = USBSpectrometer.USBSpectrometerInstance.XAxisMode;
                     bool includesAnalysis =
                         includeActivityAnalysisCheck.Checked ||
                         includePeakAreaAnalysisCheck.Checked ||
@@ -206,12 +206,12 @@ namespace USBSpect
 
                     // This is recalculated once, ahead of both peak tables, so both tables read
                     // the same results.
-                    if (includePeakActivityAnalysisCheck.Checked || includePeakAreaAnalysisCheck.Checked)
+                    if ((includePeakActivityAnalysisCheck.Checked || includePeakAreaAnalysisCheck.Checked) && _gammaGraph.PeakAnalysisConfig != null)
                     {
                         _gammaGraph.PeakAnalysisConfig.UpdateAnalysis(_gammaGraph.Spectrum, _gammaGraph.PeakAnalysisResults);
                     }
 
-                    if (includePeakAreaAnalysisCheck.Checked)
+                    if (includePeakAreaAnalysisCheck.Checked && _gammaGraph.PeakAnalysisConfig != null)
                     {
                         c1Report1.Fields[PeakAreaAnalysisReportName].Visible = true;
 
@@ -221,7 +221,7 @@ namespace USBSpect
                         FillInPeakAreaAnalysis(report, _gammaGraph.PeakAnalysisConfig, _gammaGraph.PeakAnalysisResults);
                     }
 
-                    if (includePeakActivityAnalysisCheck.Checked)
+                    if (includePeakActivityAnalysisCheck.Checked && _gammaGraph.PeakAnalysisConfig != null)
                     {
                         c1Report1.Fields[PeakActivityAnalysisReportName].Visible = true;
 
@@ -280,6 +280,10 @@ namespace USBSpect
                     // Any failure while building the report shows only the exception message, and
                     // the settings are not saved.
                     MessageBox.Show(ex.Message);
+                }
+                finally
+                {
+                    USBSpectrometer.USBSpectrometerInstance.XAxisMode = xaxisMode;
                 }
             }
         }

@@ -175,11 +175,11 @@ namespace USBSpect
 
             // Analysis is recomputed once here so the peak area and peak activity tables both read
             // the same results.
-            if ( includePeakActivityAnalysisCheck.Checked || includePeakAreaAnalysisCheck.Checked ) {
+            if ( ( includePeakActivityAnalysisCheck.Checked || includePeakAreaAnalysisCheck.Checked ) && _spectrumGraph.PeakAnalysisConfig != null ) {
                 _spectrumGraph.PeakAnalysisConfig.UpdateAnalysis(_spectrumGraph.Spectrum, _spectrumGraph.PeakAnalysisResults);
 			}
 
-			if ( includePeakAreaAnalysisCheck.Checked )
+			if ( includePeakAreaAnalysisCheck.Checked && _spectrumGraph.PeakAnalysisConfig != null )
 			{
                 if ( needsPageBreak ) {
                     pdf.PageBreak();
@@ -188,7 +188,7 @@ namespace USBSpect
 				WritePeakAreaAnalysis (pdf, _spectrumGraph.PeakAnalysisConfig, _spectrumGraph.PeakAnalysisResults);
             }
 
-			if ( includePeakActivityAnalysisCheck.Checked ) {
+			if ( includePeakActivityAnalysisCheck.Checked && _spectrumGraph.PeakAnalysisConfig != null ) {
                 if ( needsPageBreak ) {
                     pdf.PageBreak();
                 }
