@@ -649,9 +649,12 @@ namespace USBSpect.Hub
 				if (!m_device.GetMeasurement(measurement.DeviceMeasurement, renbelix.dotnet.MSARapiDevice.MSA_ALL))
 				{
 					MessageBox.Show("Unable to get list of measurements from the device!", "Device Query Failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					this.Cursor = Cursors.Default;
-					MeasurementList.DataSource = new SortableBindingList<MeasurementDesc>();
-					IsEnabled = false;
+					this.Invoke((MethodInvoker)delegate
+					{
+						this.Cursor = Cursors.Default;
+						MeasurementList.DataSource = new SortableBindingList<MeasurementDesc>();
+						IsEnabled = false;
+					});
 					return;
 				}
 				
