@@ -822,10 +822,10 @@ namespace USBSpect
                 roiminchinitial = roimaxchinitial;
                 roimaxchinitial = temp;
             }
-            if (livetimeinitial < 0) {
+            if (livetimeinitial < 1) {
                 livetimeinitial = 1;
             }
-            if (finallivetimeinitial < 0) {
+            if (finallivetimeinitial < 1) {
                 finallivetimeinitial = 1;
             }
             if (diffgainstartinitial < DIFFGAIN_MIN) {
@@ -850,6 +850,13 @@ namespace USBSpect
                 int temp = diffgainstartinitial;
                 diffgainstartinitial = diffgainstopinitial;
                 diffgainstopinitial = temp;
+            }
+            // The step is kept within the step control's range of 1 to 255.
+            if (diffgainstepinitial < 1) {
+                diffgainstepinitial = 1;
+            }
+            if (diffgainstepinitial > 255) {
+                diffgainstepinitial = 255;
             }
             // With the defaults 50 to 130 in steps of 2, this gives 80 / 2 + 1 = 41 points, all
             // starting at a width of zero.
@@ -1117,6 +1124,7 @@ namespace USBSpect
         private void buttonOptimizeDifferentialGain_Click(object sender, EventArgs e)
         {
             this.stopOptimize = 0;
+            this.errorcode = 0;
 
             this.dgainstart = (int)numericUpDownDiffGainStart.Value;
             this.dgainstop = (int)numericUpDownDiffGainStop.Value;
@@ -1197,6 +1205,7 @@ namespace USBSpect
             // The pass index must be reset before the handler is attached, because each result is
             // stored at this index and the optimum is reset when the index is 0.
             this._optimisePassIndex = 0;
+            USBSpectrometer.USBSpectrometerInstance.OnAcquisitionStop -= new EventHandler(this.USBSpectrometerInstance_OnAcquisitionStop);
             USBSpectrometer.USBSpectrometerInstance.OnAcquisitionStop += new EventHandler(this.USBSpectrometerInstance_OnAcquisitionStop);
             OptimiseStep();
         }
@@ -1231,8 +1240,8 @@ namespace USBSpect
                 settingKnown[0] = false;
                 updateSettingsDisplay();
                 this.textBoxSetGains.AppendText("Set differential gain failed" + Environment.NewLine);
-                FinishOptimisation();
                 this.errorcode = -1;
+                FinishOptimisation();
                 return;
             }
             this.currentSetting[0] = (byte)this.dgain;
