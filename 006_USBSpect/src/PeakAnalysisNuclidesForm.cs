@@ -61,7 +61,11 @@ namespace USBSpect
 		{
 			// Checking a source in the catalogue includes it and selects all its lines. Unchecking
 			// it clears them all, so the lower tree follows the catalogue.
-			this.AnalysisConfig[rs].Include = isChecked;
+			RadiationSourceConfig rsConfig = this.AnalysisConfig == null ? null : this.AnalysisConfig[rs];
+			if (rsConfig == null)
+				return;
+
+			rsConfig.Include = isChecked;
 			foreach (var el in rs.EnergyLines)
 			{
 				this.AnalysisConfig[el].Selected = isChecked;
@@ -129,6 +133,8 @@ namespace USBSpect
 			// off, and whatever is left is removed afterwards.
 			Dictionary<MSRadiationSource, EnergyTreeDesc> sourcesToRemove = new Dictionary<MSRadiationSource, EnergyTreeDesc>(_rsNodesInEnergyTree);
 
+			// With no configuration assigned nothing is included, so every known source is removed.
+			if (this.AnalysisConfig != null)
 			foreach (var rsConfig in this.AnalysisConfig.RadiationSourceConfigs)
 			{
 				if (rsConfig.Include)
@@ -561,6 +567,10 @@ namespace USBSpect
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				RadiationSourceDB.Instance.CategoryNuclideChanged -= Instance_CategoryNuclideChanged;
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
