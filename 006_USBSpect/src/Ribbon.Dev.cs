@@ -449,6 +449,18 @@ namespace USBSpect
                 }
             }
 
+            if (!detectorDataLoaded)
+            {
+                foreach (DoseGraph g in DoseArray)
+                {
+                    if (g.IsDetectorSpectrum)
+                    {
+                        detectorDataLoaded = true;
+                        break;
+                    }
+                }
+            }
+
             bool maintab_spectra_active = this.mainTabView.SelectedTab == this.spectraTabPage; // set when the user selects the spectra tab
 
             clearAllButton.Enabled = (detectorDataLoaded && maintab_spectra_active);
