@@ -171,6 +171,9 @@ namespace USBSpect.Tests
                 ((NumericUpDown)Get(sigma, "gainNumeric")).Value = 130;
                 Call(sigma, "writeGainButton_Click");
                 Call(sigma, "incBiasButton_Click");
+                // A bias the box allows but the device's 16 bits cannot hold is refused.
+                ((NumericUpDown)Get(sigma, "biasNumeric")).Value = 70000;
+                Call(sigma, "writeBiasButton_Click");
                 ((NumericUpDown)Get(sigma, "lldNumeric")).Value = 250;
                 Call(sigma, "writeLLDButton_Click");
                 byte gain8 = 0;

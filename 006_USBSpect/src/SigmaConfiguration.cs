@@ -264,6 +264,12 @@ namespace USBSpect
 
         private void writeBiasButton_Click(object sender, EventArgs e)
         {
+            if (biasNumeric.Value > UInt16.MaxValue)
+            {
+                statusText.AppendText(String.Format("Bias must not exceed {0}\n", UInt16.MaxValue));
+                return;
+            }
+
             WriteBiasValue((UInt16)biasNumeric.Value);             
         }
 
