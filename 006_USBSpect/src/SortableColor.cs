@@ -287,7 +287,19 @@ namespace USBSpect
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            if (SortOrder.Length == 0)
+            {
+                return Color.ToArgb();
+            }
+
+            int hash = 17;
+
+            foreach (SortOrderItem sortOrderItem in SortOrder)
+            {
+                hash = unchecked(hash * 31 + GetSortOptionValue(sortOrderItem.SortOption).GetHashCode());
+            }
+
+            return hash;
         }
     }
 }
