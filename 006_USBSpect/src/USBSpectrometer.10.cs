@@ -557,7 +557,7 @@ namespace USBSpect
             }
             if (scriptStopRequested) return -1;
             if (AcquisitionActive()) return -2;
-            if (detectorGraph.Detector == null) return -3;
+            if (detectorGraph == null || detectorGraph.Detector == null) return -3;
             // A request is sent only when the state actually changes, so repeating a call does
             // nothing.
             if (detectorGraph.Detector.Enabled != ps_Enable)
