@@ -182,8 +182,8 @@ namespace USBSpect
                 {
                     // The cached polarity is updated only after a successful send, so a failed
                     // command leaves the recorded polarity unchanged. A value of 0 maps to
-                    // negative input and any nonzero value maps to positive input.
-                    ActiveSpectrumDevice.Polarity = ps_Polarity == 0 ? DetectorPolarity.NegativeInput : DetectorPolarity.PositiveInput;
+                    // positive input and any nonzero value maps to negative input.
+                    ActiveSpectrumDevice.Polarity = ps_Polarity == 0 ? DetectorPolarity.PositiveInput : DetectorPolarity.NegativeInput;
                     return 0;
                 }
 
