@@ -1097,8 +1097,11 @@ namespace USBSpect
 				case Keys.F2:
 					// Ctrl held (specialKeysDown[1]) or an already saved measurement goes to
 					// clearSpectrum(true); only an unsaved measurement with Ctrl up goes to
-					// clearSpectrum(false). ActiveMeasurementGraph must not be null here, since it
-					// is dereferenced without a check.
+					// clearSpectrum(false). Nothing is cleared when no measurement graph is active.
+					if (ActiveMeasurementGraph == null)
+					{
+						break;
+					}
 					if (!ActiveMeasurementGraph.Saved && !specialKeysDown[1])
 					{
 						clearSpectrum(false);
