@@ -476,8 +476,8 @@ namespace USBSpect
                     // The energy mode shows the span over Range channels, while the
                     // single-spectrum branch above uses Range - 1.
                     double range = this.DisplayedEnergyCalibration == null ? 0 : this.DisplayedEnergyCalibration.ChannelRangeToEnergy(0.0, (double)(spectrumPlot1.XAxis.Range));
-                    double low = this.DisplayedEnergyCalibration.ToEnergy((double)spectrumPlot1.XAxis.Min);
-                    double high = this.DisplayedEnergyCalibration.ToEnergy((double)spectrumPlot1.XAxis.Max);
+                    double low = this.DisplayedEnergyCalibration == null ? 0 : this.DisplayedEnergyCalibration.ToEnergy((double)spectrumPlot1.XAxis.Min);
+                    double high = this.DisplayedEnergyCalibration == null ? 0 : this.DisplayedEnergyCalibration.ToEnergy((double)spectrumPlot1.XAxis.Max);
 
                     str = String.Format("{0,9:F2} keV", range);
                     writeToLabelText(labelHorizontalRangeKeV, str, ACTION_STATUSBARMESSAGE_INFO);
