@@ -239,6 +239,29 @@ namespace USBSpect.Tests
         }
 
         [Fact]
+        public void DeletingADetectorKeepsTheCalibrationAnotherDetectorShares()
+        {
+            long gone, kept, calID;
+            using (var ctx = DB.CreateContext())
+            {
+                var cal = new DBCalibration { Hash = "shared", FitOrder = 1 };
+                Insert(ctx, cal);
+                calID = cal.CalibrationID;
+                DBDetector a = NewDetector(ctx, "SN-A"), b = NewDetector(ctx, "SN-B");
+                a.CalibrationID = b.CalibrationID = calID;
+                ctx.SubmitChanges();
+                gone = a.DetectorID;
+                kept = b.DetectorID;
+            }
+            using (var ctx = DB.CreateContext())
+            {
+                Assert.True(ctx.DeleteDetector(gone));
+                Assert.NotNull(ctx.GetCalibration(calID));
+                Assert.Equal(calID, ctx.GetDetector(kept).CalibrationID);
+            }
+        }
+
+        [Fact]
         public void RateMonitorKeepsItsIntervalsAndGoesWithItsDetector()
         {
             long det, monitorID;

@@ -453,8 +453,8 @@ namespace SpectDB
         /// <param name="rateMonitorID"></param>
         public void DeleteRateMonitor(long rateMonitorID)
         {
-            // Only the monitor rows are removed here. Its intervals are not touched in this
-            // method.
+            // The intervals are queued before the monitor rows that they refer to.
+            DeleteRateMonitorIntervals(rateMonitorID);
             this.RateMonitors.DeleteAllOnSubmit(this.RateMonitors.Where(x => x.RateMonitorID == rateMonitorID));
             SubmitChanges();
         }
@@ -829,9 +829,12 @@ namespace SpectDB
             DBDetector det = GetDetector(detectorID);
             if (det != null)
             {
-                // The detector's main calibration is queued for deletion without checking whether
-                // another detector or measurement shares it.
-                Calibrations.DeleteAllOnSubmit(Calibrations.Where(x => x.CalibrationID == det.CalibrationID));
+                // The detector's main calibration is queued for deletion only when no other
+                // detector or measurement shares it.
+                if (!IsCalibrationUsed(det.CalibrationID, det.DetectorID, -1))
+                {
+                    Calibrations.DeleteAllOnSubmit(Calibrations.Where(x => x.CalibrationID == det.CalibrationID));
+                }
                 Detectors.DeleteOnSubmit(det);
 
                 // delete calibration
