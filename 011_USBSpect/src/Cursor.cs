@@ -210,11 +210,13 @@ namespace USBSpect
             this.cursorLine.SymbolPen = new Pen(this.cursorColor);
             this.cursorLine.LinePen.DashPattern = new float[] {1, 2};
             this.cursorLine.DrawMode = Trace.DrawModeType.Cursor;
+            this.cursorLine.Visible = this.enable;
           }
           if(this.cursorPoint != null) {
             this.cursorPoint.SymbolPen = new Pen(this.cursorColor);
             this.cursorPoint.LinePen = new Pen(this.cursorColor);
             this.cursorPoint.DrawMode = Trace.DrawModeType.Symbol;
+            this.cursorPoint.Visible = this.enable;
           }
           if(this.cursorLabel != null) {
             this.cursorLabel.SymbolPen = new Pen(this.cursorColor);
