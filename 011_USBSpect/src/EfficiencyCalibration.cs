@@ -302,7 +302,7 @@ namespace USBSpect
 		/// </summary>
 		public void RecalculateSVD()
 		{
-			// IsValid checks for 3 points regardless of OrderOfFit. The placeholders are 4×4 and
+			// IsValid checks for at least OrderOfFit + 1 points. The placeholders are 4×4 and
 			// 4×1.
 			if (!IsValid)
 			{
@@ -572,8 +572,8 @@ namespace USBSpect
 
 		public bool IsValid
 		{
-			// Requires at least 3 points, not OrderOfFit + 1.
-			get { return _points.Count >= DEFAULT_ORDER_OF_FIT; }
+			// Requires at least OrderOfFit + 1 points.
+			get { return _points.Count >= OrderOfFit + 1; }
 		}
 
 		private List<EfficiencyCalibrationPoint> _points = new List<EfficiencyCalibrationPoint>();
