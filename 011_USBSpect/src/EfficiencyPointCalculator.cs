@@ -77,7 +77,7 @@ namespace USBSpect
 
 			// ActivityUncertainty is a percentage, so 3.0 becomes 0.03.
 			double sourceActivityUncertanity = this.ActivityUncertainty / 100.0;
-			double expectedActivityErrorAbs = this.ExpectedActivity * sourceActivityUncertanity / this.SourceActivity;
+			double expectedActivityErrorAbs = this.ExpectedActivity * sourceActivityUncertanity;
 			// Efficiency is net cps divided by (emission probability × decayed activity). For
 			// example, 1000 net counts in 100 s gives 10 cps; with probability 0.85 and activity
 			// 1000 the efficiency is 10 / 850 ≈ 0.0118.
