@@ -132,6 +132,7 @@ namespace USBSpect.Tests
 
             Assert.True(cal.IsValid);
             Assert.Equal(5 + 0.7 * 600 + 36, cal.ToEnergy(600), 6);
+            Assert.Equal(600, cal.ToChannel(cal.ToEnergy(600)), 6);
             Assert.Equal(5, cal.ZeroEnergy, 6);
         }
 

@@ -82,6 +82,7 @@ namespace USBSpect
         void OnFitOrderChanged()
         {
             Calibrate();
+            IsSaved = false;
         }
 
         /// <summary>
@@ -248,11 +249,25 @@ namespace USBSpect
         {
             // With two coefficients the loop is skipped. Under {10, 2.5}, energy 15 gives channel
             // 2. A zero slope yields infinity or NaN.
-            for (int i = 2; i < FittingCoefficients.Length; i++)
+            double channel = (energy - FittingCoefficients[0]) / FittingCoefficients[1];
+            if (FittingCoefficients.Length > 2)
             {
-                energy -= FittingCoefficients[i] * Math.Pow(energy, 1.0 / i);
+                double lastStep = double.PositiveInfinity;
+                while (true)
+                {
+                    double slope = 0;
+                    for (int i = 1; i < FittingCoefficients.Length; i++)
+                    {
+                        slope += i * FittingCoefficients[i] * Math.Pow(channel, i - 1);
+                    }
+                    double step = (ToEnergy(channel) - energy) / slope;
+                    if (double.IsNaN(step) || Math.Abs(step) >= lastStep)
+                        break;
+                    channel -= step;
+                    lastStep = Math.Abs(step);
+                }
             }
-            return (energy - FittingCoefficients[0]) / FittingCoefficients[1];
+            return channel;
         }
 
         /// <summary>
