@@ -338,7 +338,7 @@ namespace USBSpect
                 {
                     // Not able to fit in this, knock the X scale down and use the full width
                     float availableWidth = graphPanel.Width - LeftAxisWidth - (MarginSize * 2);
-                    m_currentXAxisScale = availableWidth / m_xMaxDrawnAxis;
+                    m_currentXAxisScale = availableWidth / (m_xMaxDrawnAxis > 0 ? m_xMaxDrawnAxis : (m_xAxisMax - m_xAxisMin));
                     xAxisWidth = (float)graphPanel.Width;
                 }
 
