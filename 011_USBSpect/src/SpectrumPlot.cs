@@ -1789,7 +1789,7 @@ namespace USBSpect
             hScrollBarSpectrumPlot.LargeChange = LargeChange;
 
             if (XAxis.Min == XAxis.MinLimit)
-                hScrollBarSpectrumPlot.Value = 0;
+                hScrollBarSpectrumPlot.Value = hScrollBarSpectrumPlot.Minimum;
             else
                 if (XAxis.Max == XAxis.MaxLimit)
                     hScrollBarSpectrumPlot.Value = hScrollBarSpectrumPlot.Maximum - hScrollBarSpectrumPlot.LargeChange;
