@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
 # Stands in for the IP geolocation web service that ZenreRel.GeoLocation.GetMyIPLocation reads
-# (005_ZenreRel/src/GeoLocation.cs; its address is the GeoLocationUrl app setting).
+# (ZenreRel/src/GeoLocation.cs; its address is the GeoLocationUrl app setting).
 # GET /geo_data.js answers with the location of the caller's address, looked up in networks.txt
 # beside this file; an address in no listed network gets 404.
 # Usage: geo_service.py [--port N]   (0 picks a free port; the port in use is printed first)

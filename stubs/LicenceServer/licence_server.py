@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
 # Stands in for the licence activation server that ActivateLicenceForm sends a licence key to
-# (006_USBSpect/src/ActivateLicenceForm.cs; its address is the LicenceServerUrl app setting).
+# (USBSpect/src/ActivateLicenceForm.cs; its address is the LicenceServerUrl app setting).
 # POST /activate with the form fields key, name, organisation and product: a request without a
 # key gets 400; every key is refused ("activated": false) with the reason, since no licence
 # exists that this stand-in could grant.

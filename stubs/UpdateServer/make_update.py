@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-# Stands in for the update server of 001_AutoUpdate (the folder Settings.UpdateUrl names): writes an
+# Stands in for the update server of AutoUpdate (the folder Settings.UpdateUrl names): writes an
 # update into a folder that a static web server then serves on 127.0.0.1:
 #   DIR/AutoUpdate.xml              the update document read by AutoUpdateWorker.CheckForUpdates
 #   DIR/APP/<M>_<m>_<b>_<r>.zip     the update read by AutoUpdateWorker.DownloadUpdate
