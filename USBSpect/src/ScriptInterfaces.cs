@@ -286,4 +286,4 @@ namespace ScriptInterfaces
         }
 }
 
-namespace PSpectScriptInterfaces { } // named by using lines of the host (USBSpectrometer.3.cs, .8.cs)
+namespace PSpectScriptInterfaces { } // named by using lines of the host (USBSpectrometer.SpectrumGraphs.cs, USBSpectrometer.RibbonTabs.cs)
