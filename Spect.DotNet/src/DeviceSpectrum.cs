@@ -84,9 +84,7 @@ public static string IFPROP_DEVICEPATH;
 				// After Dispose the pointer is null, so this reads 0 instead of calling native
 				// code.
 				if (_pDeviceSpectrum != null) {
-					long _nativeRetVal = _pDeviceSpectrum -> m_RealTime();
-					long _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_RealTime();
 				}
 				return 0;
 			}
@@ -97,9 +95,7 @@ public static string IFPROP_DEVICEPATH;
 			get
 			{
 				if (_pDeviceSpectrum != null) {
-					long _nativeRetVal = _pDeviceSpectrum -> m_LiveTime();
-					long _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_LiveTime();
 				}
 				return 0;
 			}
@@ -110,9 +106,7 @@ public static string IFPROP_DEVICEPATH;
 			get
 			{
 				if (_pDeviceSpectrum != null) {
-					double _nativeRetVal = _pDeviceSpectrum -> m_CountRate();
-					double _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_CountRate();
 				}
 				return 0;
 			}
@@ -123,9 +117,7 @@ public static string IFPROP_DEVICEPATH;
 			get
 			{
 				if (_pDeviceSpectrum != null) {
-					float _nativeRetVal = _pDeviceSpectrum -> m_Temperature();
-					float _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_Temperature();
 				}
 				return 0;
 			}
@@ -140,10 +132,10 @@ public static string IFPROP_DEVICEPATH;
 			remove { _finishedAcquisition = (FinishedAcquisitionHandler)System.Delegate.Remove(_finishedAcquisition, value); }
 		}
 
-		protected void raise_FinishedAcquisition(DeviceSpectrum value0, bool value1) {
+		protected void raise_FinishedAcquisition(DeviceSpectrum sender, bool forced) {
 			FinishedAcquisitionHandler handler = _finishedAcquisition;
 			if (handler != null) {
-				handler(value0, value1);
+				handler(sender, forced);
 			}
 		}
 
@@ -154,10 +146,10 @@ public static string IFPROP_DEVICEPATH;
 			remove { _dataChanged = (DataChangedHandler)System.Delegate.Remove(_dataChanged, value); }
 		}
 
-		protected void raise_DataChanged(DeviceSpectrum value0) {
+		protected void raise_DataChanged(DeviceSpectrum sender) {
 			DataChangedHandler handler = _dataChanged;
 			if (handler != null) {
-				handler(value0);
+				handler(sender);
 			}
 		}
 
@@ -168,10 +160,10 @@ public static string IFPROP_DEVICEPATH;
 			remove { _onError = (ErrorHandler)System.Delegate.Remove(_onError, value); }
 		}
 
-		protected void raise_OnError(DeviceSpectrum value0, int value1, string value2) {
+		protected void raise_OnError(DeviceSpectrum sender, int code, string message) {
 			ErrorHandler handler = _onError;
 			if (handler != null) {
-				handler(value0, value1, value2);
+				handler(sender, code, message);
 			}
 		}
 
@@ -180,9 +172,7 @@ public static string IFPROP_DEVICEPATH;
 			get
 			{
 				if (_pDeviceSpectrum != null) {
-					float _nativeRetVal = _pDeviceSpectrum -> m_DoseRate();
-					float _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_DoseRate();
 				}
 				return 0;
 			}
@@ -193,9 +183,7 @@ public static string IFPROP_DEVICEPATH;
 			get
 			{
 				if (_pDeviceSpectrum != null) {
-					float _nativeRetVal = _pDeviceSpectrum -> m_AccumulatedDose();
-					float _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_AccumulatedDose();
 				}
 				return 0;
 			}
@@ -206,9 +194,7 @@ public static string IFPROP_DEVICEPATH;
 			get
 			{
 				if (_pDeviceSpectrum != null) {
-					bool _nativeRetVal = _pDeviceSpectrum -> m_GetSuppressOverflowChannel();
-					bool _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_GetSuppressOverflowChannel();
 				}
 				// A detached device reports false.
 				return default;
@@ -217,8 +203,7 @@ public static string IFPROP_DEVICEPATH;
 			// Writes made after Dispose are silently dropped.
 			set {
 				if (_pDeviceSpectrum != null) {
-					bool _nativeParam0 = value;
-					_pDeviceSpectrum -> m_SetSuppressOverflowChannel(_nativeParam0);
+					_pDeviceSpectrum -> m_SetSuppressOverflowChannel(value);
 				}
 			}
 		}
@@ -226,9 +211,7 @@ public static string IFPROP_DEVICEPATH;
 		public unsafe long TotalCounts {
 			get {
 				if (_pDeviceSpectrum != null) {
-					long _nativeRetVal = _pDeviceSpectrum -> m_TotalCounts();
-					long _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_TotalCounts();
 				}
 				return 0;
 			}
@@ -239,17 +222,14 @@ public static string IFPROP_DEVICEPATH;
 			get
 			{
 				if (_pDeviceSpectrum != null) {
-					int _nativeRetVal = _pDeviceSpectrum -> m_GetSCOPoint();
-					int _managedRetVal = _nativeRetVal;
-					return _managedRetVal;
+					return _pDeviceSpectrum -> m_GetSCOPoint();
 				}
 				return 0;
 			}
 
 			set {
 				if (_pDeviceSpectrum != null) {
-					int _nativeParam0 = value;
-					_pDeviceSpectrum -> m_SetSCOPoint(_nativeParam0);
+					_pDeviceSpectrum -> m_SetSCOPoint(value);
 				}
 			}
 		}
@@ -261,11 +241,7 @@ public static string IFPROP_DEVICEPATH;
 		public unsafe bool Start(int realTime, int liveTime)
 		{
 			if (_pDeviceSpectrum != null) {
-				int _nativeParam0 = realTime;
-				int _nativeParam1 = liveTime;
-				bool _nativeRetVal = _pDeviceSpectrum -> m_Start(_nativeParam0, _nativeParam1);
-				bool _managedRetVal = _nativeRetVal;
-				return _managedRetVal;
+				return _pDeviceSpectrum -> m_Start(realTime, liveTime);
 			}
 			return false;
 		}
@@ -273,10 +249,7 @@ public static string IFPROP_DEVICEPATH;
 		public unsafe bool Stop(bool force)
 		{
 			if (_pDeviceSpectrum != null) {
-				bool _nativeParam0 = force;
-				bool _nativeRetVal = _pDeviceSpectrum -> m_Stop(_nativeParam0);
-				bool _managedRetVal = _nativeRetVal;
-				return _managedRetVal;
+				return _pDeviceSpectrum -> m_Stop(force);
 			}
 			return false;
 		}
@@ -287,9 +260,7 @@ public static string IFPROP_DEVICEPATH;
 				_pDeviceSpectrum -> m_Clear();
 				// The native clear returns nothing, so true only means the device was still
 				// attached.
-				bool _nativeRetVal = true;
-				bool _managedRetVal = _nativeRetVal;
-				return _managedRetVal;
+				return true;
 			}
 			return false;
 		}

@@ -18,8 +18,7 @@ namespace Spect.DotNet
 		/// </summary>
 		private long GetTicks(System.DateTime time) {
 			System.DateTime orig = new System.DateTime(year: 1601, month: 1, day: 1);
-			System.TimeSpan dif = time - orig;
-			return dif.Ticks;
+			return (time - orig).Ticks;
 		}
 
 		/// <summary>
@@ -28,8 +27,7 @@ namespace Spect.DotNet
 		/// </summary>
 		private System.DateTime CreateDateTime(long ticks) {
 			System.DateTime orig = new System.DateTime(year: 1601, month: 1, day: 1);
-			System.DateTime df = new System.DateTime(ticks + orig.Ticks);
-			return df;
+			return new System.DateTime(ticks + orig.Ticks);
 		}
 
 		public event RateMonitorDataChangedHandler DataChanged {
@@ -39,10 +37,10 @@ namespace Spect.DotNet
 			remove { _dataChanged = (RateMonitorDataChangedHandler)System.Delegate.Remove(_dataChanged, value); }
 		}
 
-		protected void raise_DataChanged(RateMonitor value0) {
+		protected void raise_DataChanged(RateMonitor sender) {
 			RateMonitorDataChangedHandler handler = _dataChanged;
 			if (handler != null) {
-				handler(value0);
+				handler(sender);
 			}
 		}
 

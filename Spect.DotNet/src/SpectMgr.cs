@@ -20,10 +20,10 @@ namespace Spect.DotNet
 			remove { _deviceChanged = (DeviceChangedCallbackHandler)System.Delegate.Remove(_deviceChanged, value); }
 		}
 
-		protected void raise_DeviceChanged(DeviceSpectrum value0, bool value1) {
+		protected void raise_DeviceChanged(DeviceSpectrum device, bool added) {
 			DeviceChangedCallbackHandler handler = _deviceChanged;
 			if (handler != null) {
-				handler(value0, value1);
+				handler(device, added);
 			}
 		}
 
@@ -36,7 +36,6 @@ namespace Spect.DotNet
 		/// then destroys and frees the 440-byte manager. Finally it nulls the pointer.
 		/// </summary>
 		public unsafe void Destruct() {
-			Spect.SpectMgr * _nativeThis = default;
 			if (_pThisArg != null) {
 				MarshalSpectMgr.DeviceChanged(_pMgr, null, null);
 				if (_pThisArg != null) {
@@ -46,10 +45,9 @@ namespace Spect.DotNet
 				_pThisArg = null;
 			}
 			MarshalSpectMgr.OnDeviceChanged(_pMgr);
-			_nativeThis = _pMgr;
-			if (_nativeThis != null) {
-				Spect.SpectMgr.Destroy(_nativeThis);
-				NativeHeap.Delete(_nativeThis, 440);
+			if (_pMgr != null) {
+				Spect.SpectMgr.Destroy(_pMgr);
+				NativeHeap.Delete(_pMgr, 440);
 			}
 			_pMgr = null;
 		}
@@ -60,13 +58,7 @@ namespace Spect.DotNet
 		/// </summary>
 		public unsafe bool GetDefaultResolutionCalibration(int vendorID, int productID, ResolutionCalibration resolutionCalib)
 		{
-			ResolutionCalibration _managedParam2 = resolutionCalib;
-			Spect.ResolutionCalibration * _nativeParam2 = _managedParam2.GetPtr();
-			int _nativeParam0 = vendorID;
-			int _nativeParam1 = productID;
-			bool _nativeRetVal = _pMgr -> GetDefaultResolutionCalibration(_nativeParam0, _nativeParam1, _nativeParam2);
-			bool _managedRetVal = _nativeRetVal;
-			return _managedRetVal;
+			return _pMgr -> GetDefaultResolutionCalibration(vendorID, productID, resolutionCalib.GetPtr());
 		}
 
 		protected virtual void Dispose(bool disposing)
