@@ -395,14 +395,14 @@ internal class PDFLayout
     {
         if (m_tableHeaders == null)
             return;
-        bool firstIsHeader = (options & 0x2) != 0;
-        bool right = (options & 0x4) != 0;
+        bool firstIsHeader = (options & renbelix.dotnet.PDFWriter.PDF_OPT_COLUMNHEADER) != 0;
+        bool right = (options & renbelix.dotnet.PDFWriter.PDF_OPT_HEADERRIGHT) != 0;
         string[] values = cells.Split('|');
-        if (!DrawTableRow(values, m_tableFont, firstIsHeader ? m_tableHeaderFont : m_tableFont, (options & 0x1) != 0, right))
+        if (!DrawTableRow(values, m_tableFont, firstIsHeader ? m_tableHeaderFont : m_tableFont, (options & renbelix.dotnet.PDFWriter.PDF_OPT_SINGLELINE) != 0, right))
         {
             PageBreak();
             DrawTableRow(m_tableHeaders, m_tableHeaderFont, m_tableHeaderFont, true, false);
-            DrawTableRow(values, m_tableFont, firstIsHeader ? m_tableHeaderFont : m_tableFont, (options & 0x1) != 0, right);
+            DrawTableRow(values, m_tableFont, firstIsHeader ? m_tableHeaderFont : m_tableFont, (options & renbelix.dotnet.PDFWriter.PDF_OPT_SINGLELINE) != 0, right);
         }
     }
 

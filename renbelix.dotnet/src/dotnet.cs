@@ -37,7 +37,7 @@ public partial class GaussianFit : IDisposable {
     {
       if (!flag)
       {
-        Module1.delete((void*)memory, 40uL);
+        Module1.delete(memory, 40uL);
       }
     }
     this._pInternal = instance;
@@ -67,13 +67,11 @@ public partial class GaussianFit : IDisposable {
 
   private unsafe void _dtor()
   {
-    renbelix.GaussianFit* _mPGaussianFit;
     renbelix.GaussianFit* @internal = this._pInternal;
     if (@internal != null)
     {
-      _mPGaussianFit = @internal;
-      Module1.GaussianFit_Destruct(_mPGaussianFit);
-      Module1.delete((void*)_mPGaussianFit, 40uL);
+      Module1.GaussianFit_Destruct(@internal);
+      Module1.delete(@internal, 40uL);
       // Clearing the pointer makes a second Dispose a no-op.
       this._pInternal = null;
     }
@@ -127,7 +125,7 @@ public partial class Matrix : IDisposable {
     {
       if (!flag)
       {
-        Module1.AlignedDelete((void*)memory);
+        Module1.AlignedDelete(memory);
       }
     }
     this._pInternal = instance;
@@ -155,7 +153,7 @@ public partial class Matrix : IDisposable {
     {
       if (!flag)
       {
-        Module1.AlignedDelete((void*)memory);
+        Module1.AlignedDelete(memory);
       }
     }
     this._pInternal = instance;
@@ -183,7 +181,7 @@ public partial class Matrix : IDisposable {
     {
       if (!flag)
       {
-        Module1.AlignedDelete((void*)memory);
+        Module1.AlignedDelete(memory);
       }
     }
     this._pInternal = instance;
@@ -226,13 +224,11 @@ public partial class Matrix : IDisposable {
 
   private unsafe void _dtor()
   {
-    renbelix.Matrix* _mPMatrix;
     renbelix.Matrix* @internal = this._pInternal;
     if (@internal != null)
     {
-      _mPMatrix = @internal;
-      Module1.Matrix_Destruct(_mPMatrix);
-      Module1.AlignedDelete((void*)_mPMatrix);
+      Module1.Matrix_Destruct(@internal);
+      Module1.AlignedDelete(@internal);
       this._pInternal = null;
     }
   }
@@ -348,7 +344,7 @@ public partial class PolyFit : IDisposable {
     {
       if (!flag)
       {
-        Module1.delete((void*)memory, 24uL);
+        Module1.delete(memory, 24uL);
       }
     }
     this._pInternal = instance;
@@ -356,13 +352,11 @@ public partial class PolyFit : IDisposable {
 
   private unsafe void _dtor()
   {
-    renbelix.PolyFit* _mPPolyFit;
     renbelix.PolyFit* @internal = this._pInternal;
     if (@internal != null)
     {
-      _mPPolyFit = @internal;
-      Module1.PolyFit_Destruct(_mPPolyFit);
-      Module1.delete((void*)_mPPolyFit, 24uL);
+      Module1.PolyFit_Destruct(@internal);
+      Module1.delete(@internal, 24uL);
       this._pInternal = null;
     }
   }
@@ -374,7 +368,7 @@ public partial class PolyFit : IDisposable {
   public bool Calculate(double[] xValues, double[] yValues, int order)
   {
     // The fourth argument is double.MaxValue, the largest finite double.
-    return this.Calculate(xValues, yValues, order, 1.7976931348623157E+308);
+    return this.Calculate(xValues, yValues, order, double.MaxValue);
   }
 
   protected virtual void Dispose(bool disposing)
@@ -422,7 +416,7 @@ public class SVD : IDisposable {
     {
       if (!flag)
       {
-        Module1.delete((void*)memory, 96uL);
+        Module1.delete(memory, 96uL);
       }
     }
     this._pInternal = instance;
@@ -430,13 +424,11 @@ public class SVD : IDisposable {
 
   private unsafe void _dtor()
   {
-    JacobiSVD* _mPJacobiSVD;
     JacobiSVD* @internal = this._pInternal;
     if (@internal != null)
     {
-      _mPJacobiSVD = @internal;
-      Module1.JacobiSVD_Destruct(_mPJacobiSVD);
-      Module1.delete((void*)_mPJacobiSVD, 96uL);
+      Module1.JacobiSVD_Destruct(@internal);
+      Module1.delete(@internal, 96uL);
       this._pInternal = null;
     }
   }
@@ -501,7 +493,7 @@ public class QuantEnergyCalibration : IDisposable {
     if (@internal != null)
     {
       Module1.EnergyDescriptionVector_Destruct(@internal);
-      Module1.delete((void*)@internal, 24uL);
+      Module1.delete(@internal, 24uL);
     }
     // The pointer is cleared even when it was already null, so repeated disposal is harmless.
     this._pCalibrations = null;
@@ -537,7 +529,7 @@ public class QuantEfficiencyCalibration : IDisposable {
     if (@internal != null)
     {
       Module1.EfficiencyDescriptionVector_Destruct(@internal);
-      Module1.delete((void*)@internal, 24uL);
+      Module1.delete(@internal, 24uL);
     }
     this._pCalibrations = null;
   }
