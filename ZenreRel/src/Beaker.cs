@@ -46,8 +46,8 @@ namespace ZenreRel
 
         private float _topWidth = 142;
         private float _bottomWidth = 130;
-        private Color _waringLightColor = Color.Red;  
-        private Color _waringDarkColor = Color.Red;
+        private Color _warningLightColor = Color.Red;  
+        private Color _warningDarkColor = Color.Red;
         private Color _okLightColor = Color.LimeGreen;
         private Color _okDarkColor = Color.LimeGreen;
 
@@ -72,7 +72,7 @@ namespace ZenreRel
             float interval = (_topWidth - _bottomWidth)/_intervals;
             float halfInterval = interval / 2;
 
-          float lineIntervals =(float)_height / (float)_intervals;
+          float lineIntervals =(float)_height / _intervals;
        
             // Integer division draws whole bands only: 55 draws 5 bands, anything below 10 draws
             // none, and 100 reaches y 70.
@@ -92,15 +92,13 @@ namespace ZenreRel
                 // to the threshold counts as at or above it.
                 if (_beakerContentPercentage >= _beakerContentWarningPercentage)
                 {
-                    Pen p = new Pen(new SolidBrush(_okLightColor));
                     dc = _okDarkColor;
                     lc = _okLightColor;
                 }
                 else
                 {
-                    Pen p = new Pen(new SolidBrush(_okDarkColor));
-                    dc = _waringDarkColor;
-                    lc = _waringLightColor;
+                    dc = _warningDarkColor;
+                    lc = _warningLightColor;
                 }
 
                 e.Graphics.FillPolygon(new SolidBrush(Color.FromArgb(_darkAlpha, dc)), pts, System.Drawing.Drawing2D.FillMode.Winding);

@@ -80,12 +80,12 @@ namespace ZenreRel
 
 		public IEnumerator<object> GetEnumerator()
 		{
-			return m_items.GetEnumerator() as IEnumerator<object>;
+			return m_items.GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return m_items.GetEnumerator() as IEnumerator;
+			return m_items.GetEnumerator();
 		}
 	}
 }

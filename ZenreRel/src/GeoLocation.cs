@@ -31,19 +31,19 @@ namespace ZenreRel
             GeoLocation myLocation = GeoLocation.Empty;
             try
             {
-                HTTPGet hTTPGet = new HTTPGet();
-                hTTPGet.Request(System.Configuration.ConfigurationManager.AppSettings["GeoLocationUrl"] ?? "http://ip-geo.appspot.com/geo_data.js");
+                HTTPGet httpGet = new HTTPGet();
+                httpGet.Request(System.Configuration.ConfigurationManager.AppSettings["GeoLocationUrl"] ?? "http://ip-geo.appspot.com/geo_data.js");
                 char[] separators = new char[] { ':', ',' };
                 // Splitting on both ':' and ',' puts each value in the token right after its key.
-                string[] ss = hTTPGet.ResponseBody.Split(separators);
+                string[] tokens = httpGet.ResponseBody.Split(separators);
                 double longitude = 0;
                 double latitude = 0;
-                for (int i = 0; i < ss.Length; i++)
+                for (int i = 0; i < tokens.Length; i++)
                 {
                     // Any token containing "long" or "lat" matches, and a later match overwrites
                     // an earlier one.
-                    if (ss[i].ToLower().Contains("long")) longitude = Convert.ToDouble(ss[i + 1], CultureInfo.InvariantCulture);
-                    if (ss[i].ToLower().Contains("lat")) latitude = Convert.ToDouble(ss[i + 1], CultureInfo.InvariantCulture);
+                    if (tokens[i].ToLower().Contains("long")) longitude = Convert.ToDouble(tokens[i + 1], CultureInfo.InvariantCulture);
+                    if (tokens[i].ToLower().Contains("lat")) latitude = Convert.ToDouble(tokens[i + 1], CultureInfo.InvariantCulture);
                 }
                 // A zero coordinate counts as not found, so a point on the equator or prime
                 // meridian gives Empty.

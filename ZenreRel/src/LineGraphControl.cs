@@ -385,7 +385,7 @@ namespace ZenreRel
         {
             // Integer division counts the whole marker intervals plus one spare. For example, x
             // 0..250 with spacing 100 gives 3 intervals, which is 300 × scale pixels.
-            int numHorMarkers = ((int)xAxisMax - (int)xAxisMin) / (int)XAxisMarkerSpacing + 1;
+            int numHorMarkers = ((int)xAxisMax - (int)xAxisMin) / XAxisMarkerSpacing + 1;
             return numHorMarkers * XAxisMarkerSpacing * xAxisScale;
         }
 
@@ -458,7 +458,7 @@ namespace ZenreRel
                 // After the 90° rotation, drawing x runs down the screen and drawing y runs
                 // leftwards. This shift puts drawing y = 0 at screen x = 50, the left margin, so
                 // the markers fall into the margin.
-                g.TranslateTransform(0, -50);
+                g.TranslateTransform(0, -MarginSize);
                 DrawYAxis(g, m_yLeftAxisMin, m_yLeftAxisMax, YAxisVisualMarkers, YAxis1, true);
                 g.ResetTransform();
 

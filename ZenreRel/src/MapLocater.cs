@@ -123,8 +123,7 @@ namespace ZenreRel
 
         private void LoadMap()
         {
-            string mapHtml = this.MapHtml;
-            this.webBrowserMap.DocumentText = mapHtml;
+            this.webBrowserMap.DocumentText = this.MapHtml;
         }
 
         private void OnLocationSelected()

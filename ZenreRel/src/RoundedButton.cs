@@ -980,12 +980,10 @@ namespace ZenreRel
 
 			if (image != null)
 			{
-				float margin = _imageMargin;
-
 				float imageMargin = _imageMargin;
 				float imageWidth = image.Width;
 				float imageHeight = image.Height;
-				float imagePosX = margin;
+				float imagePosX = imageMargin;
 				float imagePosY = 0f;
 
 				// Images taller than the control are scaled down to its height, with the width
@@ -1006,7 +1004,7 @@ namespace ZenreRel
 				g.DrawImage(image, new RectangleF(imagePosX, imagePosY, imageWidth, imageHeight));
 
 				// Position the text
-				float remainingX = imageWidth + margin;
+				float remainingX = imageWidth + imageMargin;
 				// Hack for left alignment to avoid text and image getting too close
 				if (ControlExtensions.HorizontalAlignment(this.TextAlign) == StringAlignment.Near)
 					remainingX += imageMargin;

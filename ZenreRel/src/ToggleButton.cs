@@ -29,9 +29,9 @@ namespace ZenreRel
             this.MouseHoverTopColor = Color.White;
 
             this.ForeColor = Color.White;
-            this.TopColor = Color.FromArgb(((int)(((byte)(59)))), ((int)(((byte)(194)))), ((int)(((byte)(249)))));
-            this.BottomColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(95)))), ((int)(((byte)(137)))));
-            this.BorderColor = Color.FromArgb(((int)(((byte)(101)))), ((int)(((byte)(204)))), ((int)(((byte)(245)))));
+            this.TopColor = Color.FromArgb(59, 194, 249);
+            this.BottomColor = Color.FromArgb(0, 95, 137);
+            this.BorderColor = Color.FromArgb(101, 204, 245);
         }
 
         /// <summary>

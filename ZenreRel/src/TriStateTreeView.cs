@@ -105,7 +105,7 @@ namespace ZenreRel
 
         public void SetChecked(bool value, CheckAction action)
         {
-            SetChecked((bool?)value, true, true, action);
+            SetChecked(value, true, true, action);
         }
 
         private void SetState(bool? state, CheckAction action)
@@ -131,7 +131,7 @@ namespace ZenreRel
 
             // A node not yet added to a TriStateTreeView updates without raising anything.
             if (TreeView is TriStateTreeView)
-                (TreeView as TriStateTreeView).RaiseNodeCheckedChanged((this as TriStateTreeNode), oldval, action);
+                (TreeView as TriStateTreeView).RaiseNodeCheckedChanged(this, oldval, action);
         }
 
         /// <summary>

@@ -172,8 +172,8 @@ namespace ZenreRel.LayeredGraph
             int gWidth = Width - Margin.Left - Margin.Right - (int)YAxis.Size;
             int gHeight = Height - Margin.Top - Margin.Bottom - (int)XAxis.Size;
 
-            float xScale = (float)gWidth / (float)(VisibleMaxX - VisibleMinX);
-            float yScale = (float)gHeight / (float)(MaxY - MinY);
+            float xScale = (float)gWidth / (VisibleMaxX - VisibleMinX);
+            float yScale = (float)gHeight / (MaxY - MinY);
 
             float gX = mousePos.X - Margin.Left - (int)YAxis.Size;
             float gY = gHeight - (mousePos.Y - Margin.Top);
