@@ -143,7 +143,7 @@ namespace AutoUpdate
         {
             Settings.LicenceVersion = highestValidLicence;
             m_checkForced = force;
-            if ((force || DateTime.Now >= Settings.LastCheckTime + TimeSpan.FromDays((double)Settings.UpdateFrequency)))
+            if ((force || DateTime.Now >= Settings.LastCheckTime + TimeSpan.FromDays(Settings.UpdateFrequency)))
             {
                 if (!m_updateTask.IsBusy)
                 {

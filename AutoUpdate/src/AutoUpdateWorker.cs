@@ -159,7 +159,7 @@ namespace AutoUpdate
                 byte[] buffer = new byte[4096];
 
                 int fileLength = (int)webResponse.ContentLength;
-                int byteStart = 0;
+                int bytesRead = 0;
                 int totalBytes = 0;
                 string tempPath = Path.ChangeExtension(DownloadedFilePath, "tmp");
 
@@ -171,11 +171,11 @@ namespace AutoUpdate
 
                 using (FileStream fs = File.Open(tempPath, FileMode.OpenOrCreate))
                 {
-                    while ((byteStart = sourceStream.Read(buffer, 0, buffer.Length)) > 0)
+                    while ((bytesRead = sourceStream.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        fs.Write(buffer, 0, byteStart);
-                        totalBytes += byteStart;
-                        this.ReportProgress((int)((float)totalBytes / (float)fileLength * 100.0f));
+                        fs.Write(buffer, 0, bytesRead);
+                        totalBytes += bytesRead;
+                        this.ReportProgress((int)((float)totalBytes / fileLength * 100.0f));
                     }
 
                     fs.Close();
@@ -230,7 +230,7 @@ namespace AutoUpdate
                 {
                     if (fs.Read(buffer, 0, buffer.Length) < buffer.Length)
                         return false;
-                    crc.TransformBlock(buffer, 0, 4096, buffer, 0);
+                    crc.TransformBlock(buffer, 0, buffer.Length, buffer, 0);
                 }
                 int remainder = (UpdateDetails.CrcSize - (int)fs.Position);
                 if (fs.Read(buffer, 0, remainder) < remainder)

@@ -258,7 +258,7 @@ namespace SQLInstaller
 
                     var sqlCmd = new SqlLocalDb.LocalDbCommand(qry, conn);
                     sqlCmd.Parameters.AddWithValue("@dbname", DBName);
-                    var results = sqlCmd.ExecuteNonQuery();
+                    sqlCmd.ExecuteNonQuery();
 
                     sf.DBSetupVersion = LATEST_SETUP_VERSION;
                     sf.Save();

@@ -1032,8 +1032,7 @@ namespace SpectDB
                                                 where x.MeasurementID != ignoreMeasurement
                                                 && x.EfficiencyCalibrationID == calibrationID
                                                 select x.MeasurementID);
-            bool flag = (detsUsingCal.Count() > 0 || measUsingCal.Count() > 0);
-            return flag;
+            return (detsUsingCal.Count() > 0 || measUsingCal.Count() > 0);
         }
 
         /// <summary>

@@ -161,9 +161,9 @@ namespace SpectDB
                 // Throws on null BinData, unlike NumBins, and throws if fewer values follow than
                 // the leading count says.
                 string[] split = BinData.Split(',');
-                int npuls = Int32.Parse(split[0]);
-                long[] parsed = new long[npuls];
-                for (int j = 1; j <= npuls; j++) {
+                int numBins = Int32.Parse(split[0]);
+                long[] parsed = new long[numBins];
+                for (int j = 1; j <= numBins; j++) {
                     parsed[j - 1] = long.Parse(split[j]);
                 }
 

@@ -98,7 +98,7 @@ namespace SpectDB
             {
                 // SMO opens its own connection to this server instance, separate from the LINQ to
                 // SQL connection string.
-                Microsoft.SqlServer.Management.Smo.Server sqlSever = new Microsoft.SqlServer.Management.Smo.Server(Server);
+                Microsoft.SqlServer.Management.Smo.Server sqlServer = new Microsoft.SqlServer.Management.Smo.Server(Server);
                 Microsoft.SqlServer.Management.Smo.Backup backupCommand = new Microsoft.SqlServer.Management.Smo.Backup();
                 backupCommand.Action = Microsoft.SqlServer.Management.Smo.BackupActionType.Database;
                 backupCommand.Database = DatabaseName;
@@ -113,7 +113,7 @@ namespace SpectDB
                 // Initialize overwrites any backup sets already in the target file, so the file
                 // holds only this backup.
                 backupCommand.Initialize = true;
-                backupCommand.SqlBackup(sqlSever);
+                backupCommand.SqlBackup(sqlServer);
             }
             else
             {

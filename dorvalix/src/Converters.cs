@@ -346,7 +346,7 @@ namespace dorvalix
 			// The parameter is "onOpacity,offOpacity", e.g. "0.1,0.8": false gives 0.1, true gives
 			// 0.8; missing parts give 1.0.
 			string[] parts = (parameter is string ? parameter as string : "1.0").Split(',');
-			double onOpacity = (parts[0] as string).ToDouble(1.0);
+			double onOpacity = parts[0].ToDouble(1.0);
 			double offOpacity = parts.ElementAtOrElse(1, "1.0").ToDouble(1.0); 
 			if (value is bool)
 				return (bool)value ? offOpacity : onOpacity;

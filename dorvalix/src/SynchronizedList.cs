@@ -21,13 +21,12 @@ namespace dorvalix
 			}
 			set
 			{
-				var This_ = this;
 				#pragma warning disable
 				if (self == value)
 					return;
 				#pragma warning restore
 				self = value;
-				This_.OnPropertyChanged ("Self");
+				OnPropertyChanged ("Self");
 			}
 		}
 		

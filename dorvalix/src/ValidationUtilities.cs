@@ -11,13 +11,13 @@ namespace dorvalix
 	/// </summary>
 	public class EmptyValidationRule : ValidationRule
 	{
-		ValidationResult valudationResult = null;
+		ValidationResult validationResult = null;
 		public EmptyValidationRule() { }
-		public EmptyValidationRule(ValidationResult valudationResult) { this.valudationResult = valudationResult; }
+		public EmptyValidationRule(ValidationResult validationResult) { this.validationResult = validationResult; }
 
 		public override ValidationResult Validate(object value, System.Globalization.CultureInfo cultureInfo)
 		{
-			return valudationResult ?? ValidationResult.ValidResult;
+			return validationResult ?? ValidationResult.ValidResult;
 		}
 	}
 
@@ -27,12 +27,12 @@ namespace dorvalix
 		/// These refer to non-public WPF methods, looked up once through reflection; the lookup
 		/// gives null if the framework has no such method.
 		/// </summary>
-		static MethodInfo RaiseValidationErrorMethod;
+		static MethodInfo AddValidationErrorMethod;
 		static MethodInfo RemoveValidationErrorMethod;
 		
 		static ValidationUtilities()
 		{
-			RaiseValidationErrorMethod = typeof(Validation).GetMethod("AddValidationError", BindingFlags.Static | BindingFlags.NonPublic);
+			AddValidationErrorMethod = typeof(Validation).GetMethod("AddValidationError", BindingFlags.Static | BindingFlags.NonPublic);
 			RemoveValidationErrorMethod = typeof(Validation).GetMethod("RemoveValidationError", BindingFlags.Static | BindingFlags.NonPublic);
 		}
 
@@ -46,7 +46,7 @@ namespace dorvalix
 															null);
 			// The arguments follow the order the non-public method expects: error, target, then a
 			// flag.
-			RaiseValidationErrorMethod.Invoke(null, new object[] { error, targetObject, true });
+			AddValidationErrorMethod.Invoke(null, new object[] { error, targetObject, true });
 		}
 	}
 }
