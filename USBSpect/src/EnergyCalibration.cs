@@ -3,7 +3,6 @@ using SpectDB;
 using USBSpect;
 using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
-using PropertyID = r;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -25,7 +24,7 @@ namespace USBSpect
         /// </summary>
         private long dbId = -1;
         private bool _isSaved = true;
-        public long DBId { get { return dbId; } set { if (dbId != value) { dbId = value; OnPropertyChanged(PropertyID.DBId); } } }
+        public long DBId { get { return dbId; } set { if (dbId != value) { dbId = value; OnPropertyChanged(PropertyChangedArgs.DBId); } } }
         public bool IsSaved
         {
             get { return _isSaved; }
@@ -34,7 +33,7 @@ namespace USBSpect
                 if (_isSaved != value)
                 {
                     _isSaved = value;
-                    OnPropertyChanged(PropertyID.IsSaved);
+                    OnPropertyChanged(PropertyChangedArgs.IsSaved);
                     if (IsSavedChanged != null)
                         IsSavedChanged(this, EventArgs.Empty);
                 }
@@ -50,7 +49,7 @@ namespace USBSpect
         public const double MinEnergyDiff = 1;
 
         private bool isValid = false;
-        public bool IsValid { get { return isValid; } private set { if (isValid != value) { isValid = value; OnPropertyChanged(PropertyID.IsValid); } } }
+        public bool IsValid { get { return isValid; } private set { if (isValid != value) { isValid = value; OnPropertyChanged(PropertyChangedArgs.IsValid); } } }
 
         public bool IsLinear
         {
@@ -58,7 +57,7 @@ namespace USBSpect
         }
 
         CalibrationPointCollection<CalibrationPoint> points = new CalibrationPointCollection<CalibrationPoint>();
-        public CalibrationPointCollection<CalibrationPoint> Points { get { return points; } private set { if (!object.Equals(points, value)) { points = value; OnPropertyChanged(PropertyID.Points); } } }
+        public CalibrationPointCollection<CalibrationPoint> Points { get { return points; } private set { if (!object.Equals(points, value)) { points = value; OnPropertyChanged(PropertyChangedArgs.Points); } } }
 
         /// <summary>
         /// CompareTo looks only at Channel, so two points on the same channel compare equal
@@ -77,7 +76,7 @@ namespace USBSpect
 
         int fitOrder = 1;
 
-        public int FitOrder { get { return fitOrder; } set { if (fitOrder != value) { fitOrder = value; OnPropertyChanged(PropertyID.IsLinear); OnFitOrderChanged(); OnPropertyChanged(PropertyID.FitOrder); } } }
+        public int FitOrder { get { return fitOrder; } set { if (fitOrder != value) { fitOrder = value; OnPropertyChanged(PropertyChangedArgs.IsLinear); OnFitOrderChanged(); OnPropertyChanged(PropertyChangedArgs.FitOrder); } } }
 
         void OnFitOrderChanged()
         {
@@ -89,7 +88,7 @@ namespace USBSpect
         /// The default {0, 1} gives energy = channel.
         /// </summary>
         private double[] fittingCoefficients = { 0, 1 };
-        public double[] FittingCoefficients { get { return fittingCoefficients; } private set { if (!object.Equals(fittingCoefficients, value)) { fittingCoefficients = value; OnPropertyChanged(PropertyID.ZeroEnergy); OnPropertyChanged(PropertyID.LinearSlope); OnPropertyChanged(PropertyID.FittingCoefficients); } } }
+        public double[] FittingCoefficients { get { return fittingCoefficients; } private set { if (!object.Equals(fittingCoefficients, value)) { fittingCoefficients = value; OnPropertyChanged(PropertyChangedArgs.ZeroEnergy); OnPropertyChanged(PropertyChangedArgs.LinearSlope); OnPropertyChanged(PropertyChangedArgs.FittingCoefficients); } } }
 
         /// <summary>
         /// Reset runs before the handler is subscribed, so clearing here does not refit. IsSaved is

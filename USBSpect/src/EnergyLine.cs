@@ -11,10 +11,10 @@ namespace USBSpect
     public class EnergyLine : INotifyPropertyChanged
     {
         protected static readonly PropertyChangedEventArgs ps_NuclideName = new PropertyChangedEventArgs("NuclideName");
-        protected static readonly PropertyChangedEventArgs ps_RadiationSource = r.RadiationSource;
+        protected static readonly PropertyChangedEventArgs ps_RadiationSource = PropertyChangedArgs.RadiationSource;
         protected static readonly PropertyChangedEventArgs ps_Efficiencys = new PropertyChangedEventArgs("Efficiencys");
         protected static readonly PropertyChangedEventArgs ps_CalibrationEfficiencys = new PropertyChangedEventArgs("CalibrationEfficiencys");
-        protected static readonly PropertyChangedEventArgs ps_DBId = r.DBId;
+        protected static readonly PropertyChangedEventArgs ps_DBId = PropertyChangedArgs.DBId;
 
         private double energy;
         private double intensity;
@@ -31,7 +31,7 @@ namespace USBSpect
         /// <summary>
         /// Energy in keV
         /// </summary>
-        public double Energy { get { return energy; } set { if (Set(ref energy, value, r.Energy)) OnPropertyChanged(r.Name); } }
+        public double Energy { get { return energy; } set { if (Set(ref energy, value, PropertyChangedArgs.Energy)) OnPropertyChanged(PropertyChangedArgs.Name); } }
 
         /// <summary>
         /// The line as lists and trees show it: its energy, "661.66 keV"
@@ -41,23 +41,23 @@ namespace USBSpect
         /// <summary>
         /// Emissions per decay (a fraction, 0.851 for 662 keV of Cs-137)
         /// </summary>
-        public double Intensity { get { return intensity; } set { if (Set(ref intensity, value, r.Intensity)) OnPropertyChanged(r.EmissionProbability); } }
+        public double Intensity { get { return intensity; } set { if (Set(ref intensity, value, PropertyChangedArgs.Intensity)) OnPropertyChanged(PropertyChangedArgs.EmissionProbability); } }
 
         /// <summary>
         /// The probability of this emission per decay: the intensity
         /// </summary>
         public double EmissionProbability { get { return intensity; } }
 
-        public double RelativeIntensity { get { return relativeIntensity; } set { Set(ref relativeIntensity, value, r.RelativeIntensity); } }
-        public double Background { get { return background; } set { Set(ref background, value, r.Background); } }
-        public double RoiBegin { get { return roiBegin; } set { Set(ref roiBegin, value, r.RoiBegin); } }
-        public double RoiEnd { get { return roiEnd; } set { Set(ref roiEnd, value, r.RoiEnd); } }
-        public bool IsCustom { get { return isCustom; } set { Set(ref isCustom, value, r.IsCustom); } }
+        public double RelativeIntensity { get { return relativeIntensity; } set { Set(ref relativeIntensity, value, PropertyChangedArgs.RelativeIntensity); } }
+        public double Background { get { return background; } set { Set(ref background, value, PropertyChangedArgs.Background); } }
+        public double RoiBegin { get { return roiBegin; } set { Set(ref roiBegin, value, PropertyChangedArgs.RoiBegin); } }
+        public double RoiEnd { get { return roiEnd; } set { Set(ref roiEnd, value, PropertyChangedArgs.RoiEnd); } }
+        public bool IsCustom { get { return isCustom; } set { Set(ref isCustom, value, PropertyChangedArgs.IsCustom); } }
 
         public RadiationSource RadiationSource
         {
             get { return radiationSource; }
-            set { if (!object.Equals(radiationSource, value)) { radiationSource = value; OnPropertyChanged(r.RadiationSource); } }
+            set { if (!object.Equals(radiationSource, value)) { radiationSource = value; OnPropertyChanged(PropertyChangedArgs.RadiationSource); } }
         }
 
         private bool Set<T>(ref T field, T value, PropertyChangedEventArgs eventArgs)

@@ -24,7 +24,7 @@ namespace USBSpect
         public AnalysisState State
         {
             get { return _state; }
-            set { if (_state != value) { _state = value; OnPropertyChanged(r.State); } }
+            set { if (_state != value) { _state = value; OnPropertyChanged(PropertyChangedArgs.State); } }
         }
 
         public bool IncludedInResults

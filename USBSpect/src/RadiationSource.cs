@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using RadiationSourceChangedArgs = r;
 
 namespace USBSpect
 {
@@ -10,7 +9,7 @@ namespace USBSpect
     public class RadiationSource : IUserEditable, INamedItem, IComparable<RadiationSource>, IComparable, IEquatable<RadiationSource>,
         INotifyPropertyChanged
     {      
-        protected static readonly PropertyChangedEventArgs ps_DBId = r.DBId;
+        protected static readonly PropertyChangedEventArgs ps_DBId = PropertyChangedArgs.DBId;
         protected static readonly PropertyChangedEventArgs ps_Uncategorised = new PropertyChangedEventArgs("Uncategorised");
 
         #region Fields
@@ -90,7 +89,7 @@ namespace USBSpect
 
                 name = value;                
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.Name);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.Name);
             }
         }
         /// <summary>
@@ -108,7 +107,7 @@ namespace USBSpect
 
                 element = value;              
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.Element);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.Element);
             }
         }
 
@@ -129,7 +128,7 @@ namespace USBSpect
 
                 atomicMass = value;            
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.AtomicMass);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.AtomicMass);
             }
         }
 
@@ -150,8 +149,8 @@ namespace USBSpect
 
                 // NuclideSuffix is computed from IsIsomer, so bound views must also be told that
                 // it changed.
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.NuclideSuffix);
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.IsIsomer);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.NuclideSuffix);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.IsIsomer);
 
 
             }
@@ -173,8 +172,8 @@ namespace USBSpect
                 halfLife = value;               
 
                 // HalfLifeString is computed from HalfLife, so its change is raised here as well.
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.HalfLifeString);
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.HalfLife);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.HalfLifeString);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.HalfLife);
 
             }
         }
@@ -195,8 +194,8 @@ namespace USBSpect
                 isEquilibrium = value;                
 
                 // NuclideSuffix also depends on this flag.
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.NuclideSuffix);
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.IsEquilibrium);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.NuclideSuffix);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.IsEquilibrium);
             }
         }
 
@@ -217,7 +216,7 @@ namespace USBSpect
 
                 energyLines = value;               
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.EnergyLines);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.EnergyLines);
             }
         }
 
@@ -237,7 +236,7 @@ namespace USBSpect
 
                 isBasic = value;               
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.IsBasic);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.IsBasic);
             }
         }
 
@@ -256,7 +255,7 @@ namespace USBSpect
 
                 isUserEditable = value;              
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.IsUserEditable);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.IsUserEditable);
             }
         }
 
@@ -275,7 +274,7 @@ namespace USBSpect
 
                 isNobleGas = value;              
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.IsNobleGas);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.IsNobleGas);
             }
         }
 
@@ -291,7 +290,7 @@ namespace USBSpect
 
                 isCustom = value;               
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.IsCustom);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.IsCustom);
             }
         }
 
@@ -308,7 +307,7 @@ namespace USBSpect
 
                 modified = value;               
 
-                dirtyObj.OnPropertyChanged(RadiationSourceChangedArgs.Modified);
+                dirtyObj.OnPropertyChanged(PropertyChangedArgs.Modified);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using SpectDB;
-using PropertyChangedArgs = r;
 using System.ComponentModel;
 
 namespace USBSpect.Model

@@ -3,7 +3,7 @@ using System.ComponentModel;
 // This is a direct copy/paste of the PropertyChanged.cs that Fody is inserting into SpectLib.
 // Only requirement is that this exists as an Internal class in USBSpect.Spectrum assembly since usage is throughout.
 // ReSharper disable InconsistentNaming
-internal static class r
+internal static class PropertyChangedArgs
 {
 	/// <summary>
 	/// Each field caches one PropertyChangedEventArgs so raising PropertyChanged allocates nothing;
@@ -39,10 +39,6 @@ internal static class r
 	internal static readonly PropertyChangedEventArgs IsNobleGas = new PropertyChangedEventArgs("IsNobleGas");
 	internal static readonly PropertyChangedEventArgs IsSaved = new PropertyChangedEventArgs("IsSaved");
 	internal static readonly PropertyChangedEventArgs IsUserEditable = new PropertyChangedEventArgs("IsUserEditable");
-	/// <summary>
-	/// Named r with single-letter access to keep the generated call sites short; renaming the class
-	/// breaks every reference across the assembly.
-	/// </summary>
 	internal static readonly PropertyChangedEventArgs IsValid = new PropertyChangedEventArgs("IsValid");
 	internal static readonly PropertyChangedEventArgs LinearSlope = new PropertyChangedEventArgs("LinearSlope");
 	internal static readonly PropertyChangedEventArgs Modified = new PropertyChangedEventArgs("Modified");
