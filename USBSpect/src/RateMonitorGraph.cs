@@ -229,9 +229,9 @@ namespace USBSpect
                 // numVertMarkers. With 4 markers, a peak of 13 gives steps of 3.25, 3.5 and 3.75,
                 // then 16 with a step of 4.
                 double step = realMaxTest / numVertMarkers;
-                double dummy = step;
-                dummy -= (int)dummy;
-                if ((dummy <= stepEpsilon) && (dummy >= -stepEpsilon))
+                double fraction = step;
+                fraction -= (int)fraction;
+                if ((fraction <= stepEpsilon) && (fraction >= -stepEpsilon))
                 {
                     max = realMaxTest;
                     break;

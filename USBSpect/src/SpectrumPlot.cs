@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
-using dotnet=System.Drawing;
 
 namespace USBSpect
 {
@@ -608,7 +607,7 @@ namespace USBSpect
             Rectangle rect = ClientRectangle;
             Bitmap bmp = new Bitmap(rect.Width, rect.Height);
             Graphics g = System.Drawing.Graphics.FromImage(bmp);
-            dotnet.Brush brush = new SolidBrush(BackColor);
+            Brush brush = new SolidBrush(BackColor);
             g.FillRectangle(brush, new Rectangle(0, 0, bmp.Width, bmp.Height));
             spectrumPlotPaint(g, rect, rect);
             // The full client area is painted at native size and then resampled. If both sizes are

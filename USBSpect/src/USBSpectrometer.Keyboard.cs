@@ -803,7 +803,7 @@ namespace USBSpect
             e.Handled = true;
             if (e.KeyCode == Keys.Right || e.KeyCode == Keys.Left || e.KeyCode == Keys.PageUp || e.KeyCode == Keys.PageDown)
             {
-                int temp = System.Environment.TickCount; // Used to see if arrow key is being held down for
+                int tickCount = System.Environment.TickCount; // Used to see if arrow key is being held down for
                                                         // longer, and so the key increment is increased.
 
                 // The width of the plot determines how the cursor moves when a key is held down:
@@ -835,7 +835,7 @@ namespace USBSpect
                         if (mainCursorKeyDown[0] == 0)	// Key down is false
                         {
                             mainCursorKeyDown[0] = 1;	// Key down is now true
-                            mainCursorKeyDown[1] = temp;	// save the time at which the key was first pressed
+                            mainCursorKeyDown[1] = tickCount;	// save the time at which the key was first pressed
 
                             // Stepping stops at XLength - 1. The index never leaves 0..XLength-1,
                             // and the last channel is reached by clamping instead of stepping past
@@ -857,7 +857,7 @@ namespace USBSpect
                             // quarter, a half and the whole of plotWidth after 1x, 2x and 3x that
                             // wait. The largest threshold is tested first so the biggest step that
                             // applies wins.
-                            if (temp - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 3)
+                            if (tickCount - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 3)
                             {
                                 if (MainCursorIndex < mainCursor.XLength - (keyIncrements[2] + 1))
                                 {
@@ -869,7 +869,7 @@ namespace USBSpect
                                     MainCursorIndex = mainCursor.XLength - 1;
                                 }
                             }
-                            else if (temp - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 2)
+                            else if (tickCount - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 2)
                             {
                                 if (MainCursorIndex < mainCursor.XLength - (keyIncrements[1] + 1))
                                 {
@@ -881,7 +881,7 @@ namespace USBSpect
                                     MainCursorIndex = mainCursor.XLength - 1;
                                 }
                             }
-                            else if (temp - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT)
+                            else if (tickCount - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT)
                             {
                                 if (MainCursorIndex < mainCursor.XLength - (keyIncrements[0] + 1))
                                 {
@@ -909,7 +909,7 @@ namespace USBSpect
                         if (mainCursorKeyDown[0] == 0)	// Key down is false
                         {
                             mainCursorKeyDown[0] = 1;	// Key down is now true
-                            mainCursorKeyDown[1] = temp;	// save the time at which the key was first pressed
+                            mainCursorKeyDown[1] = tickCount;	// save the time at which the key was first pressed
 
                             if (MainCursorIndex > 1)
                             {
@@ -923,7 +923,7 @@ namespace USBSpect
                         }
                         else
                         {
-                            if (temp - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 3)
+                            if (tickCount - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 3)
                             {
                                 if (MainCursorIndex > keyIncrements[2])
                                 {
@@ -935,7 +935,7 @@ namespace USBSpect
                                     MainCursorIndex = 0;
                                 }
                             }
-                            else if (temp - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 2)
+                            else if (tickCount - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT * 2)
                             {
                                 if (MainCursorIndex > keyIncrements[1])
                                 {
@@ -947,7 +947,7 @@ namespace USBSpect
                                     MainCursorIndex = 0;
                                 }
                             }
-                            else if (temp - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT)
+                            else if (tickCount - mainCursorKeyDown[1] > USBSpectrometer.CURSOR_LARGESTEP_WAIT)
                             {
                                 if (MainCursorIndex > keyIncrements[0])
                                 {
