@@ -54,7 +54,6 @@ namespace USBSpect
 		private int roiminch;
 		private int roimaxch;
 		private int stopOptimize;
-		private int temp2;
 		private int numpnts;
 		private int livetime;
 		private int finallivetime;
@@ -63,7 +62,6 @@ namespace USBSpect
 		private int dgainstart;
 		private int dgainstop;
 		private int dgainstep;
-		private int temp;
 		private int mindgain = 100;
 		private double[] data1 = new double[8];
 		private double minfwhm = 100.0;
@@ -772,13 +770,12 @@ namespace USBSpect
 			{
 				dgs = 255;
 			}
-			n = ((int)(dgh - dgg) / dgs) + 1;
+			n = ((dgh - dgg) / dgs) + 1;
 			this.xdgain = new double[n];
 			this.yfwhm = new double[n];
 			for( i = 0; i < n; i++ )
 			{
-				int temp = dgg + (int)(i * dgs);
-				this.xdgain[i] = (double)temp;
+				this.xdgain[i] = dgg + i * dgs;
 				this.yfwhm[i] = 0.0;
 			}
 			
@@ -836,12 +833,12 @@ namespace USBSpect
 			});
 
 			this.displayXYPlot(this.plotControl, out this.plot1, this.xdgain, this.yfwhm, n, this.plotPen, this.plotSymbol);
-			this.setXYGraphAttribute(this.plotControl, 0, ((int)dgg - 2).ToString());
-			this.setXYGraphAttribute(this.plotControl, 1, ((int)dgh + 2).ToString());
+			this.setXYGraphAttribute(this.plotControl, 0, (dgg - 2).ToString());
+			this.setXYGraphAttribute(this.plotControl, 1, (dgh + 2).ToString());
 			// The fixed 10 to 20 Y range is only for the empty plot; each measured point rescales
 			// the Y axis to the data.
-			this.setXYGraphAttribute(this.plotControl, 2, ((int)10).ToString());
-			this.setXYGraphAttribute(this.plotControl, 3, ((int)20).ToString());
+			this.setXYGraphAttribute(this.plotControl, 2, 10.ToString());
+			this.setXYGraphAttribute(this.plotControl, 3, 20.ToString());
 			this.setXYGraphAttribute(this.plotControl, 4, "Differential gain");
 			this.setXYGraphAttribute(this.plotControl, 5, "FWHM peak width [channels]");
 
@@ -1366,20 +1363,20 @@ namespace USBSpect
 			if( dgainstart > dgainstop )
 			{
 				// exchange
-				temp = dgainstart;
+				int temp = dgainstart;
 				dgainstart = dgainstop;
 				dgainstop = temp;
 			}
 			// Integer division drops a partial last step. Start 50, stop 130, step 2 gives 41
 			// points; stop 131 still gives 41, so the last gain measured is 130. The step
 			// control's minimum of 1 keeps the divisor non-zero.
-			numpnts = (int)(dgainstop - dgainstart) / dgainstep + 1;
+			numpnts = (dgainstop - dgainstart) / dgainstep + 1;
 			this.xdgain = new double[numpnts];
 			this.yfwhm = new double[numpnts];
 			for( int i = 0; i < numpnts; i++ )
 			{
-				dgain = dgainstart + (int)(i * dgainstep);
-				this.xdgain[i] = (double)dgain;
+				dgain = dgainstart + i * dgainstep;
+				this.xdgain[i] = dgain;
 				this.yfwhm[i] = 0.0;
 			}
 
@@ -1390,14 +1387,14 @@ namespace USBSpect
 			if( roiminch > roimaxch )
 			{
 				// exchange
-				temp2 = roiminch;
+				int temp = roiminch;
 				roiminch = roimaxch;
-				roimaxch = temp2;
+				roimaxch = temp;
 			}
 			USBSpectrometer.USBSpectrometerInstance.defineROILimits(roiminch, roimaxch);
 			// The cursor goes in the middle of the ROI, and getROIData later reads the ROI around
 			// this location. For 650 to 1000 it is 825.
-			cursorloc = (int)(roiminch + roimaxch) / 2;
+			cursorloc = (roiminch + roimaxch) / 2;
 			USBSpectrometer.USBSpectrometerInstance.MainCursorIndex = cursorloc;
 			USBSpectrometer.USBSpectrometerInstance.setLiveTime((decimal)livetime);
 
@@ -1412,23 +1409,15 @@ namespace USBSpect
 				// The lines are written in the order OnDeviceChanged reads them back: ROI start,
 				// ROI stop, live time, final live time, gain start, gain stop, gain step. The two
 				// methods must be changed together.
-				String temp = "";
 				StreamWriter sw = File.CreateText(INITFILESPEC);
 
-				temp = roiminch.ToString("0");
-				sw.WriteLine(temp);
-				temp = roimaxch.ToString("0");
-				sw.WriteLine(temp);
-				temp = livetime.ToString("0");
-				sw.WriteLine(temp);
-				temp = finallivetime.ToString("0");
-				sw.WriteLine(temp);
-				temp = dgainstart.ToString("0");
-				sw.WriteLine(temp);
-				temp = dgainstop.ToString("0");
-				sw.WriteLine(temp);
-				temp = dgainstep.ToString("0");
-				sw.WriteLine(temp);
+				sw.WriteLine(roiminch.ToString("0"));
+				sw.WriteLine(roimaxch.ToString("0"));
+				sw.WriteLine(livetime.ToString("0"));
+				sw.WriteLine(finallivetime.ToString("0"));
+				sw.WriteLine(dgainstart.ToString("0"));
+				sw.WriteLine(dgainstop.ToString("0"));
+				sw.WriteLine(dgainstep.ToString("0"));
 				sw.Close();
 			}
 			catch {}
@@ -1451,7 +1440,7 @@ namespace USBSpect
 		{
 			// The sweep value comes from the index, not from an increment, so each step lands on
 			// start + index * step. For start 50 and step 2, index 3 gives 56.
-			dgain = dgainstart + (int)(_diffGainIndex * dgainstep);
+			dgain = dgainstart + _diffGainIndex * dgainstep;
 
 			// Both Finish (1) and Abort (2) go to EndOptimize here. EndOptimize then tells them
 			// apart by stopOptimize and by how many points were measured.

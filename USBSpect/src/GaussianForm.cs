@@ -362,7 +362,7 @@ namespace USBSpect
                     backgroundY = EnergyCal.ToEnergy(backgroundY);
                 }
 
-                PointF data = (PointF)(object)series.PointData[i];
+                PointF data = (PointF)series.PointData[i];
                 data.Y = Math.Min(data.Y, (float)backgroundY);
 
                 filler.PolygonData.PointData.Add(data);

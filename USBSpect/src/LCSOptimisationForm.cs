@@ -147,7 +147,6 @@ namespace USBSpect
         private int errorcode;
         private int roiminch;
         private int roimaxch;
-        private int temp2;
         private int numpnts;
         private int livetime;
         private int finallivetime;
@@ -156,7 +155,6 @@ namespace USBSpect
         private int dgainstart;
         private int dgainstop;
         private int dgainstep;
-        private int temp;
         private double deltascale;
         private int mindgain = 100;
         private int minpeakchloc = 1;
@@ -1139,7 +1137,7 @@ namespace USBSpect
                 return;
             }
             if (dgainstart > dgainstop) {
-                temp = dgainstart;
+                int temp = dgainstart;
                 dgainstart = dgainstop;
                 dgainstop = temp;
             }
@@ -1160,9 +1158,9 @@ namespace USBSpect
                 return;
             }
             if (this.roiminch > this.roimaxch) {
-                this.temp2 = this.roiminch;
+                int temp = this.roiminch;
                 this.roiminch = this.roimaxch;
-                this.roimaxch = this.temp2;
+                this.roimaxch = temp;
             }
             USBSpectrometer.USBSpectrometerInstance.defineROILimits(this.roiminch, this.roimaxch);
             // The cursor is set to the middle of the ROI because getROIData is later called with

@@ -42,10 +42,10 @@ namespace USBSpect
         //
         //  These values need setting up according to the resolution of the graphics
         //  device to make them scale on different resolution devices.
-        private float LeftAxisWidth = (float)LeftAxisWidthDIP;
-        private float BottomAxisHeight = (float)BottomAxisHeightDIP;
-        private float MarginSize = (float)MarginSizeDIP;
-        private float AxisMarkerLineLength = (float)AxisMarkerLineLengthDIP;
+        private float LeftAxisWidth = LeftAxisWidthDIP;
+        private float BottomAxisHeight = BottomAxisHeightDIP;
+        private float MarginSize = MarginSizeDIP;
+        private float AxisMarkerLineLength = AxisMarkerLineLengthDIP;
 
         //
         //  Member variables to hold the render bitmap and control drawing style.

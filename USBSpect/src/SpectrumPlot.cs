@@ -652,8 +652,8 @@ namespace USBSpect
                 // Only Y is tested. An X left or right of the strip gives a fraction outside 0..1
                 // and a location outside the channel span. For a 300-pixel strip, the middle pixel
                 // gives RangeLimit / 2. MinLimit is not added.
-                double numerator = (double)(mouseLocation.X - plotRegionFullScaleWindow.Left);
-                double denominator = (double)(plotRegionFullScaleWindow.Width);
+                double numerator = mouseLocation.X - plotRegionFullScaleWindow.Left;
+                double denominator = plotRegionFullScaleWindow.Width;
                 double fraction = numerator / denominator;
                 locationX = (int)(fraction * XAxis.RangeLimit);
 
@@ -1936,8 +1936,7 @@ namespace USBSpect
                 return;
             }
 
-            double cZoom = XZoom;
-            cZoom = Math.Round(cZoom);
+            double cZoom = Math.Round(XZoom);
             int currentMin = XAxis.Min;
             int currentMax = XAxis.Max;
             int currentMinLimit = XAxis.MinLimit;

@@ -1058,9 +1058,7 @@ namespace USBSpect
                         }
                         else if (graph is DoseGraph)
                         {
-                            DoseGraph doseGraph = graph as DoseGraph;
                             // Dose graphs are not offered a save here.
-                            bool dummy = doseGraph.Measurement.Saved;
                         }
                     }
 

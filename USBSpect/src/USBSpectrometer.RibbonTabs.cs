@@ -952,7 +952,7 @@ namespace USBSpect
 
                         // A reference comparison, because ActiveMeasurementGraph is typed as the
                         // interface.
-                        if ((object)graph == (object)ActiveMeasurementGraph)
+                        if (graph == ActiveMeasurementGraph)
                         {
                             OnActiveAnalysisChanged(ActiveMeasurementGraph);
                             PeakAnalysisDirty = true;
