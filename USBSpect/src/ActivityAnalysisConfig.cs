@@ -90,7 +90,7 @@ namespace USBSpect
             }
         }
 
-        private double _peakROIWidthFactor = 0.9545;
+        private double _peakROIWidthFactor = DEFAULT_PEAK_ROI_WIDTH_FACTOR;
         public double PeakROIWidthFactor 
         {
             get { return _peakROIWidthFactor; }

@@ -728,22 +728,22 @@ namespace USBSpect
 
 			// Start up optimize differential gain parameters
 			//
-			if( dgg < 0 )
+			if( dgg < DIFFGAIN_MIN )
 			{
-				dgg = 0;
+				dgg = DIFFGAIN_MIN;
 			}
-			if( dgg > 255 )
+			if( dgg > DIFFGAIN_MAX )
 			{
-				dgg = 255;
+				dgg = DIFFGAIN_MAX;
 			}
 
-			if( dgh < 0 )
+			if( dgh < DIFFGAIN_MIN )
 			{
-				dgh = 0;
+				dgh = DIFFGAIN_MIN;
 			}
-			if( dgh > 255 )
+			if( dgh > DIFFGAIN_MAX )
 			{
-				dgh = 255;
+				dgh = DIFFGAIN_MAX;
 			}
 
 			// An empty range would give a single point, so the default range is used instead.
@@ -833,14 +833,14 @@ namespace USBSpect
 			});
 
 			this.displayXYPlot(this.plotControl, out this.plot1, this.xdgain, this.yfwhm, n, this.plotPen, this.plotSymbol);
-			this.setXYGraphAttribute(this.plotControl, 0, (dgg - 2).ToString());
-			this.setXYGraphAttribute(this.plotControl, 1, (dgh + 2).ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.XAXIS_MIN, (dgg - 2).ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.XAXIS_MAX, (dgh + 2).ToString());
 			// The fixed 10 to 20 Y range is only for the empty plot; each measured point rescales
 			// the Y axis to the data.
-			this.setXYGraphAttribute(this.plotControl, 2, 10.ToString());
-			this.setXYGraphAttribute(this.plotControl, 3, 20.ToString());
-			this.setXYGraphAttribute(this.plotControl, 4, "Differential gain");
-			this.setXYGraphAttribute(this.plotControl, 5, "FWHM peak width [channels]");
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.YAXIS_MIN, 10.ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.YAXIS_MAX, 20.ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.XAXIS_TITLE, "Differential gain");
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.YAXIS_TITLE, "FWHM peak width [channels]");
 
 			this.displayXYPlot(this.plotControl, out this.plotOptimum, this.xdgainoptimum, this.yfwhmoptimum, 1, this.plotOptimumPen, this.plotOptimumSymbol);
 
@@ -940,39 +940,39 @@ namespace USBSpect
 
 			switch (ps_GraphAttribute)
 			{
-				case 0: // Set X min
+				case (int)XY_ATTRIBUTE.XAXIS_MIN: // Set X min
 					if (double.TryParse(ps_GraphAttributeValue, out ld_XValue))
 					{
 						((XYPlot)ps_GraphControl).XAxis.Min = ld_XValue;
 					}
 					break;
 
-				case 1: // Set X max
+				case (int)XY_ATTRIBUTE.XAXIS_MAX: // Set X max
 					if (double.TryParse(ps_GraphAttributeValue, out ld_XValue))
 					{
 						((XYPlot)ps_GraphControl).XAxis.Max = ld_XValue;
 					}
 					break;
 
-				case 2: // Set Y min
+				case (int)XY_ATTRIBUTE.YAXIS_MIN: // Set Y min
 					if (double.TryParse(ps_GraphAttributeValue, out ld_YValue))
 					{
 						((XYPlot)ps_GraphControl).YAxis.Min = ld_YValue;
 					}
 					break;
 
-				case 3: // Set Y max
+				case (int)XY_ATTRIBUTE.YAXIS_MAX: // Set Y max
 					if (double.TryParse(ps_GraphAttributeValue, out ld_YValue))
 					{
 						((XYPlot)ps_GraphControl).YAxis.Max = ld_YValue;
 					}
 					break;
 
-				case 4: // Set X title
+				case (int)XY_ATTRIBUTE.XAXIS_TITLE: // Set X title
 					((XYPlot)ps_GraphControl).XAxis.Title = ps_GraphAttributeValue;
 					break;
 
-				case 5: // Set Y title
+				case (int)XY_ATTRIBUTE.YAXIS_TITLE: // Set Y title
 					((XYPlot)ps_GraphControl).YAxis.Title = ps_GraphAttributeValue;
 					break;
 			}
@@ -996,15 +996,15 @@ namespace USBSpect
 
 			// Write new setting to spectrometer
 			//
-			if( controlDeviceGain.Value < 0 )
+			if( controlDeviceGain.Value < GAIN_MIN )
 			{
-				setting = 0;
-				controlDeviceGain.Value = 0;
+				setting = GAIN_MIN;
+				controlDeviceGain.Value = GAIN_MIN;
 			}
-			else if( controlDeviceGain.Value > 255 )
+			else if( controlDeviceGain.Value > GAIN_MAX )
 			{
-				setting = 255;
-				controlDeviceGain.Value = 255;
+				setting = GAIN_MAX;
+				controlDeviceGain.Value = GAIN_MAX;
 			}
 			else
 			{
@@ -1053,15 +1053,15 @@ namespace USBSpect
 
 			// Write new setting to spectrometer
 			//
-			if( controlDeviceDiffGain.Value < 0 )
+			if( controlDeviceDiffGain.Value < DIFFGAIN_MIN )
 			{
-				setting = 0;
-				controlDeviceDiffGain.Value = 0;
+				setting = DIFFGAIN_MIN;
+				controlDeviceDiffGain.Value = DIFFGAIN_MIN;
 			}
-			else if( controlDeviceDiffGain.Value > 255 )
+			else if( controlDeviceDiffGain.Value > DIFFGAIN_MAX )
 			{
-				setting = 255;
-				controlDeviceDiffGain.Value = 255;
+				setting = DIFFGAIN_MAX;
+				controlDeviceDiffGain.Value = DIFFGAIN_MAX;
 			}
 			else
 			{
@@ -1111,15 +1111,15 @@ namespace USBSpect
 
 			// Write new setting to spectrometer
 			//
-			if( controlDeviceHighVoltage.Value < 0 )
+			if( controlDeviceHighVoltage.Value < HIGHVOLTAGE_MIN )
 			{
-				setting = 0;
+				setting = HIGHVOLTAGE_MIN;
 				controlDeviceGain.Value = 0;
 			}
-			else if( controlDeviceHighVoltage.Value > 255 )
+			else if( controlDeviceHighVoltage.Value > HIGHVOLTAGE_MAX )
 			{
-				setting = 255;
-				controlDeviceHighVoltage.Value = 255;
+				setting = HIGHVOLTAGE_MAX;
+				controlDeviceHighVoltage.Value = HIGHVOLTAGE_MAX;
 			}
 			else
 			{
@@ -1201,7 +1201,7 @@ namespace USBSpect
 			//
 			setting = currentGain - 1;
 			// currentGain is a byte, so subtracting 1 at 0 gives -1 in the int and is caught here.
-			if( setting < 0 )
+			if( setting < GAIN_MIN )
 			{
 				textBoxSetGains.AppendText("Gain at minimum" + Environment.NewLine);
 				return;
@@ -1259,7 +1259,7 @@ namespace USBSpect
 			// Write new setting to spectrometer
 			//
 			setting = currentDiffGain - 1;
-			if( setting < 0 )
+			if( setting < DIFFGAIN_MIN )
 			{
 				textBoxSetGains.AppendText("Differential gain at minimum" + Environment.NewLine);
 				return;
@@ -1317,7 +1317,7 @@ namespace USBSpect
 			// Write new setting to spectrometer
 			//
 			setting = currentHighVoltage - 1;
-			if( setting < 0 )
+			if( setting < HIGHVOLTAGE_MIN )
 			{
 				textBoxSetGains.AppendText("High voltage at minimum" + Environment.NewLine);
 				return;
@@ -1683,10 +1683,10 @@ namespace USBSpect
 			this.deleteXYPlot(this.plotControl, this.plotOptimum);
 
 			this.displayXYPlot(this.plotControl, out this.plot1, this.xdgain, this.yfwhm, this.numpnts, this.plotPen, this.plotSymbol);
-			this.setXYGraphAttribute(this.plotControl, 0, (dgainstart - 2).ToString());
-			this.setXYGraphAttribute(this.plotControl, 1, (dgainstop + 2).ToString());
-			this.setXYGraphAttribute(this.plotControl, 2, (this.minfwhm - d).ToString());
-			this.setXYGraphAttribute(this.plotControl, 3, (this.maxfwhm + d).ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.XAXIS_MIN, (dgainstart - 2).ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.XAXIS_MAX, (dgainstop + 2).ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.YAXIS_MIN, (this.minfwhm - d).ToString());
+			this.setXYGraphAttribute(this.plotControl, (int)XY_ATTRIBUTE.YAXIS_MAX, (this.maxfwhm + d).ToString());
 			this.displayXYPlot(this.plotControl, out this.plotOptimum, this.xdgainoptimum, this.yfwhmoptimum, 1, this.plotOptimumPen, this.plotOptimumSymbol);
 			this.Refresh();
 

@@ -721,19 +721,19 @@ namespace USBSpect
                     // The device value is stored inverted, as 255 minus the value read, which is
                     // the reverse of the inversion in setSetting. A device value of 155 is stored
                     // as 100. Pulse width has no invert flag and is stored unchanged.
-                    SETTINGS[0][2] = (byte)(255 - dgainvalue);
+                    SETTINGS[0][2] = (byte)(DIFFGAIN_MAX - dgainvalue);
                     labelDiffGainValue.Text = dgainvalue.ToString();
                     settingKnown[0] = true;
                 }
                 byte gainvalue = 0;
                 if (ActiveDevice.Device.GetConfigurationSettingUInt8(ConfigurationID.VID_Gain_Control, ref gainvalue)) {
-                    SETTINGS[1][2] = (byte)(255 - gainvalue);
+                    SETTINGS[1][2] = (byte)(GAIN_MAX - gainvalue);
                     labelGainValue.Text = gainvalue.ToString();
                     settingKnown[1] = true;
                 }
                 byte highvoltagevalue = 0;
                 if (ActiveDevice.Device.GetConfigurationSettingUInt8(ConfigurationID.HV_Value, ref highvoltagevalue)) {
-                    SETTINGS[2][2] = (byte)(255 - highvoltagevalue);
+                    SETTINGS[2][2] = (byte)(HIGHVOLTAGE_MAX - highvoltagevalue);
                     labelHighVoltageValue.Text = highvoltagevalue.ToString();
                     settingKnown[2] = true;
                 }

@@ -107,7 +107,7 @@ namespace USBSpect
         private void Step()
         {
             int gain = (int)_trace.X[_index];
-            if (!_detector.Device.SetConfigurationSettingUInt8(_diffGainID, (byte)(255 - gain)))
+            if (!_detector.Device.SetConfigurationSettingUInt8(_diffGainID, (byte)(CPGOptimizationForm.DIFFGAIN_MAX - gain)))
             {
                 End("Set differential gain failed");
                 return;
@@ -169,7 +169,7 @@ namespace USBSpect
                 return;
             }
             _index = _trace.X.Length;
-            if (!_detector.Device.SetConfigurationSettingUInt8(_diffGainID, (byte)(255 - _bestGain)))
+            if (!_detector.Device.SetConfigurationSettingUInt8(_diffGainID, (byte)(CPGOptimizationForm.DIFFGAIN_MAX - _bestGain)))
                 End("Set differential gain failed");
             else if (_stopped)
                 End("Optimization stopped early by user, best differential gain: " + _bestGain);

@@ -31,7 +31,7 @@ namespace USBSpect
             {
                 USBSpectrometer host = USBSpectrometer.USBSpectrometerInstance;
                 if (host != null)
-                    Location = new Point(host.Location.X + 10, host.Location.Y + 10);
+                    Location = new Point(host.Location.X + USBSpectrometer.WINDOW_XOFFSET, host.Location.Y + USBSpectrometer.WINDOW_YOFFSET);
                 Show(host);
             }
         }
@@ -43,7 +43,7 @@ namespace USBSpect
                 Invoke(new Action<string, int>(writeToScriptStatusBar), text, action);
                 return;
             }
-            scriptStatusLabel.ForeColor = action == 2 ? USBSpectrometer.COLOR_ERRORTEXT : USBSpectrometer.COLOR_INFOTEXT;
+            scriptStatusLabel.ForeColor = action == USBSpectrometer.ACTION_STATUSBARMESSAGE_ERROR ? USBSpectrometer.COLOR_ERRORTEXT : USBSpectrometer.COLOR_INFOTEXT;
             scriptStatusLabel.Text = text;
         }
 
@@ -93,13 +93,13 @@ namespace USBSpect
                 return;
             if (host.ScriptCodeChanged || host.scriptScript == null)
             {
-                writeToScriptStatusBar("Compiling script", 1);
+                writeToScriptStatusBar("Compiling script", USBSpectrometer.ACTION_STATUSBARMESSAGE_INFO);
                 string errors;
                 host.scriptScript = ScriptCompiler.Compile(scriptTextBox.Text, out errors);
                 if (host.scriptScript == null)
                 {
                     writeToScriptOutputTextbox(errors.TrimEnd(), false, true);
-                    writeToScriptStatusBar("Script not run: it does not compile", 2);
+                    writeToScriptStatusBar("Script not run: it does not compile", USBSpectrometer.ACTION_STATUSBARMESSAGE_ERROR);
                     return;
                 }
                 host.ScriptCodeChanged = false;
@@ -107,7 +107,7 @@ namespace USBSpect
             outputTextBox.Clear();
             runToolStripButton.Enabled = false;
             stopToolStripButton.Enabled = true;
-            writeToScriptStatusBar("Script running", 1);
+            writeToScriptStatusBar("Script running", USBSpectrometer.ACTION_STATUSBARMESSAGE_INFO);
             host.runPSpectScript();
         }
 
@@ -159,7 +159,7 @@ namespace USBSpect
             if (host != null && host.ScriptRunning)
             {
                 host.ScriptStopRequested = true;
-                writeToScriptStatusBar("Stopping script", 1);
+                writeToScriptStatusBar("Stopping script", USBSpectrometer.ACTION_STATUSBARMESSAGE_INFO);
             }
         }
 
@@ -175,7 +175,7 @@ namespace USBSpect
             }
             catch (Exception ex)
             {
-                writeToScriptStatusBar(ex.Message, 2);
+                writeToScriptStatusBar(ex.Message, USBSpectrometer.ACTION_STATUSBARMESSAGE_ERROR);
             }
         }
 
@@ -187,11 +187,11 @@ namespace USBSpect
             {
                 File.WriteAllText(saveFileDialog1.FileName, scriptTextBox.Text);
                 Text = "Script - " + Path.GetFileName(saveFileDialog1.FileName);
-                writeToScriptStatusBar("Script saved", 1);
+                writeToScriptStatusBar("Script saved", USBSpectrometer.ACTION_STATUSBARMESSAGE_INFO);
             }
             catch (Exception ex)
             {
-                writeToScriptStatusBar(ex.Message, 2);
+                writeToScriptStatusBar(ex.Message, USBSpectrometer.ACTION_STATUSBARMESSAGE_ERROR);
             }
         }
     }

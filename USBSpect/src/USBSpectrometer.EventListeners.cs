@@ -602,7 +602,7 @@ namespace USBSpect
             catch
             {
               // Unable to open script file.
-              writeToStatusBar(ProgramInformation.NameText + " script error 1: " + filename, 2);
+              writeToStatusBar(ProgramInformation.NameText + " script error 1: " + filename, ACTION_STATUSBARMESSAGE_ERROR);
               // A script file that cannot be opened stops processing the rest of the arguments.
               break;
             }
@@ -615,7 +615,7 @@ namespace USBSpect
             catch
             {
               reader.Close();
-              writeToStatusBar(ProgramInformation.NameText + " script error 2: " + filename, 2);
+              writeToStatusBar(ProgramInformation.NameText + " script error 2: " + filename, ACTION_STATUSBARMESSAGE_ERROR);
             }
             break;
           }

@@ -506,7 +506,7 @@ namespace USBSpect
 			if (ScriptForm.ScriptFormInstance == null)
 			{
 				ScriptForm ourForm = new ScriptForm(pSpectScriptSource, false, false);
-				ourForm.Location = new Point(this.Location.X + 10, this.Location.Y + 10);
+				ourForm.Location = new Point(this.Location.X + WINDOW_XOFFSET, this.Location.Y + WINDOW_YOFFSET);
 				scriptFileItem.Pressed = true;
 				ourForm.FormClosed += ScriptFormInstance_FormClosed;
 				ourForm.Show(this);
@@ -581,7 +581,7 @@ namespace USBSpect
 			
 			if (dlg != null)
 			{
-				dlg.Location = new Point(this.Location.X + 10, this.Location.Y + 10);
+				dlg.Location = new Point(this.Location.X + WINDOW_XOFFSET, this.Location.Y + WINDOW_YOFFSET);
 				dlg.ShowDialog();
 				defaultFocus();
 			}
@@ -676,7 +676,7 @@ namespace USBSpect
 				putCursorOnScreen();
 				RefreshMainCursor(true);
 
-				writeToStatusBar("LLD: Drag the red LLD line to the desired location. Press Enter to accept or Escape to cancel.", 1);
+				writeToStatusBar("LLD: Drag the red LLD line to the desired location. Press Enter to accept or Escape to cancel.", ACTION_STATUSBARMESSAGE_INFO);
 			}
 			else
 			{
@@ -685,7 +685,7 @@ namespace USBSpect
 				mainCursor.EnableLabel = false;
 
 				RefreshMainCursor(true);
-				writeToStatusBar("", 1);
+				writeToStatusBar("", ACTION_STATUSBARMESSAGE_INFO);
 
 				if (SelectedDeviceInfo != null)
 				{

@@ -24,7 +24,7 @@ namespace USBSpect
     {
         private void detector_OnErrorUI(Detector sender, int errorCode, string message)
         {
-            writeToStatusBar(string.Format("Error: {0} - {1}", sender.DisplayName, message), 2);
+            writeToStatusBar(string.Format("Error: {0} - {1}", sender.DisplayName, message), ACTION_STATUSBARMESSAGE_ERROR);
             // A failed detector counts as complete, so it does not keep the acquisition looking
             // active.
             _detectorCompleteCallbackComplete[sender] = true;
@@ -79,7 +79,7 @@ namespace USBSpect
                 if (doFinalStop)
                 {
                     UpdateButtonAndMenuStates();
-                    writeToStatusBar("Idle", 1);
+                    writeToStatusBar("Idle", ACTION_STATUSBARMESSAGE_INFO);
                     // Invoke the added callback for when a spect acquisition has stopped
                     if (OnAcquisitionStop != null)
                         OnAcquisitionStop(this, EventArgs.Empty);

@@ -67,7 +67,7 @@ namespace USBSpect
                 }
                 catch
                 {
-                    this.writeToStatusBar("Error encountered while printing", 2);
+                    this.writeToStatusBar("Error encountered while printing", ACTION_STATUSBARMESSAGE_ERROR);
                 }
             }
             // This runs whether or not printing went ahead, so a cancelled dialog also gives up
@@ -221,7 +221,7 @@ namespace USBSpect
             {
                 scriptStopRequested = false;
                 scriptRunning = false;
-                if (ScriptForm.ScriptFormInstance != null) ScriptForm.ScriptFormInstance.writeToScriptStatusBar("Script done", 1);
+                if (ScriptForm.ScriptFormInstance != null) ScriptForm.ScriptFormInstance.writeToScriptStatusBar("Script done", ACTION_STATUSBARMESSAGE_INFO);
                 if (ScriptForm.ScriptFormInstance != null) ScriptForm.ScriptFormInstance.ScriptEnd();
             }
         }
@@ -233,8 +233,8 @@ namespace USBSpect
             // Completion is still signalled afterwards, so the running flag is always cleared.
             if (!m_scriptWorker.Succeeded)
             {
-                writeToStatusBar(m_scriptWorker.ErrorString, 2);
-                if (ScriptForm.ScriptFormInstance != null) ScriptForm.ScriptFormInstance.writeToScriptStatusBar("Exception encountered in script system!", 2);
+                writeToStatusBar(m_scriptWorker.ErrorString, ACTION_STATUSBARMESSAGE_ERROR);
+                if (ScriptForm.ScriptFormInstance != null) ScriptForm.ScriptFormInstance.writeToScriptStatusBar("Exception encountered in script system!", ACTION_STATUSBARMESSAGE_ERROR);
                 if (ScriptForm.ScriptFormInstance != null) ScriptForm.ScriptFormInstance.writeToScriptOutputTextbox(m_scriptWorker.ErrorString, true, true);
             }
             ScriptComplete();

@@ -461,7 +461,7 @@ namespace USBSpect
                 }
             }
             updateElapsedTimeDisplay(realTime, liveTime);
-            updateCountRateDisplay(countRate, 1);
+            updateCountRateDisplay(countRate, ACTION_STATUSBARMESSAGE_INFO);
         }
 
         private GammaGraph[] GetCalibratedSpectra()

@@ -950,7 +950,7 @@ namespace USBSpect
 
 			contextMenuSpectrumPlot1.Items.AddRange(contextMenuItemsSpectrumPlot);
 
-			writeToStatusBar("Idle", 1);
+			writeToStatusBar("Idle", ACTION_STATUSBARMESSAGE_INFO);
 
 			if (!_showSelectedDeviceInStatusBar)
 				toolStripStatusLabelDevice.Text = "Connected devices:";
