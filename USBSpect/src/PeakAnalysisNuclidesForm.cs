@@ -61,11 +61,10 @@ namespace USBSpect
 		{
 			// Checking a source in the catalogue includes it and selects all its lines. Unchecking
 			// it clears them all, so the lower tree follows the catalogue.
-			RadiationSourceConfig rsConfig = this.AnalysisConfig == null ? null : this.AnalysisConfig[rs];
-			if (rsConfig == null)
+			if (this.AnalysisConfig == null)
 				return;
 
-			rsConfig.Include = isChecked;
+			this.AnalysisConfig[rs].Include = isChecked;
 			foreach (var el in rs.EnergyLines)
 			{
 				this.AnalysisConfig[el].Selected = isChecked;
