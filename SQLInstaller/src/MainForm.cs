@@ -233,8 +233,8 @@ namespace SQLInstaller
             }
 
             FileSystemAccessRule userRule = new FileSystemAccessRule(
-                new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                FileSystemRights.FullControl,
+                new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
+                FileSystemRights.Read | FileSystemRights.Write,
                 AccessControlType.Allow);
 
             fileSecurity.AddAccessRule(userRule);
@@ -309,12 +309,15 @@ namespace SQLInstaller
                     }
                     catch(Exception)
                     {
-                        DisplayErrorScreen("Invalid file permissions", 
-                            $"Unable to set file permissions on '{dataPath}'. Please manually apply read and write access for this file.");
+                        Invoke((Action)(() => DisplayErrorScreen("Invalid file permissions", 
+                            $"Unable to set file permissions on '{dataPath}'. Please manually apply read and write access for this file.")));
                     }
                 });
 
-                DisplayCompleteScreen(false);
+                if (m_screen != Screen.Error)
+                {
+                    DisplayCompleteScreen(false);
+                }
             }
             catch (Exception ex)
             {

@@ -553,9 +553,9 @@ namespace USBSpect
 					try
 					{
 						FileSecurity fileSecurity = File.GetAccessControl(dbFilePath);
-						// Full control for everyone lets any Windows user on the machine open the
-						// shared database file.
-						FileSystemAccessRule accessRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+						// Read and write for the machine's users lets any Windows user on the machine
+						// open the shared database file.
+						FileSystemAccessRule accessRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Read | FileSystemRights.Write, AccessControlType.Allow);
 						fileSecurity.AddAccessRule(accessRule);
 						File.SetAccessControl(dbFilePath, fileSecurity);
 					}
