@@ -173,7 +173,11 @@ namespace USBSpect.Tests
             AnalysisConfig config = new AnalysisConfig();
             config[_cs137].Include = true;
             config.MakeFavourite("Cs only");
+            // A wipe setup keeps the peak width factor chosen after its container.
+            new ActivityAnalysisConfig { Container = ContainerType.Wipe, PeakROIWidthFactor = 0.6827 }.MakeFavourite("Wipe");
+            Assert.Equal(0.6827, RadiationSourceDB.Instance.FavouriteActivityAnalysisConfigs.Values.Single().PeakROIWidthFactor);
             RadiationSourceDB.Instance.Load();
+            Assert.Equal(0.6827, RadiationSourceDB.Instance.FavouriteActivityAnalysisConfigs.Values.Single().PeakROIWidthFactor);
 
             AnalysisConfig favourite = RadiationSourceDB.Instance.FavouriteAnalysisConfigs.Values.Single();
             Assert.Equal("Cs only", favourite.DisplayName);

@@ -435,10 +435,12 @@ namespace USBSpect
             config.DBId = dbAnalysis.ActivityAnalysisConfigID;
             config.LowerBackgroundWindow = dbAnalysis.LowerBackgroundWindowEnergy;
             config.UpperBackgroundWindow = dbAnalysis.UpperBackgroundWindowEnergy;
+            // Container comes before PeakROIWidthFactor, so a stored Wipe container does not
+            // replace the loaded factor with the default.
+            config.Container = (ContainerType)dbAnalysis.ContainerType;
             config.PeakROIWidthFactor = dbAnalysis.PeakROIWidthFactor;
             config.ConfidenceLevelForCriticalLimit = dbAnalysis.ConfidenceLevelForCriticalLimit;
             config.ConfidenceLevelForConfidenceLimits = dbAnalysis.ConfidenceLevelForConfidenceLimits;
-            config.Container = (ContainerType)dbAnalysis.ContainerType;
             config.BeakerVolume = dbAnalysis.BeakerVolume;
             config.BeakerWeight = dbAnalysis.BeakerWeight;
             config.DisplayName = dbAnalysis.DisplayName;
@@ -446,8 +448,6 @@ namespace USBSpect
             var rsac = dbContext.GetRadiationSourceActivityConfigs(config.DBId);
             foreach (var dbRSAC in rsac)
             {
-                // Container is applied after PeakROIWidthFactor, so a stored Wipe container
-                // replaces the loaded factor with the default.
                 if (RadiationSourceDB.Instance.RadiationSources.Contains(dbRSAC.RadiationSourceID))
                 {
                     config.RadiationSources.Add(dbRSAC.RadiationSourceID, RadiationSourceDB.Instance.RadiationSources[dbRSAC.RadiationSourceID]);
@@ -465,10 +465,10 @@ namespace USBSpect
         {
             LowerBackgroundWindow = from.LowerBackgroundWindow;
             UpperBackgroundWindow = from.UpperBackgroundWindow;
+            Container = from.Container;
             PeakROIWidthFactor = from.PeakROIWidthFactor;
             ConfidenceLevelForConfidenceLimits = from.ConfidenceLevelForConfidenceLimits;
             ConfidenceLevelForCriticalLimit = from.ConfidenceLevelForCriticalLimit;
-            Container = from.Container;
             BeakerVolume = from.BeakerVolume;
             BeakerWeight = from.BeakerWeight;
             DisplayName = from.DisplayName;
