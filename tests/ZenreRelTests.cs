@@ -38,6 +38,8 @@ namespace USBSpect.Tests
             {
                 list.Items.Add("a");
                 list.Items.Add("b");
+                list.Items.Add("b");
+                Assert.Equal(2, list.Items.Count);
                 Assert.Equal(2, list.ItemControls.Count());
                 Assert.NotNull(list.GetControlForItem("b"));
 

@@ -26,6 +26,8 @@ namespace ZenreRel
 		}
 		public void Add(object item)
 		{
+			// An item already held is not added again, so each item has one control.
+			if(m_items.Contains(item)) return;
 			m_items.Add(item);
 			// Raised after storing, so handlers already see the item in the list.
 			if(OnItemAdd != null) OnItemAdd(item);
@@ -66,7 +68,6 @@ namespace ZenreRel
 
 		public bool Remove(object item)
 		{
-			// With duplicates, only the first match is removed.
 			bool ret = m_items.Remove(item);
 			// Raised only when the item was present and ret is true.
 			if(ret && OnItemRemoved != null) OnItemRemoved(item);

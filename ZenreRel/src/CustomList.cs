@@ -14,8 +14,7 @@ namespace ZenreRel
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.ToolTip toolTips;
         /// <summary>
-        /// Keyed by item, so adding an item equal to one already present throws from
-        /// Dictionary.Add.
+        /// Keyed by item; Items holds each item once.
         /// </summary>
         private Dictionary<Object, Control> m_controls = new Dictionary<object, Control>();
         public event ControlCreatedDelegate OnControlCreated;
