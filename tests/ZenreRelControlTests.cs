@@ -41,6 +41,25 @@ namespace USBSpect.Tests
 			}
 		}
 
+		[Fact]
+		public void RoundedButtonFitsNewTextAndGivesItsResultToItsForm()
+		{
+			using (Form form = new Form())
+			{
+				RoundedButton button = new RoundedButton { AutoSize = true, DialogResult = DialogResult.OK };
+				form.Controls.Add(button);
+				form.Show();
+				bool changed = false;
+				button.TextChanged += (sender, e) => changed = true;
+				button.Text = new string('W', 40);
+				Assert.True(changed);
+				Assert.True(button.Width > 150, "width " + button.Width);
+
+				button.PerformClick();
+				Assert.Equal(DialogResult.OK, form.DialogResult);
+			}
+		}
+
 		/// <summary>
 		/// Row of the reddest pixel in a column of the graph's image.
 		/// </summary>

@@ -160,7 +160,8 @@ namespace ZenreRel
 				if (Text != value)
 				{
 					_text = value;
-					Invalidate();
+					// Raises TextChanged, which repaints and lays out an auto-sized button again.
+					base.Text = value;
 				}
 			}
 		}
@@ -1023,6 +1024,8 @@ namespace ZenreRel
 		protected override void OnTextChanged(EventArgs e)
 		{
 			base.OnTextChanged(e);
+			if (this.AutoSize)
+				this.Parent?.PerformLayout(this, "Text");
 			this.Invalidate();
 		}
 
@@ -1216,6 +1219,15 @@ namespace ZenreRel
 		public void NotifyDefault(bool value)
 		{
 			this.IsDefault = value;
+		}
+
+		protected override void OnClick(EventArgs e)
+		{
+			// As a Button does, the owning form takes this button's result first.
+			Form form = this.FindForm();
+			if (form != null)
+				form.DialogResult = this.DialogResult;
+			base.OnClick(e);
 		}
 
 		public void PerformClick()
