@@ -58,6 +58,13 @@ namespace USBSpect.Tests
 				Assert.Equal(2 * Math.Sqrt(2 * Math.Log(2)) * 5, double.Parse(WindowTests.Field<TextBox>(form, "fwhmText").Text), 1);
 				Assert.Equal(500, double.Parse(WindowTests.Field<TextBox>(form, "centroidEnergyText").Text), 1);
 			}
+			// On an energy axis (2 keV per channel) the background shading stays at the 10 counts of background.
+			spectrum.energyCalib.MakeLinear(0, 2);
+			using (GaussianForm form = new GaussianForm(new ROIAnalysis(graph, spectrum.energyCalib, false), 470, 530, true))
+			{
+				C1.Win.C1Chart.AlarmZone background = WindowTests.Field<C1.Win.C1Chart.C1Chart>(form, "plotChart").ChartArea.PlotArea.AlarmZones[1];
+				Assert.InRange(background.PolygonData.PointData.Cast<PointF>().Max(p => p.Y), 9.5, 10.5);
+			}
 		}
 
 		[Fact]
@@ -131,6 +138,46 @@ namespace USBSpect.Tests
 			Assert.True(spectrum.energyCalib.IsValid);
 			Assert.Equal(610, spectrum.energyCalib.ToEnergy(300), 6);
 			Assert.Equal(new[] { 10.0, 2.0 }, spectrum.energyCalib.FittingCoefficients.Select(c => Math.Round(c, 6)));
+		}
+
+		[Fact]
+		public void ResolutionCalibrationDeletesTheSelectedPointAndFollowsTheSelection()
+		{
+			Spectrum spectrum = new Spectrum(1024) { SpectrumType = SpectrumType.File };
+			spectrum.ResolutionCalibration.Reset();
+			using (Form form = new Form())
+			{
+				ResolutionCalibrationControl control = new ResolutionCalibrationControl { Dock = DockStyle.Fill };
+				form.Controls.Add(control);
+				control.EditSpectrum = spectrum;
+				form.Show();
+				CalibrationInputGrid grid = WindowTests.Field<CalibrationInputGrid>(control, "calibrationGrid");
+				grid.AddData(new double?[] { 662, 7 });
+				grid.AddData(new double?[] { 1332, 5 });
+				// The user clicks away from every cell, then on the second point.
+				DataGridView view = grid.Controls.OfType<DataGridView>().Single();
+				view.ClearSelection();
+				view.CurrentCell = null;
+				ToolStripButton delete = WindowTests.Field<ToolStripButton>(control, "deletePointButton");
+				Assert.False(delete.Enabled);
+				grid.Select(2, 0);
+				Assert.True(delete.Enabled);
+				delete.PerformClick();
+				Assert.Equal(1, spectrum.ResolutionCalibration.GetNumPoints());
+			}
+		}
+
+		[Fact]
+		public void CursorPanelOpensItsEnergyBoxOnlyFromTheLabel()
+		{
+			using (Form form = new Form())
+			{
+				CursorDataPanel panel = new CursorDataPanel();
+				form.Controls.Add(panel);
+				form.Show();
+				Assert.False(WindowTests.Field<TextBox>(panel, "textBoxCursorKeV").Visible);
+				Assert.True(WindowTests.Field<Label>(panel, "labelCursorKeV").Visible);
+			}
 		}
 
 		[Fact]

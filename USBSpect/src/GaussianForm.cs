@@ -357,10 +357,6 @@ namespace USBSpect
             {
                 // The background is evaluated in channels, because that is the space the fit uses.
                 double backgroundY = xChannels[i] * backgroundM + backgroundC;
-                if (DisplayInEnergy)
-                {
-                    backgroundY = EnergyCal.ToEnergy(backgroundY);
-                }
 
                 PointF data = (PointF)series.PointData[i];
                 data.Y = Math.Min(data.Y, (float)backgroundY);

@@ -48,6 +48,7 @@ namespace C1.Win.C1FlexGrid
             _view.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
             _view.CurrentCellChanged += (s, e) =>
             {
+                SelChange?.Invoke(this, EventArgs.Empty);
                 // A grid without data has no cell to enter (the view reports its old cell going).
                 if (_table == null || _view.CurrentCell == null)
                     return;
@@ -55,6 +56,7 @@ namespace C1.Win.C1FlexGrid
                 try { EnterCell?.Invoke(this, EventArgs.Empty); }
                 finally { _entering = false; }
             };
+            _view.SelectionChanged += (s, e) => SelChange?.Invoke(this, EventArgs.Empty);
             _view.RowValidated += (s, e) => RowValidated?.Invoke(this, new RowColEventArgs(e.RowIndex + Rows.Fixed, e.ColumnIndex));
             _view.DataBindingComplete += (s, e) =>
             {
@@ -80,6 +82,7 @@ namespace C1.Win.C1FlexGrid
         }
 
         public event EventHandler EnterCell;
+        public event EventHandler SelChange;
         /// <summary>Raised after a cell's value changed, by the user or in the bound table.</summary>
         public event RowColEventHandler CellChanged;
         public event RowColEventHandler RowValidated;

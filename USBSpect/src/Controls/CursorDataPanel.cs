@@ -66,6 +66,8 @@ namespace USBSpect.Controls
             // changes.
             toolTip1.SetToolTip(labelCursorKeV, _allowCursorKevEntry ? CLICK_TO_ENTER_KEV_TOOLTIP : CANNOT_ENTER_KEV_TOOLTIP);
             
+            // The box opens only when the energy label is clicked.
+            this.EnableCursorEnergyEntry(false);
             UpdateDisplay();
         }
 

@@ -53,6 +53,7 @@ namespace USBSpect.Controls {
     public ResolutionCalibrationControl() {
       InitializeComponent();
       calibrationGrid.DataChanged += CalibrationGrid_DataChanged;
+      calibrationGrid.SelChange += calibrationGrid_SelectionChanged;
     }
 
     private void CalibrationGrid_DataChanged(CalibrationInputGrid sender) {
